@@ -1,0 +1,18 @@
+using UnityEngine;
+using VRLibary.Controller.CmsController.ContentController;
+using System.Collections.Generic;
+
+public class CmsGalleryCatalogList
+{
+    public int total;
+    public int start;
+    public int rows;
+    public int length;
+    public List<PictureInfo> list;
+    public override string ToString()
+    {
+        return "total " + total + "  start  " + start + "  rows  " + rows +
+            "  length  " + length + "  list  " + list.Count;
+
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using Download.Data;
+namespace Download.Data
+{
+	public class ImageDownloadInfo : DownloadInfo
+	{
+	
+
+		void Start () {
+		
+		}
+	
+		void Update () {
+		
+		}
+	}
+}

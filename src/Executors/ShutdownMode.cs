@@ -1,0 +1,8 @@
+namespace Executors
+{
+    public enum ShutdownMode
+    {
+        FinishAll = 0,
+        CancelQueuedTasks = 1,
+    }
+}

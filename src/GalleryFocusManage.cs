@@ -1,0 +1,44 @@
+using UnityEngine;
+
+using VRLibary.Model.Public.CmsResult.Module;
+using VRLibary.Controller.CmsController.ContentController;
+using DG.Tweening;
+
+public class GalleryFocusManage : BasePageController<GalleryContentManage>
+{
+   
+
+    
+
+    protected override void pageParameterInit()
+    {
+        mName = "GalleryFocusManage";
+        mTitle = "GalleryImagePanel/Canvas/TopTitleTab";
+        configSearch(true);
+    }
+
+    protected override void afterStart()
+    {
+        addTab("Search");
+        addTab("Albums");
+        addTab("Gallery");
+        base.afterStart();
+    }
+
+    protected override void searchStart()
+    {
+        SceneLoader.Instance.startSearchView(2);//1===Video,2===Gallery,3===Music
+    }
+
+    public override void OnFocusMenuClick(GameObject focusItem)
+    {
+        return;
+    }
+
+    
+
+   
+
+
+   
+}

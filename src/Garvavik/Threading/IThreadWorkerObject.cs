@@ -1,0 +1,9 @@
+namespace Garvavik.Threading
+{
+    public interface IThreadWorkerObject
+    {
+        void ExecuteThreadedWork();
+
+        void AbortThreadedWork();
+    }
+}

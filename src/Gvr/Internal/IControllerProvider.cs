@@ -1,0 +1,11 @@
+namespace Gvr.Internal
+{
+    internal interface IControllerProvider
+    {
+        void OnPause();
+
+        void OnResume();
+
+        void ReadState(ControllerState outState);
+    }
+}

@@ -1,0 +1,8 @@
+public interface IGvrGazeResponder
+{
+    void OnGazeEnter();
+
+    void OnGazeExit();
+
+    void OnGazeTrigger();
+}
