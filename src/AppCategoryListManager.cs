@@ -120,7 +120,7 @@ public class AppCategoryListManager : FocusGroup
     {
         object item = mContentCoverFlow.GetGameObjectData(focusItem);
         BoxLog.debug("item=" + item);
-        SceneLoader.Instance.loadDetail(item);
+        SceneLoader.Instance.loadDetail(item, firsttitle, secondtitle, string.Empty);
     }
     ///declare~~
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Download.UI;
 using Download.Data;
 
 public class AppDetailManager : FocusGroup

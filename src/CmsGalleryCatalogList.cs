@@ -1,5 +1,4 @@
 using UnityEngine;
-using VRLibary.Controller.CmsController.ContentController;
 using System.Collections.Generic;
 
 public class CmsGalleryCatalogList

@@ -16,11 +16,11 @@ public class DataSourceProxy
     public static string MODULE_GALLERY = "gallery";
     public static string MODULE_PANORAMIC = "quanjing";
 
-    public static string CMS_V1_BASEURL = "https://cms.example/api/v1/";
+    public static string CMS_V1_BASEURL = System.Environment.GetEnvironmentVariable("CMS_V1_BASEURL") ?? "https://cms.example/api/v1/";
 	private static string CMS_MODULE_PREFIX = CMS_V1_BASEURL + "modules/";
 	private static string VRS_MODULE_PREFIX = CMS_V1_BASEURL + "vrs/api/";
     private static string CMS_PRODUCT_PRICE_PREFIX = CMS_V1_BASEURL + "pay/goods/get?";
-	private static string CMS_PayOrderHostUrl = "https://cms.example/api/v1/pay/goodsSpend/addOrder?";
+	private static string CMS_PayOrderHostUrl = CMS_V1_BASEURL + "pay/goodsSpend/addOrder?";
     private static string CMS_ACCOUNT_BASEURL = CMS_V1_BASEURL + "pay/"; 
 
     public static int INVALID_TASK_ID = ExecutionManager.INVALID_TASK_ID;

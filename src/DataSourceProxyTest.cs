@@ -1,4 +1,3 @@
-using Assets._AppScripts.SYBETRO.NetWorking;
 
 using Newtonsoft.Json;
 

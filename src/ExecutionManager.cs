@@ -9,7 +9,6 @@
 using UnityEngine;
 using Executors;
 using System.Collections.Generic;
-using BoxPartyProto;
 
 public class ExecutionManager : MonoBehaviour
 {

@@ -17,4 +17,12 @@ public class FeedBackManager : FocusGroup {
 	void Update () {
 	
 	}
+
+	public override void OnFocusItemClick (GameObject focusItem) {
+
+	}
+
+	public override GameObject GetCurrentFocus () {
+		return null;
+	}
 }

@@ -1,8 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using HighlightingSystem;
-using VRLibary.Model.Public.CmsResult.ProgramList;
-using VRLibary.Model.Public.Business.EPG;
 using UnityEngine.UI;
 
 public class GalleryCategoryListManager : FocusGroup

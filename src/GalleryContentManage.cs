@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using VRLibary.Controller.CmsController.ContentController;
-using VRLibary.Model.Public.Business.EPG;
-using VRLibary.Model.Public.CmsResult.HotprogramList;
-using VRLibary.Model.Public.CmsResult.Module;
-using VRLibary.Model.Public.CmsResult.ProgramList;
 
 public class GalleryContentManage : BaseContentController
 {
@@ -184,7 +179,7 @@ public class GalleryContentManage : BaseContentController
         return mCoverFlowList[mCurPosition].getCurrent();
     }
 
-    internal void setChildActive()
+    public override void setChildActive()
     {
         for (int i = 0; i < mCoverFlowList.Count; i++)
         {

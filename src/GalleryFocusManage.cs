@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using VRLibary.Model.Public.CmsResult.Module;
-using VRLibary.Controller.CmsController.ContentController;
 using DG.Tweening;
 
 public class GalleryFocusManage : BasePageController<GalleryContentManage>

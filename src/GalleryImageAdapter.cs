@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using VRLibary.Controller.TVUIControllerNew;
 using LitJson;
-using VRLibary.Model.Public.Business.EPG;
-using VRLibary.Model.Public.CmsResult.HotprogramList;
-using VRLibary.Model.Public.Business.TriggerAction;
-using VRLibary.Controller.CmsController.ContentController;
 using DG.Tweening;
 
 

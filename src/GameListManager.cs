@@ -1,4 +1,3 @@
-using DeviceStat;
 using DG.Tweening;
 using UnityEngine;
 using System.Collections.Generic;
@@ -101,7 +100,7 @@ public class GameListManager : FocusGroup
     {
         //this.getCurrentDataIndex() 获取的是当前数据源的index 而非被选中的card的index
         //通过mInstallAppList 获取被选中的条目。
-        Download.Data.AppInfoObject itemInfo = mInstallAppList[coverFlow.getCurrentDataIndex()];
+        AppInfoObject itemInfo = mInstallAppList[coverFlow.getCurrentDataIndex()];
         BoxLog.debug("gamelistManager mTopFocusIndex: " + coverFlow.getCurrentDataIndex());
         if (coverFlow.getCurrentDataIndex() == mInstallAppList.Count - 1)
         {

@@ -5,6 +5,7 @@
  * Clicking the bar sets the value directly.
  */
 using UnityEngine;
+using BriviVia;
 
 public class GazeSlider : MonoBehaviour,IGazeCallback
 {

@@ -6,7 +6,6 @@
  * radii it wants for the current frame.
  */
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Both radii are out parameters, so every implementation must assign each one before returning,

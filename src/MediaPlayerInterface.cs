@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
+using BriviVia;
 using Newtonsoft.Json;
 
 public class MediaPlayerInterface
 {
     private static bool isPlayFromAndroid = false;
-    private static string CMS_V1_BASEURL = "http://cms.example/api/v1/";
+    private static string CMS_V1_BASEURL = System.Environment.GetEnvironmentVariable("CMS_V1_BASEURL") ?? "http://cms.example/api/v1/";
 
     private static GameObject mMediaPlayerObj;
     public static GameObject mCurrentFocus {

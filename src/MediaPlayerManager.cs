@@ -621,7 +621,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
             setupPlayer (vodUrl);
         } else {
             BoxLog.debug ("not rmf");
-            setupPlayer (startParams.videoId);   //如果是普通格式视频文件则直接播放
+            setupPlayer (startParams.albumId);   //如果是普通格式视频文件则直接播放
         }
         if (mPlayRecord != null)
         {

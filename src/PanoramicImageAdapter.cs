@@ -1,5 +1,4 @@
 using UnityEngine;
-using MELSALIOModel;
 using DG.Tweening;
 public class PanoramicImageAdapter : BaseAdapter
 {

@@ -209,12 +209,12 @@ public class PanoramicSphere : FocusGroup {
             if (!isLocal)
             {
                 ShowLoading();
-                imageView.setDisplay(path, Image.ScaleMode.KeepAspectRatioAndFit, false, OnLoadImageFinished);
+                imageView.setDisplay(path, ImageView.ScaleMode.KeepAspectRatioAndFit, false, OnLoadImageFinished);
                 BoxLog.debug("Load image online: " + path);
             }
             else
             {
-                imageView.setDisplayLocal(path, Image.ScaleMode.KeepAspectRatioAndFit, false, OnLoadImageFinished);
+                imageView.setDisplayLocal(path, ImageView.ScaleMode.KeepAspectRatioAndFit, false, OnLoadImageFinished);
                 BoxLog.debug("Load image local: " + path);
             }
         });

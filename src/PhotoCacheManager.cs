@@ -197,7 +197,7 @@ public class PhotoCacheManager : MonoBehaviour
     private void putToCache(string url, Texture2D texture, int curentViewIndex)
     {
         int cacheIndex = mCacheListKey.IndexOf(url);
-        if (cacheIndex > 0)
+        if (cacheIndex > -1)
         {
             PhotoCacheModle cacheMode = mCacheList[cacheIndex];
             cacheMode.texture = texture;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BoxPlayerJar;
 using BriviVia;
 
 public class PlayerUIWithGazeController : MediaPlayerController

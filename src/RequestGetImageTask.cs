@@ -8,7 +8,6 @@
 using UnityEngine;
 using System.IO;
 using System.Net;
-using Com.Norratra.Android;
 using System;
 using Executors;
 

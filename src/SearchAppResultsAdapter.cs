@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BoxPlayerJar;
 using DG.Tweening;
 public class SearchAppResultsAdapter : BaseAdapter{
 	private List<BoxApkInfo> mContextItemList;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Box.Core.Utils;
 using DG.Tweening;
 public class SearchGalleryResultsAdapter : BaseAdapter
 {

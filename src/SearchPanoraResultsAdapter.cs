@@ -4,12 +4,9 @@ using System.Collections.Generic;
 
 #if UNITY_5_3
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
 #endif
 using DG.Tweening;
 using Newtonsoft.Json;
-using MiscUtil.Conversion;
 
 ///declare##:类的描述
 /// 一个热门搜索的平全景列表的Adapter

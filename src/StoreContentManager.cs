@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using Debugger;
 
 public class StoreContentManager : BaseContentController {
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
-using VRLibary.Model.Public.CmsResult.HotprogramList;
-using VRLibary.Model.Public.Business.EPG;
 using UnityEngine.UI;
 public class StoreDetailScrollview : FocusGroup
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BriviVia;
-using VRBoxSDK;
 
 public class TestMediaPlayer : MonoBehaviour {
 

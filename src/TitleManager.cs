@@ -114,7 +114,7 @@ public class TitleManager : FocusGroup {
 
         for(var i = 0; i < mMainTabList.Count; i++) {
             var item = mMainTabList[i];
-            if(item.tabType == TitleTabType.None) {
+            if(item.tabType == TitleTabType.NONE) {
                 continue;
             }
             if(item.tabType == TitleTabType.Search) {
@@ -150,7 +150,7 @@ public class TitleManager : FocusGroup {
 
         for(var i = 0; i < mSecondTabList.Count; i++) {
             var item = mSecondTabList[i];
-            if(item.tabType == TitleTabType.None) {
+            if(item.tabType == TitleTabType.NONE) {
                 continue;
             }
 

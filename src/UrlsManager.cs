@@ -59,7 +59,7 @@ public class UrlsManager
 				{
 					
 					string cdnUrl = NativeInterfaceHelper.getInstance().GetHuaShuCDNUrl(urlItem);
-					DEFINITION definition =item.title.Equals("720P") ? DEFINITION.P720 : DEFINITION.P1080;
+					DEFINITION definition =item.title.Equals("720P") || item.title.Equals("960P") ? DEFINITION.P720 : DEFINITION.P1080;
 					RealPlayablerUrl realPlayableUrl=RealPlayablerUrl.buildVirtualForHuashu(cdnUrl);
 					int rtn = cdnUrl!=null?(int)BoxResponse.RTN.OK:(int)BoxResponse.RTN.NETWORK_EXCEPTION;
 					BoxLog.debug("getHuashuUrl result = "+cdnUrl+"rtn = "+rtn);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Com.Gartatia.Lemon.Protocol.V4_0;
 using DG.Tweening;
 
 public class VideoContentManager : BaseContentController

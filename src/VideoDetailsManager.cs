@@ -150,9 +150,9 @@ public class VideoDetailsManager : FocusGroup {
                     var releaseDate = movieDetailInfo.releaseDate;
                     titleText.text = "<color=#4caafc>" + movieDetailInfo.title + "</color>" + "<color=#20f2f7>  (" + releaseDate.Year + ")</color>";
 
-                    var scoreValue = float.Parse(movieDetailInfo.getScore());
+                    var scoreValue = (float)System.Math.Round(float.Parse(movieDetailInfo.getScore()), 1);
                     int scoreInt = (int)scoreValue;
-                    int scoreDecimal = (int)((scoreValue - scoreInt) * 10);
+                    int scoreDecimal = (int)System.Math.Round((scoreValue - scoreInt) * 10);
                     scoreText.text = "<size=125>" + scoreInt + ".</size>" + "<size=90>" + scoreDecimal + "</size>";
 
                     var minutes = movieDetailInfo.films[0].duration / 60000f;

@@ -117,10 +117,10 @@ public class VideoDownloadListManager : FocusGroup
     /// <returns></returns>
     public override GameObject FindFocus(ViewFocus.NextFoucsDirection direction, out FocusGroup mNextFocusGroup)
     {
-        // For nextRight the gallery moves one item right and its new current item is returned
-        // while focus stays in this group. nextFocus matches no switch case and returns null with
-        // this group kept, and every other direction goes to the base FocusGroup.
-        if (direction == ViewFocus.NextFoucsDirection.nextFocus || direction == ViewFocus.NextFoucsDirection.nextRight)//控制下载列表方向
+        // For nextLeft and nextRight the gallery moves one item that way and its new current item
+        // is returned while focus stays in this group. Every other direction goes to the base
+        // FocusGroup.
+        if (direction == ViewFocus.NextFoucsDirection.nextLeft || direction == ViewFocus.NextFoucsDirection.nextRight)//控制下载列表方向
         {
             GameObject nextFocus = null;
             switch (direction)
@@ -260,9 +260,7 @@ public class VideoDownloadListManager : FocusGroup
             DELocalManager.getInstance().deleteDownloadTask(mDownlaodData.downloadId);
 
             //显示内容。
-            transform.FindChild("Title").DOMoveY(0, 1f).SetDelay(1.2f).OnComplete(()=>{
-                mContentCoverFlow.RemoveCurrentItem();
-            }); ;
+            transform.FindChild("Title").DOMoveY(0, 1f).SetDelay(1.2f);
             
         }
         else

@@ -4,7 +4,6 @@
  * search action opens the search view with the video page type.
  */
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>

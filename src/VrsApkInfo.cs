@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Com.Norratra.Android;
 using Download.Data;
 
 internal class CommonResponse

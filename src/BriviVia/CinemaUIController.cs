@@ -1,7 +1,6 @@
 namespace BriviVia {
 	using System.Collections.Generic;
 	using UnityEngine;
-	using VRScene;
 	public class CinemaUIController : PlayerUIWithGazeController {
 	    public CinemaSceneStateManager mCinemaSceneStateManager;
 	    private GameObject preHitObj = null;

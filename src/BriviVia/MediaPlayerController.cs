@@ -1,6 +1,5 @@
 namespace BriviVia {
 	using UnityEngine;
-	using VRScene;
 	public class MediaPlayerController : FocusGroup {
 	    [Header("Commons")]
 	    [HideInInspector]

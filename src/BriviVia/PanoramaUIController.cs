@@ -4,7 +4,6 @@ namespace BriviVia {
 	using System.Collections.Generic;
 	using UnityEngine;
 	using UnityEngine.UI;
-	using VRScene;
 	public class PanoramaUIController : PlayerUIWithGazeController {
 	    public GameObject canvasUIObj;
 	    private bool isUIVisible;

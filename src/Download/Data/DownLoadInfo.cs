@@ -13,6 +13,12 @@ namespace Download.Data
 		public const int FAILED = 4;//failed
 		public const int DELETED = 5;//delete
 		public const int READY = 6;//ready
+		// the same states under the names the download lists use
+		public const int downloadType_wait = WAITING;
+		public const int downloadType_process = RUNNING;
+		public const int downloadType_pause = PAUSE;
+		public const int downloadType_download_end = SUCCESS;
+		public const int downloadType_error = FAILED;
 		
 		public const int STATE_INSTALLING = 7;
 		public const int STATE_INSTALLFAILED = 8;

@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.Norratra.Android;
 using Download.Data;
 using Newtonsoft.Json;
 

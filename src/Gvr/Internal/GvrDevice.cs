@@ -7,7 +7,6 @@
  * refreshed before that frame's head pose is read. Init must run first because it starts the
  * native side, and OnApplicationQuit stops it.
  */
-using Google.ProtocolBuffers;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -1,0 +1,48 @@
+// Stand-in for the UnitySQL SQLite helper (UnitySQL.SQLite; not on NuGet): one database file, named by
+// SetDbName (a full path as PlayRecordHelper passes it; a bare name goes under Application.persistentDataPath),
+// runs the SQL as given through Microsoft.Data.Sqlite on one connection kept open.
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+
+namespace UnitySQL
+{
+    public class SQLite
+    {
+        string dbPath;
+        SqliteConnection connection;
+
+        public void SetDbName(string name)
+        {
+            if (connection != null) connection.Dispose();
+            connection = null;
+            dbPath = Path.IsPathRooted(name) ? name : Path.Combine(Application.persistentDataPath, name);
+        }
+
+        SqliteCommand Command(string sql, IDictionary<string, object> args)
+        {
+            if (connection == null)
+            {
+                connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = dbPath }.ToString());
+                connection.Open();
+            }
+            var cmd = connection.CreateCommand();
+            cmd.CommandText = sql;
+            if (args != null)
+                foreach (var a in args) cmd.Parameters.AddWithValue(a.Key, a.Value);
+            return cmd;
+        }
+
+        public void Execute(string sql)
+        {
+            using (var cmd = Command(sql, null)) cmd.ExecuteNonQuery();
+        }
+
+        public IDataReader QueryAsReader(string sql, IDictionary<string, object> args)
+        {
+            return Command(sql, args).ExecuteReader();
+        }
+    }
+}
