@@ -44,6 +44,8 @@ public static class Program
         }
         // Lets the last requests and their replies finish before the app closes.
         EditorLoop.RunFor(1f, FrameSeconds);
+        // Closing destroys the scene, as Unity does on quit: OnDestroy stops the executor's thread.
+        EditorLoop.Reset();
         return 0;
     }
 }
@@ -82,7 +84,15 @@ public static class FirstScene
         }
         if (parts[0] == "key")
         {
-            Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
+            KeyCode key;
+            if (Enum.TryParse(parts[1], out key))
+            {
+                Input.PressKey(key);
+            }
+            else
+            {
+                Debug.LogError("key: no KeyCode named " + parts[1]);
+            }
             return;
         }
         GameObject target = GameObject.Find(parts[0]);

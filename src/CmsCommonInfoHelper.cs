@@ -90,7 +90,7 @@ public class CmsCommonInfoHelper
             AndroidJavaObject playerActivity = playerClass.CallStatic<AndroidJavaObject>("getDefault");
             Code = playerActivity.Call<string>("getLanguage");
             string Code_1 = playerActivity.Call<string>("getCountry");
-            if (Code_1 == "tw" && Code == "zh")
+            if (Code_1 == "TW" && Code == "zh")
             {
                 Code = "zh_tw";
             }

@@ -173,6 +173,8 @@ public class ExecutionManager : MonoBehaviour
         // Iterating over a copy lets entries be removed from managedTasks inside the loop.
         foreach (IManagedTask managedTask in managedTasks.ToArray())
         {
+            // Read before IsDone, so a task that finishes between the two reads is not dropped unhandled.
+            bool canRemove = managedTask.CanRemove;
             if (managedTask.IsDone && !managedTask.Canceled && !managedTask.IsCallbackDispatched)
             {
                 try
@@ -188,7 +190,7 @@ public class ExecutionManager : MonoBehaviour
                 }
             }
             // Removal depends only on the future's flag, not on whether the handler ran this tick.
-            if (managedTask.CanRemove)
+            if (canRemove)
             {
                 managedTasks.Remove (managedTask);
             }

@@ -201,6 +201,7 @@ public class PhotoCacheManager : MonoBehaviour
         {
             PhotoCacheModle cacheMode = mCacheList[cacheIndex];
             cacheMode.texture = texture;
+            mCacheList[cacheIndex] = cacheMode;
         }
         else
         {

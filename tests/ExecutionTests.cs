@@ -6,19 +6,13 @@ using UnityEngine;
 using Xunit;
 
 // Job 17: ExecutionManager on its MultiThreadExecutor, results handed back on the main thread.
-public class ExecutionTests : IDisposable
+public class ExecutionTests : SceneTest
 {
     readonly ExecutionManager manager;
 
     public ExecutionTests()
     {
-        EditorLoop.Reset();
         manager = new GameObject("ExecutionManager").AddComponent<ExecutionManager>();
-    }
-
-    public void Dispose()
-    {
-        EditorLoop.Reset();
     }
 
     class Task : BaseTask<string>

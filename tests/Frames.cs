@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
+using com.pelbefen.vrlauncher;
+using com.pelbefen.vrlauncher.manager;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -21,5 +24,38 @@ static class Frames
             Thread.Sleep(2);
         }
         return true;
+    }
+}
+
+/// <summary>
+/// Each test starts and ends on a fresh editor: no objects, tweens or Java-side state, English, and the
+/// image decoders of earlier tests finalized while the platform is the editor (on Android their
+/// finalizer calls the box's native library).
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+    protected SceneTest()
+    {
+        Clear();
+    }
+
+    public void Dispose()
+    {
+        Clear();
+    }
+
+    static void Clear()
+    {
+        EditorLoop.Reset();
+        DG.Tweening.DOTween.KillAll();
+        Application.SetPlatform(RuntimePlatform.WindowsEditor);
+        Application.SetSystemLanguage(SystemLanguage.English);
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        MainActivity.Reset();
+        ApkDownloadMgr.Reset();
+        java.util.Locale.Reset();
+        new LanguageTool();
+        typeof(NativeInterfaceHelper).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 }

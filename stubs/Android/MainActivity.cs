@@ -119,15 +119,16 @@ namespace com.pelbefen.vrlauncher
 
         public string onUnityGetUrlSuffix(bool isUserIdNeeded)
         {
+            // The token (empty when signed out) and the time stamp end the suffix, as the cache key filter expects.
             string suffix = "lg=" + java.util.Locale.getDefault().getLanguage() + "&superProjectId=5&pm=VRBOX&di=box0001"
-                + "&sv=5.1&an=VRLauncher&ci=6&av=1.8.19&ts=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                + "&sv=5.1&an=VRLauncher&ci=6&av=1.8.19";
             if (isUserIdNeeded && loggedIn)
-                suffix += "&uid=" + USER_ID + "&gt=token" + USER_ID;
-            return suffix;
+                suffix += "&uid=" + USER_ID;
+            return suffix + "&gt=" + (loggedIn ? "token" + USER_ID : "") + "&ts=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
 
-        // No partner CDN here: the link is already the playable address.
-        public string onUnityGetHuaShuCDNUrl(string glsbUrlInfo) { return glsbUrlInfo; }
+        // No partner CDN here: the play address in the GSLB item's play info is already playable.
+        public string onUnityGetHuaShuCDNUrl(string glsbUrlInfo) { return (string)JObject.Parse(glsbUrlInfo)["playUrl"]; }
 
         public bool isNetworkAvailable() { return NetworkAvailable; }
 

@@ -25,7 +25,7 @@ namespace CmsServer
     public static class Program
     {
         static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-        static readonly byte[] Png = BlankPng(4, 4);
+        static readonly byte[] Png = BlankPng(16, 16);
 
         public static void Main(string[] args)
         {

@@ -147,7 +147,8 @@ namespace UnityEngine
             due.Sort((a, b) => a.due.CompareTo(b.due));
             foreach (var e in due)
             {
-                if (!invokes.Contains(e) || !e.owner.isActiveAndEnabled) continue;
+                // As in Unity, disabling a script or its object does not stop its invokes; destroying it does.
+                if (!invokes.Contains(e)) continue;
                 if (e.rate > 0) e.due += e.rate;
                 else invokes.Remove(e);
                 Invoke(e.owner, e.method, null);

@@ -173,11 +173,12 @@ namespace UnityEngine
             if (type == PrimitiveType.Quad || type == PrimitiveType.Plane)
             {
                 float s = type == PrimitiveType.Quad ? 0.5f : 5f;
+                // Unity's quad order: bottom-left, top-right, bottom-right, top-left.
                 mesh.vertices = type == PrimitiveType.Quad
-                    ? new[] { new Vector3(-s, -s, 0), new Vector3(s, -s, 0), new Vector3(-s, s, 0), new Vector3(s, s, 0) }
-                    : new[] { new Vector3(-s, 0, -s), new Vector3(s, 0, -s), new Vector3(-s, 0, s), new Vector3(s, 0, s) };
-                mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };
-                mesh.triangles = new[] { 0, 3, 1, 3, 0, 2 };
+                    ? new[] { new Vector3(-s, -s, 0), new Vector3(s, s, 0), new Vector3(s, -s, 0), new Vector3(-s, s, 0) }
+                    : new[] { new Vector3(-s, 0, -s), new Vector3(s, 0, s), new Vector3(s, 0, -s), new Vector3(-s, 0, s) };
+                mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
+                mesh.triangles = new[] { 0, 1, 2, 1, 0, 3 };
             }
             go.AddComponent<MeshFilter>().sharedMesh = mesh;
             go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };

@@ -93,10 +93,14 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public int[] triangles { get; set; } = new int[0];
+        // As in Unity, the arrays are copied in and out.
+        Vector3[] v = new Vector3[0], n = new Vector3[0];
+        Vector2[] u = new Vector2[0];
+        int[] t = new int[0];
+        public Vector3[] vertices { get { return (Vector3[])v.Clone(); } set { v = (Vector3[])value.Clone(); } }
+        public Vector3[] normals { get { return (Vector3[])n.Clone(); } set { n = (Vector3[])value.Clone(); } }
+        public Vector2[] uv { get { return (Vector2[])u.Clone(); } set { u = (Vector2[])value.Clone(); } }
+        public int[] triangles { get { return (int[])t.Clone(); } set { t = (int[])value.Clone(); } }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
