@@ -193,4 +193,25 @@ public class StartTests : SceneTest
         SceneLoader.Instance.onPlayStateCallback(1001);
         Assert.False(SceneLoader.Instance.CheckPlayingVideo());
     }
+
+    class Gazer : Group
+    {
+        public List<bool> gazeEnabled = new List<bool>();
+        public override void OnGazeEnable(bool isEnable) { gazeEnabled.Add(isEnable); }
+    }
+
+    [Fact]
+    public void GazeOnOffReachesTheGroupsThatHaveTheFocusOnly()
+    {
+        FirstScene.Create(false);
+        Gazer shown = new GameObject("Shown").AddComponent<Gazer>();
+        Gazer behind = new GameObject("Behind").AddComponent<Gazer>();
+        behind.OnFocusLost();
+
+        Send("Androidispacher OnInputBluetoothChangeListener true");
+        Send("Androidispacher OnInputBluetoothChangeListener false");
+
+        Assert.Equal(new[] { false, true }, shown.gazeEnabled);
+        Assert.Empty(behind.gazeEnabled);
+    }
 }
