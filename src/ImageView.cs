@@ -130,6 +130,20 @@ public class ImageView : MonoBehaviour
 			BoxLog.debug ("ImageView load failed rtn=" + rtn + ",errMsg=" + errMsg + ",url=" + url);
 			return;
 		}
+		Texture2D texture = createTexture (imageInfo);
+		showTexture (texture);
+		mTexture = texture;
+		if (onDisplayed != null) {
+			onDisplayed (gameObject);
+		}
+	}
+
+	/// <summary>
+	/// The loaded image as a texture: raw RGBA from the box's decoder on Android, the file's own
+	/// bytes in the editor.
+	/// </summary>
+	public static Texture2D createTexture (ImageInfo imageInfo)
+	{
 		Texture2D texture = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
 		if (Application.platform == RuntimePlatform.Android) {
 			texture.LoadRawTextureData (imageInfo.imageData);
@@ -137,11 +151,7 @@ public class ImageView : MonoBehaviour
 		} else {
 			texture.LoadImage (imageInfo.imageData);
 		}
-		showTexture (texture);
-		mTexture = texture;
-		if (onDisplayed != null) {
-			onDisplayed (gameObject);
-		}
+		return texture;
 	}
 
 	private void showTexture (Texture2D texture)

@@ -31,13 +31,7 @@ public class RawImageView : MonoBehaviour
 				BoxLog.debug ("RawImageView load failed rtn=" + rtn + ",errMsg=" + errMsg + ",url=" + url);
 				return;
 			}
-			Texture2D texture = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
-			if (Application.platform == RuntimePlatform.Android) {
-				texture.LoadRawTextureData (imageInfo.imageData);
-				texture.Apply ();
-			} else {
-				texture.LoadImage (imageInfo.imageData);
-			}
+			Texture2D texture = ImageView.createTexture (imageInfo);
 			GetComponent<RawImage> ().texture = texture;
 			if (mTexture != null) {
 				Destroy (mTexture);

@@ -25,28 +25,38 @@ public static class Toast
 	{
 		BoxLog.debug ("showToast msg=" + msg + ",seconds=" + seconds + ",followHead=" + followHead);
 		destroyToast ();
-		mToast = new GameObject ("Toast");
-		TextMesh textMesh = mToast.AddComponent<TextMesh> ();
+		mToast = buildMessage ("Toast", msg, followHead);
+		Object.Destroy (mToast, seconds);
+		return mToast;
+	}
+
+	/// <summary>
+	/// A GameObject with a TextMesh holding the message, in front of the view (Toast and
+	/// ProgressDialog).
+	/// </summary>
+	internal static GameObject buildMessage (string name, string msg, bool followHead)
+	{
+		GameObject messageObj = new GameObject (name);
+		TextMesh textMesh = messageObj.AddComponent<TextMesh> ();
 		textMesh.text = msg;
 		textMesh.fontSize = 60;
 		textMesh.alignment = TextAlignment.Center;
 		textMesh.anchor = TextAnchor.MiddleCenter;
 		textMesh.color = Color.white;
-		mToast.transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
+		messageObj.transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
 
 		Transform head = GvrViewer.Instance != null ? GvrViewer.Instance.transform.FindChild ("Head") : null;
 		if (head == null) {
-			mToast.transform.position = new Vector3 (0, 0, TOAST_DISTANCE);
+			messageObj.transform.position = new Vector3 (0, 0, TOAST_DISTANCE);
 		} else if (followHead) {
-			mToast.transform.parent = head;
-			mToast.transform.localPosition = new Vector3 (0, 0, TOAST_DISTANCE);
-			mToast.transform.localEulerAngles = Vector3.zero;
+			messageObj.transform.parent = head;
+			messageObj.transform.localPosition = new Vector3 (0, 0, TOAST_DISTANCE);
+			messageObj.transform.localEulerAngles = Vector3.zero;
 		} else {
-			mToast.transform.position = head.position + head.forward * TOAST_DISTANCE;
-			mToast.transform.eulerAngles = head.eulerAngles;
+			messageObj.transform.position = head.position + head.forward * TOAST_DISTANCE;
+			messageObj.transform.eulerAngles = head.eulerAngles;
 		}
-		Object.Destroy (mToast, seconds);
-		return mToast;
+		return messageObj;
 	}
 
 	public static void destroyToast ()

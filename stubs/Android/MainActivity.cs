@@ -1,7 +1,7 @@
 // Stand-in for the Android (Java) side of the app, not rebuilt: the launcher activity
 // com.pelbefen.vrlauncher.MainActivity, with the methods the scripts call on it by name. It keeps what it is
-// told in memory (sign-in, play/cache/loop models, fast install, brightness, volume) and answers from that.
-// Pay never succeeds; nothing on the device is touched.
+// told in memory (sign-in, play/cache models, fast install, brightness, volume) and answers from that.
+// Pay never succeeds; voice search hears nothing; nothing on the device is touched.
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,11 +31,8 @@ namespace com.pelbefen.vrlauncher
         private static int brightness;
         private static int volume;
 
-        // Stand-in only: the network state, the loop model (set in the launcher's own settings) and the words
-        // the next voice search hears (null: it hears nothing).
+        // Stand-in only: the network state.
         public static bool NetworkAvailable;
-        public static bool LoopModel;
-        public static string IatText;
 
         static MainActivity() { Reset(); }
 
@@ -49,8 +46,6 @@ namespace com.pelbefen.vrlauncher
             brightness = 128;
             volume = 8;
             NetworkAvailable = true;
-            LoopModel = false;
-            IatText = null;
         }
 
         internal static long CurrentUserId { get { return loggedIn ? USER_ID : 0; } }
@@ -140,7 +135,8 @@ namespace com.pelbefen.vrlauncher
 
         public void onUnitySetCacheModel(int model) { cacheModel = model; }
 
-        public bool onUnityGetLoopModel() { return LoopModel; }
+        // The loop model is set in the launcher's own settings: off here.
+        public bool onUnityGetLoopModel() { return false; }
 
         public bool onUnityReqFastInstallState() { return fastInstall; }
 
@@ -159,12 +155,8 @@ namespace com.pelbefen.vrlauncher
 
         public void Recenter() { }
 
-        // Voice search: the result is "1#<words>".
-        public void startIatSearch()
-        {
-            if (IatText != null)
-                UnityPlayer.UnitySendMessage(UNITY_OBJECT, "notifyIatResult", "1#" + IatText);
-        }
+        // Voice search hears nothing, so no result comes back.
+        public void startIatSearch() { }
 
         public void cancelIatSearch() { }
 

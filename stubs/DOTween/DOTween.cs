@@ -272,13 +272,13 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int KillAll(bool complete = false)
+        public static int KillAll()
         {
             int n = 0;
-            foreach (var t in tweens.ToArray())
+            foreach (var t in tweens)
             {
                 if (t.killed || t.sequenced) continue;
-                t.Kill(complete);
+                t.killed = true;
                 n++;
             }
             tweens.Clear();
@@ -320,22 +320,15 @@ namespace DG.Tweening
             t.killed = true;
         }
 
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t.killed) return;
-            if (complete) t.Complete();
-            t.killed = true;
-        }
+        // Stops the tween where it is (completing it first is not done).
+        public static void Kill(this Tween t, bool complete = false) { t.killed = true; }
     }
 
     static class Lerp
     {
         internal static float F(float a, float b, float t) { return a + (b - a) * t; }
-        internal static float FSnap(float a, float b, float t) { return (float)Math.Round(F(a, b, t)); }
         internal static Vector2 V2(Vector2 a, Vector2 b, float t) { return new Vector2(F(a.x, b.x, t), F(a.y, b.y, t)); }
-        internal static Vector2 V2Snap(Vector2 a, Vector2 b, float t) { return new Vector2(FSnap(a.x, b.x, t), FSnap(a.y, b.y, t)); }
         internal static Vector3 V3(Vector3 a, Vector3 b, float t) { return new Vector3(F(a.x, b.x, t), F(a.y, b.y, t), F(a.z, b.z, t)); }
-        internal static Vector3 V3Snap(Vector3 a, Vector3 b, float t) { return new Vector3(FSnap(a.x, b.x, t), FSnap(a.y, b.y, t), FSnap(a.z, b.z, t)); }
         internal static Color C(Color a, Color b, float t) { return new Color(F(a.r, b.r, t), F(a.g, b.g, t), F(a.b, b.b, t), F(a.a, b.a, t)); }
 
         // Euler angles the short way round on each axis (RotateMode.Fast).

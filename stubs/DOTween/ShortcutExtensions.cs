@@ -1,6 +1,6 @@
 // Stand-in for DOTween's shortcut extensions (DG.Tweening.ShortcutExtensions for Transform and Material,
 // ShortcutExtensions46 for the UI types): each makes a tween on that object (its target) that moves the
-// named value to the end value over the duration.
+// named value to the end value over the duration (smoothly, without snapping).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,14 +8,14 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        static Tweener F(object target, DOGetter<float> g, DOSetter<float> s, float end, float duration, bool snapping)
+        static Tweener F(object target, DOGetter<float> g, DOSetter<float> s, float end, float duration)
         {
-            return DOTween.Add(new TweenerCore<float>(target, g, s, end, duration, snapping ? (System.Func<float, float, float, float>)Lerp.FSnap : Lerp.F));
+            return DOTween.Add(new TweenerCore<float>(target, g, s, end, duration, Lerp.F));
         }
 
-        static Tweener V3(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float duration, bool snapping)
+        static Tweener V3(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float duration)
         {
-            return DOTween.Add(new TweenerCore<Vector3>(target, g, s, end, duration, snapping ? (System.Func<Vector3, Vector3, float, Vector3>)Lerp.V3Snap : Lerp.V3));
+            return DOTween.Add(new TweenerCore<Vector3>(target, g, s, end, duration, Lerp.V3));
         }
 
         // Material
@@ -26,48 +26,48 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
-            return F(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration, false);
+            return F(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration);
         }
 
         // Transform: position
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return V3(target, () => target.position, v => target.position = v, endValue, duration, snapping);
+            return V3(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.position.x, v => { var p = target.position; p.x = v; target.position = p; }, endValue, duration, snapping);
+            return F(target, () => target.position.x, v => { var p = target.position; p.x = v; target.position = p; }, endValue, duration);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, endValue, duration, snapping);
+            return F(target, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, endValue, duration);
         }
 
-        public static Tweener DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveZ(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.position.z, v => { var p = target.position; p.z = v; target.position = p; }, endValue, duration, snapping);
+            return F(target, () => target.position.z, v => { var p = target.position; p.z = v; target.position = p; }, endValue, duration);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, snapping);
+            return V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return F(target, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, duration, snapping);
+            return F(target, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return F(target, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, endValue, duration, snapping);
+            return F(target, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, endValue, duration);
         }
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return F(target, () => target.localPosition.z, v => { var p = target.localPosition; p.z = v; target.localPosition = p; }, endValue, duration, snapping);
+            return F(target, () => target.localPosition.z, v => { var p = target.localPosition; p.z = v; target.localPosition = p; }, endValue, duration);
         }
 
         // Transform: rotation (euler angles, the short way round)
@@ -84,17 +84,17 @@ namespace DG.Tweening
         // Transform: scale
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return V3(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration, false);
+            return V3(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.localScale.x, v => { var s = target.localScale; s.x = v; target.localScale = s; }, endValue, duration, false);
+            return F(target, () => target.localScale.x, v => { var s = target.localScale; s.x = v; target.localScale = s; }, endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.localScale.y, v => { var s = target.localScale; s.y = v; target.localScale = s; }, endValue, duration, false);
+            return F(target, () => target.localScale.y, v => { var s = target.localScale; s.y = v; target.localScale = s; }, endValue, duration);
         }
     }
 
@@ -115,10 +115,9 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Text target, float endValue, float duration) { return Fade(target, endValue, duration); }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return DOTween.Add(new TweenerCore<Vector2>(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration,
-                snapping ? (System.Func<Vector2, Vector2, float, Vector2>)Lerp.V2Snap : Lerp.V2));
+            return DOTween.Add(new TweenerCore<Vector2>(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, Lerp.V2));
         }
     }
 }

@@ -6,14 +6,13 @@ using UnityEngine;
 
 public class GvrViewer : MonoBehaviour
 {
-    public enum Eye { Left, Right, Center }
+    public enum Eye { Left, Right }
 
     public delegate void OnGazeEnableChangedListener(bool enable);
 
     static GvrViewer instance;
 
     bool gazeInputEnabled = true;
-    float gazeReticleDistanceMax;
     OnGazeEnableChangedListener gazeEnableChanged;
 
     public static GvrViewer Instance { get { return instance; } }
@@ -75,10 +74,8 @@ public class GvrViewer : MonoBehaviour
         Head().localRotation = Quaternion.identity;
     }
 
-    public void setGazeReticleDistanceMax(float distance)
-    {
-        gazeReticleDistanceMax = distance;
-    }
+    // No reticle is drawn, so its distance is not kept.
+    public void setGazeReticleDistanceMax(float distance) { }
 
     public void RegisterOnGazeEnableChanged(OnGazeEnableChangedListener listener)
     {

@@ -1,7 +1,7 @@
 // Stand-in for the Google VR SDK's StereoController, GvrEye and GvrHead (GVR Unity SDK 1.x; not on NuGet).
 // The controller sits on the head's camera with a left and a right GvrEye below it (made the first time Eyes
 // is read). No renderer exists: each enabled eye calls its pre-render listeners once per frame at the end of
-// the frame (EditorLoop.OnFrameEnd), as a camera does before it draws; PreRender() does the same at once.
+// the frame (EditorLoop.OnFrameEnd), as a camera does before it draws.
 using System;
 using UnityEngine;
 
@@ -31,7 +31,7 @@ public class StereoController : MonoBehaviour
 
 public class GvrEye : MonoBehaviour
 {
-    public GvrViewer.Eye eye;
+    internal GvrViewer.Eye eye;
 
     // The project's hook: called with this eye before the eye's camera renders.
     public event Action<GvrViewer.Eye> onGvrEyePreRender;
@@ -40,7 +40,7 @@ public class GvrEye : MonoBehaviour
 
     void OnDisable() { EditorLoop.OnFrameEnd -= PreRender; }
 
-    public void PreRender()
+    void PreRender()
     {
         if (onGvrEyePreRender != null) onGvrEyePreRender(eye);
     }

@@ -1,7 +1,6 @@
 // Stand-in for the "JSONObject" Unity asset (global class JSONObject; not on NuGet): parse a JSON text,
 // read fields, build an array with Add, and write it back with ToString. The JSON work is done by
 // Newtonsoft.Json (a JToken inside); text that does not parse gives an empty (null) object, as the asset does.
-using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -40,14 +39,14 @@ public class JSONObject
         return f == null ? null : new JSONObject(f);
     }
 
-    public void GetField(ref int field, string name, FieldNotFound fail = null)
+    public void GetField(ref int field, string name, FieldNotFound fail)
     {
         JToken f = Field(name);
         if (f == null) { if (fail != null) fail(name); return; }
         field = (int)Number(f);
     }
 
-    public void GetField(ref long field, string name, FieldNotFound fail = null)
+    public void GetField(ref long field, string name, FieldNotFound fail)
     {
         JToken f = Field(name);
         if (f == null) { if (fail != null) fail(name); return; }

@@ -21,7 +21,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal Type javaType;
         internal object instance;
@@ -33,11 +33,8 @@ namespace UnityEngine
         }
         protected AndroidJavaObject() { }
 
-        public void Dispose() { }
-
         public void Call(string methodName, params object[] args) { Run(methodName, args, false); }
         public T Call<T>(string methodName, params object[] args) { return Convert<T>(Run(methodName, args, false)); }
-        public void CallStatic(string methodName, params object[] args) { Run(methodName, args, true); }
         public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Run(methodName, args, true)); }
 
         public T GetStatic<T>(string fieldName)
@@ -48,16 +45,6 @@ namespace UnityEngine
             var p = javaType.GetProperty(fieldName, flags);
             if (p != null) return Convert<T>(Unwrap(() => p.GetValue(null)));
             throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field with name='" + fieldName + "' in class " + JavaName(javaType));
-        }
-
-        public T Get<T>(string fieldName)
-        {
-            const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-            var f = javaType.GetField(fieldName, flags);
-            if (f != null) return Convert<T>(f.GetValue(instance));
-            var p = javaType.GetProperty(fieldName, flags);
-            if (p != null) return Convert<T>(Unwrap(() => p.GetValue(instance)));
-            throw new AndroidJavaException("java.lang.NoSuchFieldError: no field with name='" + fieldName + "' in class " + JavaName(javaType));
         }
 
         object Run(string methodName, object[] args, bool isStatic)
@@ -118,7 +105,7 @@ namespace UnityEngine
             }
             if (value == null) return default(T);
             if (value is T v) return v;
-            if (value is IConvertible && (t.IsPrimitive || t == typeof(string) || t == typeof(decimal)))
+            if (value is IConvertible && (t.IsPrimitive || t == typeof(string)))
                 return (T)System.Convert.ChangeType(value, t);
             return (T)value;
         }

@@ -6,11 +6,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16
-    }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
 
     public enum SystemLanguage
     {
@@ -19,7 +15,7 @@ namespace UnityEngine
         Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
         Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
         Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
-        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+        Turkish = 37, Ukrainian = 38, Vietnamese = 39, Unknown = 42
     }
 
     public static class Application
@@ -28,8 +24,6 @@ namespace UnityEngine
         static SystemLanguage language = SystemLanguage.English;
 
         public static RuntimePlatform platform { get { return currentPlatform; } }
-        public static bool isEditor { get { return currentPlatform == RuntimePlatform.WindowsEditor || currentPlatform == RuntimePlatform.OSXEditor || currentPlatform == RuntimePlatform.LinuxEditor; } }
-        public static bool isPlaying { get { return true; } }
         public static SystemLanguage systemLanguage { get { return language; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string unityVersion { get { return "5.4.2f2"; } }
@@ -56,41 +50,32 @@ namespace UnityEngine
 
         public static string temporaryCachePath { get { return Folder("cache"); } }
         public static string persistentDataPath { get { return Folder("files"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         // No screen is rendered, so there is nothing to capture.
         public static void CaptureScreenshot(string filename) { }
-        public static void CaptureScreenshot(string filename, int superSize) { }
-        public static void Quit() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine(Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine(Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
     }
 
     public sealed class WWW
     {
-        public static string EscapeURL(string s) { return EscapeURL(s, System.Text.Encoding.UTF8); }
-        // Form-style escaping as Unity's WWW does: space becomes '+', other reserved bytes %xx (lower-case hex).
-        public static string EscapeURL(string s, System.Text.Encoding e)
+        // Form-style escaping of the UTF-8 bytes as Unity's WWW does: space becomes '+', other reserved bytes %xx
+        // (lower-case hex).
+        public static string EscapeURL(string s)
         {
             if (s == null) return null;
             if (s.Length == 0) return "";
             var sb = new System.Text.StringBuilder();
-            foreach (byte b in e.GetBytes(s))
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(s))
             {
                 char c = (char)b;
                 if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (engine not rebuilt): inspector hints, kept only as metadata;
+// Stand-in for Unity's script attributes (engine not rebuilt): inspector hints, with no effect here;
 // SerializeField also marks the private fields that Instantiate copies.
 using System;
 
@@ -7,8 +7,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -20,8 +19,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop as the Unity Editor runs it (engine not rebuilt). EditorLoop is the driver
 // that host/ and tests call: each Tick is one frame (posted actions, Start, Update, FixedUpdate, due Invokes,
-// coroutines, LateUpdate, end-of-frame coroutines, the OnFrameEnd hooks, then pending Destroys).
+// coroutines, end-of-frame coroutines, the OnFrameEnd hooks, then pending Destroys).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,7 +56,6 @@ namespace UnityEngine
             RunMessage("FixedUpdate");
             RunInvokes();
             RunCoroutines(false);
-            RunMessage("LateUpdate");
             RunCoroutines(true);
             if (OnFrameEnd != null)
                 foreach (Action h in OnFrameEnd.GetInvocationList())
@@ -167,8 +166,8 @@ namespace UnityEngine
         internal static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
         {
             try { return m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
-            catch (Exception e) { Debug.LogException(e, mb); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (Exception e) { Debug.LogException(e); }
             return null;
         }
 
@@ -216,31 +215,22 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+        // The frames run so far (coroutines go on no earlier than the next frame).
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
-            unscaledTime += seconds;
-            deltaTime = seconds * timeScale;
+            deltaTime = seconds;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 }

@@ -3,13 +3,10 @@
 // Find looks up active objects by name or path, SendMessage calls a method by name.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum PrimitiveType { Quad = 5 }
 
     public sealed class GameObject : Object
     {
@@ -85,7 +82,6 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -131,9 +127,7 @@ namespace UnityEngine
         }
 
         // Calls the method on every MonoBehaviour of this object, as Unity's SendMessage does.
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (var c in components.ToArray())
@@ -145,7 +139,7 @@ namespace UnityEngine
                 var ps = m.GetParameters();
                 EditorLoop.Invoke(mb, m, ps.Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
@@ -170,19 +164,14 @@ namespace UnityEngine
         {
             var go = new GameObject(type.ToString());
             var mesh = new Mesh { name = type.ToString() };
-            if (type == PrimitiveType.Quad || type == PrimitiveType.Plane)
-            {
-                float s = type == PrimitiveType.Quad ? 0.5f : 5f;
-                // Unity's quad order: bottom-left, top-right, bottom-right, top-left.
-                mesh.vertices = type == PrimitiveType.Quad
-                    ? new[] { new Vector3(-s, -s, 0), new Vector3(s, s, 0), new Vector3(s, -s, 0), new Vector3(-s, s, 0) }
-                    : new[] { new Vector3(-s, 0, -s), new Vector3(s, 0, s), new Vector3(s, 0, -s), new Vector3(-s, 0, s) };
-                mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
-                mesh.triangles = new[] { 0, 1, 2, 1, 0, 3 };
-            }
+            const float s = 0.5f;
+            // Unity's quad order: bottom-left, top-right, bottom-right, top-left.
+            mesh.vertices = new[] { new Vector3(-s, -s, 0), new Vector3(s, s, 0), new Vector3(s, -s, 0), new Vector3(-s, s, 0) };
+            mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
+            mesh.triangles = new[] { 0, 1, 2, 1, 0, 3 };
             go.AddComponent<MeshFilter>().sharedMesh = mesh;
             go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
-            go.AddComponent(type == PrimitiveType.Sphere ? typeof(SphereCollider) : typeof(BoxCollider));
+            go.AddComponent<BoxCollider>();
             return go;
         }
 

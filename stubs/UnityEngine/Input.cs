@@ -6,25 +6,17 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281, Menu = 319, Mouse0 = 323, Mouse1 = 324,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
-        JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
-        JoystickButton18, JoystickButton19
+        Return = 13, Escape = 27, Space = 32, S = 115, X = 120,
+        KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, Menu = 319,
+        JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333,
+        JoystickButton8 = 338, JoystickButton11 = 341
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Ended = 3 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
+        public TouchPhase phase { get; }
     }
 
     public static class Input
@@ -44,10 +36,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return thisFrame.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return thisFrame.Contains(key); }
-        public static bool GetKey(KeyCode key) { return thisFrame.Contains(key); }
-        public static bool anyKeyDown { get { return thisFrame.Count > 0; } }
         public static float GetAxis(string axisName) { return 0f; }
-        public static bool GetMouseButtonDown(int button) { return false; }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
     }
@@ -56,8 +45,7 @@ namespace UnityEngine
     public sealed class Event
     {
         public static Event current { get { return null; } }
-        public bool isKey { get; set; }
-        public KeyCode keyCode { get; set; }
+        public bool isKey { get; }
     }
 
     public sealed class GUILayoutOption { }
@@ -65,13 +53,11 @@ namespace UnityEngine
     public static class GUI
     {
         public static bool Button(Rect position, string text) { return false; }
-        public static void Label(Rect position, string text) { }
     }
 
     public static class GUILayout
     {
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Space(float pixels) { }
     }
 }

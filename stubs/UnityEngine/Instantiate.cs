@@ -33,7 +33,7 @@ namespace UnityEngine
             {
                 go.transform.MakeRect();
                 var rt = (RectTransform)go.transform;
-                rt.sizeDelta = ot.sizeDelta; rt.anchorMin = ot.anchorMin; rt.anchorMax = ot.anchorMax; rt.pivot = ot.pivot;
+                rt.sizeDelta = ot.sizeDelta;
             }
             go.transform.CopyLocal(original.transform);
             map[original] = go;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour (engine not rebuilt): Invoke/InvokeRepeating by method name,
-// coroutines (yield null, WaitForSeconds, WaitForEndOfFrame, nested routines), run by EditorLoop.
+// coroutines (yield null, WaitForSeconds, WaitForEndOfFrame), run by EditorLoop.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,27 +10,22 @@ namespace UnityEngine
         internal bool started;
         internal List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-        public static void print(object message) { Debug.Log(message); }
-
         public void Invoke(string methodName, float time) { EditorLoop.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EditorLoop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EditorLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EditorLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return EditorLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return EditorLoop.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = EditorLoop.FindMessage(GetType(), methodName, value);
+            var m = EditorLoop.FindMessage(GetType(), methodName, null);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)EditorLoop.Invoke(this, m, m.GetParameters().Length == 0 ? null : new[] { value });
+            var routine = (IEnumerator)EditorLoop.Invoke(this, m, m.GetParameters().Length == 0 ? null : new object[] { null });
             return routine == null ? null : StartRoutine(routine, methodName);
         }
 
@@ -49,8 +44,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { foreach (var co in coroutines.ToArray()) if (co.methodName == methodName) co.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var co in coroutines.ToArray()) if (co.routine == routine) co.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var co in coroutines.ToArray()) co.Stop(); }
 
         internal override void OnCopied()
@@ -61,18 +54,16 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     // A running routine; it goes on from its last yield when what it waits for is over.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -80,34 +71,29 @@ namespace UnityEngine
         internal bool done, atEndOfFrame;
         internal float resumeAt;
         internal int stepFrame;
-        internal Coroutine waitingFor;
 
         internal Coroutine() { }
 
         internal bool Ready(bool endOfFrame)
         {
             if (done) return false;
-            if (waitingFor != null) return waitingFor.done;
             if (atEndOfFrame) return endOfFrame;
             return !endOfFrame && Time.frameCount > stepFrame && Time.time >= resumeAt;
         }
 
         internal void Step()
         {
-            waitingFor = null;
             atEndOfFrame = false;
             resumeAt = float.NegativeInfinity;
             stepFrame = Time.frameCount;
             bool more;
             try { more = routine.MoveNext(); }
-            catch (System.Exception e) { Debug.LogException(e, owner); more = false; }
+            catch (System.Exception e) { Debug.LogException(e); more = false; }
             if (done) return;
             if (!more) { Stop(); return; }
             object y = routine.Current;
             if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
             else if (y is WaitForEndOfFrame) atEndOfFrame = true;
-            else if (y is Coroutine c) waitingFor = c;
-            else if (y is IEnumerator nested) waitingFor = owner.StartRoutine(nested, null) ?? new Coroutine { done = true };
         }
 
         internal void Stop()

@@ -4,11 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
-    }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     public class Object
     {
@@ -52,7 +48,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             obj.DestroyNow();
         }
-        public static void DontDestroyOnLoad(Object target) { }
 
         internal virtual void DestroyNow() { destroyed = true; }
 
@@ -94,6 +89,4 @@ namespace UnityEngine
             return null;
         }
     }
-
-    public class YieldInstruction { }
 }

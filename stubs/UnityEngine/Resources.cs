@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Resources and TextAsset (engine not rebuilt): Load(path) reads
 // <AppContext.BaseDirectory>/Resources/<path>.<ext> (names matched without regard to case, as Unity does);
-// text and binary files give a TextAsset, PNG/JPEG a Texture2D; no file (every prefab among them) gives null.
+// .txt/.json/.bytes files give a TextAsset, PNG/JPEG a Texture2D; no file (every prefab among them) gives null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +10,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text ?? "")) { }
         internal TextAsset(byte[] data) { this.data = data; }
         public string text
         {
@@ -21,13 +19,12 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
         public override string ToString() { return text; }
     }
 
     public static class Resources
     {
-        static readonly string[] textExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
+        static readonly string[] textExt = { ".txt", ".json", ".bytes" };
         static readonly string[] imageExt = { ".png", ".jpg", ".jpeg" };
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
@@ -91,7 +88,5 @@ namespace UnityEngine
         }
 
         internal static void ClearCache() { lock (loaded) loaded.Clear(); }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the UnitySQL SQLite helper (UnitySQL.SQLite; not on NuGet): one database file, named by
 // SetDbName (a full path as PlayRecordHelper passes it; a bare name goes under Application.persistentDataPath),
-// runs the SQL as given through Microsoft.Data.Sqlite on one connection kept open.
+// runs the SQL as given through Microsoft.Data.Sqlite on one connection kept open (the scripts bind no
+// parameters: QueryAsReader is always given null).
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -21,7 +22,7 @@ namespace UnitySQL
             dbPath = Path.IsPathRooted(name) ? name : Path.Combine(Application.persistentDataPath, name);
         }
 
-        SqliteCommand Command(string sql, IDictionary<string, object> args)
+        SqliteCommand Command(string sql)
         {
             if (connection == null)
             {
@@ -30,19 +31,17 @@ namespace UnitySQL
             }
             var cmd = connection.CreateCommand();
             cmd.CommandText = sql;
-            if (args != null)
-                foreach (var a in args) cmd.Parameters.AddWithValue(a.Key, a.Value);
             return cmd;
         }
 
         public void Execute(string sql)
         {
-            using (var cmd = Command(sql, null)) cmd.ExecuteNonQuery();
+            using (var cmd = Command(sql)) cmd.ExecuteNonQuery();
         }
 
         public IDataReader QueryAsReader(string sql, IDictionary<string, object> args)
         {
-            return Command(sql, args).ExecuteReader();
+            return Command(sql).ExecuteReader();
         }
     }
 }

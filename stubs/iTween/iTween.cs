@@ -1,8 +1,7 @@
 // Stand-in for the free iTween animation script (global class iTween; not on NuGet): Hash and MoveTo with the
-// arguments "position", "time", "islocal", "easetype", "oncomplete" and "oncompletetarget" (names matched
-// without regard to case). The move runs over the engine's frames (EditorLoop.OnFrameEnd, Time.deltaTime),
-// starting from where the object is when it first runs; a new move on the same object replaces the old one.
-// At the end "oncomplete" is sent by name (SendMessage) to "oncompletetarget", or to the moved object.
+// arguments "position", "time", "islocal" and "easetype" (names matched without regard to case). The move runs
+// over the engine's frames (EditorLoop.OnFrameEnd, Time.deltaTime), starting from where the object is when it
+// first runs; a new move on the same object replaces the old one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,12 +13,11 @@ public static class iTween
 
     sealed class Move
     {
-        public GameObject target, completeTarget;
+        public GameObject target;
         public Vector3 from, to;
         public bool local, started;
         public float time = 1f, elapsed;
         public EaseType ease = EaseType.linear;
-        public string onComplete;
     }
 
     static readonly List<Move> moves = new List<Move>();
@@ -42,8 +40,6 @@ public static class iTween
                 case "time": m.time = Convert.ToSingle(e.Value); break;
                 case "islocal": m.local = (bool)e.Value; break;
                 case "easetype": m.ease = (EaseType)e.Value; break;
-                case "oncomplete": m.onComplete = (string)e.Value; break;
-                case "oncompletetarget": m.completeTarget = (GameObject)e.Value; break;
             }
         }
         moves.RemoveAll(o => ReferenceEquals(o.target, target));
@@ -57,7 +53,6 @@ public static class iTween
         float dt = Time.deltaTime;
         foreach (var m in moves.ToArray())
         {
-            if (!moves.Contains(m)) continue;
             if (m.target == null)
             {
                 moves.Remove(m);
@@ -75,13 +70,7 @@ public static class iTween
             var p = new Vector3(m.from.x + (m.to.x - m.from.x) * k, m.from.y + (m.to.y - m.from.y) * k, m.from.z + (m.to.z - m.from.z) * k);
             if (m.local) t.localPosition = p;
             else t.position = p;
-            if (m.elapsed < m.time) continue;
-            moves.Remove(m);
-            if (m.onComplete != null)
-            {
-                GameObject receiver = m.completeTarget != null ? m.completeTarget : m.target;
-                receiver.SendMessage(m.onComplete, null, SendMessageOptions.DontRequireReceiver);
-            }
+            if (m.elapsed >= m.time) moves.Remove(m);
         }
     }
 }

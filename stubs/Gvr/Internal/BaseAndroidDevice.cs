@@ -1,7 +1,7 @@
 // Stand-in for the Google VR SDK's Gvr.Internal.BaseAndroidDevice (GVR Unity SDK 1.x; not on NuGet), holding
 // what the SDK keeps in its VR device base: the calls a device implements, the profile, head and eye poses,
 // eye projections and viewports, and event flags. ComputeEyesFromProfile works the eyes out from the profile
-// alone: poses half the lens separation apart, frustums from the field of view, side-by-side viewports.
+// alone: frustums from the field of view, side-by-side viewports.
 using System;
 using UnityEngine;
 
@@ -55,10 +55,6 @@ namespace Gvr.Internal
 
         protected void ComputeEyesFromProfile()
         {
-            float half = Profile.viewer.lenses.separation / 2;
-            leftEyePose.SetRightHanded(Translation(-half));
-            rightEyePose.SetRightHanded(Translation(half));
-
             GvrProfile.MaxFOV fov = Profile.viewer.maxFOV;
             float[] lens = { -Tan(fov.outer), Tan(fov.upper), Tan(fov.inner), -Tan(fov.lower) };
             float[] noLens = new float[4];
@@ -74,13 +70,6 @@ namespace Gvr.Internal
         }
 
         static float Tan(float degrees) { return (float)Math.Tan(degrees * Math.PI / 180); }
-
-        static Matrix4x4 Translation(float x)
-        {
-            Matrix4x4 m = Matrix4x4.identity;
-            m[0, 3] = x;
-            return m;
-        }
 
         // OpenGL-style perspective projection from the tangents of the four sides (near 1, far 1000).
         static Matrix4x4 Frustum(float left, float right, float bottom, float top)
