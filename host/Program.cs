@@ -64,6 +64,7 @@ public static class FirstScene
         new GameObject("FocusManager").AddComponent<FocusManager>();
         new GameObject("ExecutionManager").AddComponent<ExecutionManager>();
         new GameObject("DELocalManager").AddComponent<DELocalManager>();
+        new GameObject("PhotoCacheManager").AddComponent<PhotoCacheManager>();
         GameObject actionBar = new GameObject("ActionBarDispatcher");
         actionBar.AddComponent<Canvas>();
         actionBar.AddComponent<ActionBarDispatcher>();

@@ -69,10 +69,10 @@ public class RequestGetFileTask<T> : BaseTask<T>
                 String fileContent = RequestGetFileTask<T>.loadLocalFile(mDstFile);
                 T retObject = default(T);
                 if(!mUseCommonParser) {
-                    JsonParseHelper.doParseJson<T>(fileContent, mUseConverter);
+                    retObject = JsonParseHelper.doParseJson<T>(fileContent, mUseConverter);
                 }
                 else {
-                    JsonParseHelper.doParseCommonJson<T>(fileContent, mUseConverter);
+                    retObject = JsonParseHelper.doParseCommonJson<T>(fileContent, mUseConverter);
                 }
                 return retObject;
 

@@ -74,6 +74,22 @@ public class AndroidTests : SceneTest
     }
 
     [Fact]
+    public void PricedAlbumIsRefusedWhileUnpaid()
+    {
+        DELocalManager manager = Start(true);
+        CmsProductPriceInfo price = new CmsProductPriceInfo {
+            productId = 78, prices = new List<CmsProductPriceInfoPricesItem> { new CmsProductPriceInfoPricesItem { price = 500, currencyId = 1 } }
+        };
+
+        Assert.Equal(Androidispacher.RET_CREATE_DOWNLOAD_FETCHURL_ERROR,
+            NativeInterfaceHelper.getInstance().createVideoTask(price, "Snail", 78, 738, 3, "", ""));
+        Poll();
+
+        Assert.Equal(new[] { Androidispacher.RET_CREATE_DOWNLOAD_FETCHURL_ERROR }, createCodes);
+        Assert.Empty(manager.getDownloadLists());
+    }
+
+    [Fact]
     public void PauseResumeDeleteChangeTaskState()
     {
         DELocalManager manager = Start(true);
@@ -138,8 +154,8 @@ public class AndroidTests : SceneTest
         NativeInterfaceHelper helper = NativeInterfaceHelper.getInstance();
 
         List<VideoInfoObject> localVideos = helper.getLocalVideos();
-        Assert.Equal(new[] { "alps_360" }, localVideos.Where(v => StereoMode.isPanorama(v.mode)).Select(v => v.vName));
-        Assert.Equal(new[] { "news", "race_lr" }, localVideos.Where(v => !StereoMode.isPanorama(v.mode)).Select(v => v.vName));
+        Assert.Equal(new[] { "alps_360.mp4" }, localVideos.Where(v => StereoMode.isPanorama(v.mode)).Select(v => v.vName));
+        Assert.Equal(new[] { "news.mp4", "race_lr.mp4" }, localVideos.Where(v => !StereoMode.isPanorama(v.mode)).Select(v => v.vName));
         Assert.Equal(new[] { "city_360", "room_360_tb" }, helper.getLocalPanoImage().Select(p => p.title));
         Assert.Equal(new[] { "beach_lr" }, helper.getLocal3DImage().Select(p => p.title));
         Assert.Equal(4, helper.getLocalImage().Count);

@@ -277,4 +277,19 @@ public class DataTests : SceneTest
         Assert.Equal((-1, "Download File Error"), (reply.rtn, reply.errMsg));
         Assert.Null(reply.data);
     }
+
+    [Fact]
+    public void CachedRequestIsAnsweredFromItsCacheFileWhenTheServerCannotBeReached()
+    {
+        Func<string, string> requestUrl = link => link + "&start=0&rows=100&" + CmsCommonInfoHelper.getCMSUrlParameterString(false);
+        string link = Cms.BaseUrl + "hotwords/4001?sort=common";
+        Data<CmsVideoCatalogList>(c => Proxy.requestHotWordsDetailList(link, c));
+        using Socket closed = ClosedPort();
+        string unreachable = At(closed, "/api/v1/hotwords/4001?sort=common");
+        RestHttpCache cache = RestHttpCache.ShareInstance();
+        File.Copy(cache.getFileCachePath(requestUrl(link)), cache.getFileCachePath(requestUrl(unreachable)));
+
+        CmsVideoCatalogList cached = Data<CmsVideoCatalogList>(c => Proxy.requestHotWordsDetailList(unreachable, c));
+        Assert.Equal(new[] { 1001, 1002, 1006, 1007 }, cached.list.Select(m => m.albumId));
+    }
 }

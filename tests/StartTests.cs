@@ -174,20 +174,24 @@ public class StartTests : SceneTest
     {
         FirstScene.Create(false);
         LanguageTool text = LanguageTool.Instance;
-        foreach (var c in new[] { (10000, "SceneLoader_AddedToCacheQueue", ""), (10001, "SceneLoader_BoxStorageLack", ""),
-            (10002, "SceneLoader_TaskAllocatedAlready", ""), (10004, "SceneLoader_TaskAllocateFailed", ""),
-            (30005, "SceneLoader_DownLoadError", "30005]") })
+        foreach (var c in new[] { (10000, "SceneLoader_AddedToCacheQueue"), (10001, "SceneLoader_BoxStorageLack"),
+            (10002, "SceneLoader_TaskAllocatedAlready"), (10004, "SceneLoader_TaskAllocateFailed") })
         {
             Send("Androidispacher notifyDownloadErrorCallback " + c.Item1);
-            Assert.Equal(text.GetValue(c.Item2) + c.Item3, ToastText());
+            Assert.Equal(text.GetValue(c.Item2), ToastText());
         }
-        foreach (var c in new[] { (101, "SceneLoader_PlayInfoError", ""), (-609, "LoginFaileTips", ""),
-            (-608, "SceneLoader_PlayInfoError", ""), (30003, "SceneLoader_NetError", ""), (7, "SceneLoader_PlayError", "7]") })
+        Send("Androidispacher notifyDownloadErrorCallback 30014");
+        Assert.Equal("Download error [30014]", ToastText());
+        foreach (var c in new[] { (101, "SceneLoader_PlayInfoError"), (-609, "LoginFaileTips"),
+            (-608, "SceneLoader_PlayInfoError"), (30003, "SceneLoader_NetError") })
         {
             SceneLoader.Instance.onPlayStateCallback(c.Item1);
             EditorLoop.Tick();
-            Assert.Equal(text.GetValue(c.Item2) + c.Item3, ToastText());
+            Assert.Equal(text.GetValue(c.Item2), ToastText());
         }
+        SceneLoader.Instance.onPlayStateCallback(555);
+        EditorLoop.Tick();
+        Assert.Equal("Playback error [555]", ToastText());
         SceneLoader.Instance.onPlayStateCallback(1000);
         Assert.True(SceneLoader.Instance.CheckPlayingVideo());
         SceneLoader.Instance.onPlayStateCallback(1001);

@@ -32,6 +32,7 @@ namespace com.pelbefen.vrlauncher.manager
         public const int RET_CREATE_DOWNLOAD_SUCCESS = 10000;
         public const int RET_CREATE_DOWNLOAD_ALREADY_EXIST = 10002;
         public const int RET_CREATE_DOWNLOAD_JSON_ERROR = 10003;
+        public const int RET_CREATE_DOWNLOAD_FETCHURL_ERROR = 10006;
 
         // Replies of resumeDownloadTask: 0 goes on, 4 the task is not there (download again).
         public const int RESUME_OK = 0;
@@ -136,6 +137,10 @@ namespace com.pelbefen.vrlauncher.manager
             JObject video = Parse(json);
             if (video == null)
                 return Created(RET_CREATE_DOWNLOAD_JSON_ERROR);
+            // Billing answers unpaid: the download address of a priced album cannot be had.
+            JArray prices = Parse(priceJson)?["prices"] as JArray;
+            if (prices != null && prices.Any(p => p.Value<int?>("price") > 0))
+                return Created(RET_CREATE_DOWNLOAD_FETCHURL_ERROR);
             JObject userData = new JObject {
                 { "albumnId", Int(video, "albumId") }, { "videoId", Int(video, "videoId") }, { "mode", Int(video, "mode") },
                 { "poster", Str(video, "poster") }, { "mSubTitleInfos", Str(video, "subtitles") }, { "udid", "" }
@@ -285,7 +290,7 @@ namespace com.pelbefen.vrlauncher.manager
         {
             var list = Files(MoviesPath, ".mp4", ".mkv", ".mov", ".avi", ".3gp", ".mpg", ".rmvb", ".flv", ".wmv", ".dts", ".m4v", ".rmf", ".ts")
                 .Select(f => new JObject {
-                    { "vName", Path.GetFileNameWithoutExtension(f) }, { "vType", 0 }, { "videoPath", f }, { "postUrl", "" },
+                    { "vName", Path.GetFileName(f) }, { "vType", 0 }, { "videoPath", f }, { "postUrl", "" },
                     { "albumnId", "" }, { "sVid", Path.GetFileName(f) }, { "mode", StereoModeOf(f) }, { "subId", "" }
                 });
             return new JArray(list).ToString(Formatting.None);
