@@ -214,6 +214,9 @@ public class AppDownloadingListManager : FocusGroup
 
 	public override void OnFocusMenuClick(GameObject focusItem)
 	{
+		List<MenuButton> menus = new List<MenuButton>();
+		menus.Add(new MenuButton("删除", onMenuDeleteClick));
+		SceneLoader.Instance.LoadMenu(menus, false);
 	}
 
 	private void onMenuDeleteClick(GameObject sender){

@@ -223,7 +223,7 @@ public class HomeCtrl : FocusGroup {
 
     public void gotoLocalVideoTab()
     {
-
+        loadSecondaryScene(1, 1);
     }
 
     private void loadSecondaryScene(int indexTypeToLoad, int extra) {

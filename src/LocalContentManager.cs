@@ -210,6 +210,10 @@ public class LocalContentManager : BaseContentController {
 					videoInfo.videoPath,
 					videoInfo.subId,videoInfo.mode);
 			}
+			else
+			{
+				SceneLoader.Instance.loadVideoDownloadList();
+			}
 		}
 		else if (mCurPosition == 2 || mCurPosition == 3)
 		{

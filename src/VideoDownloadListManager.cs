@@ -228,6 +228,9 @@ public class VideoDownloadListManager : FocusGroup
     /// <param name="focusItem"></param>
     public override void OnFocusMenuClick(GameObject focusItem)
     {
+        List<MenuButton> menus = new List<MenuButton>();
+        menus.Add(new MenuButton("删除", onMenuDeleteClick));
+        SceneLoader.Instance.LoadMenu(menus, true);
     }
     /// <summary>
     /// 7.# 处理菜单键后的回调,删除

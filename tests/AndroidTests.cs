@@ -93,9 +93,11 @@ public class AndroidTests : SceneTest
     public void PauseResumeDeleteChangeTaskState()
     {
         DELocalManager manager = Start(true);
-        NativeInterfaceHelper.getInstance().createVideoTask(null, "Snail", 78, 738, 16, "", "");
+        NativeInterfaceHelper helper = NativeInterfaceHelper.getInstance();
+        helper.createVideoTask(null, "Snail", 78, 738, 16, "", "");
         Poll();
         int id = videos.Single().downloadId;
+        Assert.Equal((-1, 16), (helper.getLocalVideos()[0].vType, helper.getLocalVideos()[0].mode));
 
         manager.pauseDownloadTask(id);
         Assert.True(manager.getDownloadInfo("78", true).isPaused());
@@ -112,6 +114,7 @@ public class AndroidTests : SceneTest
         Assert.Empty(manager.getDownloadLists());
         Assert.Null(manager.getDownloadInfo("78"));
         Assert.Equal(ApkDownloadMgr.RESUME_NOT_EXIST, manager.resumeDownloadTask(id));
+        Assert.DoesNotContain(helper.getLocalVideos(), v => v.vType < 0);
     }
 
     [Fact]

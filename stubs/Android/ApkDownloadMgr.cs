@@ -1,9 +1,9 @@
 // Stand-in for the Android (Java) side of the app, not rebuilt: the launcher's download manager
 // com.pelbefen.vrlauncher.manager.ApkDownloadMgr, with the methods the scripts call on it by name. It keeps in
-// memory the download tasks it is asked for (nothing is fetched: a task waits until paused, resumed or deleted),
-// the installed apps (none at start), play records and photo adjustments, and lists local videos and photos from
-// the files under <UNITY_DATA_ROOT>/sdcard/Movies and <UNITY_DATA_ROOT>/sdcard/Pictures. It installs and
-// launches nothing.
+// memory the download tasks it is asked for (nothing is fetched: a task waits until paused, resumed or deleted;
+// billing answers unpaid, so a priced video is refused), the installed apps (none at start), play records and photo
+// adjustments, and lists local videos and photos from the files under <UNITY_DATA_ROOT>/sdcard/Movies and
+// <UNITY_DATA_ROOT>/sdcard/Pictures. It installs and launches nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -286,13 +286,17 @@ namespace com.pelbefen.vrlauncher.manager
             return Directory.GetFiles(folder).Where(f => extensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f);
         }
 
+        // Led by one LOCAL_FRAME entry (vType -1, 2D) while any video download task exists: the tile of the download list.
         public string getLocalVideoList()
         {
-            var list = Files(MoviesPath, ".mp4", ".mkv", ".mov", ".avi", ".3gp", ".mpg", ".rmvb", ".flv", ".wmv", ".dts", ".m4v", ".rmf", ".ts")
+            var frame = tasks.Any(t => t.type == TYPE_VIDEO) ? new[] { new JObject {
+                    { "vName", "" }, { "vType", -1 }, { "videoPath", "" }, { "postUrl", "" }, { "albumnId", "" }, { "sVid", "" },
+                    { "mode", 16 }, { "subId", "" } } } : new JObject[0];
+            var list = frame.Concat(Files(MoviesPath, ".mp4", ".mkv", ".mov", ".avi", ".3gp", ".mpg", ".rmvb", ".flv", ".wmv", ".dts", ".m4v", ".rmf", ".ts")
                 .Select(f => new JObject {
                     { "vName", Path.GetFileName(f) }, { "vType", 0 }, { "videoPath", f }, { "postUrl", "" },
                     { "albumnId", "" }, { "sVid", Path.GetFileName(f) }, { "mode", StereoModeOf(f) }, { "subId", "" }
-                });
+                }));
             return new JArray(list).ToString(Formatting.None);
         }
 
