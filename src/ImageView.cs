@@ -18,19 +18,16 @@ public class ImageView : MonoBehaviour
 
 	/// <summary>
 	/// How the image fits its surface (PanoramicSphere asks for KeepAspectRatioAndFit). The
-	/// texture covers the whole mesh in every mode.
+	/// texture covers the whole mesh.
 	/// </summary>
 	public enum ScaleMode
 	{
-		StretchToFill,
-		ScaleAndCrop,
 		KeepAspectRatioAndFit
 	}
 
 	private const string APP_ICON_PATH = "Preset3DIcon/General";
 
 	public int mode = StereoMode.DEFAULT;
-	public ScaleMode scaleMode = ScaleMode.StretchToFill;
 	public string mUrl;
 
 	private int mRequestTaskId = DataSourceProxy.INVALID_TASK_ID;
@@ -63,7 +60,6 @@ public class ImageView : MonoBehaviour
 
 	public void setDisplay (string url, ScaleMode scaleMode, bool isPoster, OnDisplayed onDisplayed)
 	{
-		this.scaleMode = scaleMode;
 		setDisplay (url, StereoMode.DEFAULT, isPoster, onDisplayed);
 	}
 
@@ -86,7 +82,6 @@ public class ImageView : MonoBehaviour
 	public void setDisplayLocal (string path, ScaleMode scaleMode, bool isPoster, OnDisplayed onDisplayed)
 	{
 		BoxLog.debug ("setDisplayLocal path=" + path + ",scaleMode=" + scaleMode + ",isPoster=" + isPoster);
-		this.scaleMode = scaleMode;
 		load (path, true, StereoMode.DEFAULT, onDisplayed);
 	}
 

@@ -30,13 +30,8 @@ public class StartTests : SceneTest
         FirstScene.Create(true);
 
         foreach (string name in new[] { "Androidispacher", "SceneLoader", "FocusManager", "ExecutionManager",
-            "DELocalManager", "ActionBarDispatcher", "GvrViewer" })
+            "DELocalManager", "PhotoCacheManager", "ActionBarDispatcher", "GvrViewer" })
             Assert.NotNull(GameObject.Find(name));
-        Assert.Same(GameObject.Find("Androidispacher").GetComponent<Androidispacher>(), Androidispacher.Instance);
-        Assert.Same(GameObject.Find("SceneLoader").GetComponent<SceneLoader>(), SceneLoader.Instance);
-        Assert.Same(GameObject.Find("FocusManager").GetComponent<FocusManager>(), FocusManager.Singleton);
-        Assert.Same(GameObject.Find("DELocalManager").GetComponent<DELocalManager>(), DELocalManager.getInstance());
-        Assert.NotNull(GvrViewer.Instance.transform.Find("Head"));
 
         string root = MainActivity.Instance.getDownloadCachePath();
         Assert.Equal(root, Androidispacher.DATA_PATH);

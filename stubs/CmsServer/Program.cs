@@ -71,12 +71,10 @@ namespace CmsServer
                 return found != null ? Ok(req, found.DeepClone()) : Fail(req, 1, "no app " + appId);
             });
 
-            // type=APP lists the apps (type 1), type=GAME the games (type 2), no type both.
+            // type=APP lists the apps (type 1).
             api.MapGet("/vrs/api/apps", (HttpRequest req) =>
             {
-                string kind = req.Query["type"];
-                IEnumerable<JsonObject> list = store.apps.OfType<JsonObject>()
-                    .Where(a => kind == null || (int)a["type"] == (kind == "GAME" ? 2 : kind == "APP" ? 1 : -1));
+                IEnumerable<JsonObject> list = store.apps.OfType<JsonObject>().Where(a => (int)a["type"] == 1);
                 return Ok(req, Store.Page(list, Q(req, "start", 0), Q(req, "rows", 20)));
             });
 
@@ -98,16 +96,14 @@ namespace CmsServer
                 return Ok(req, list);
             });
 
-            // Titles containing searchKey (any case), one section per kind; type=<section> keeps only that one filled.
+            // Titles containing searchKey (any case), one section per kind.
             api.MapGet("/vrs/api/search", (HttpRequest req) =>
             {
                 string key = req.Query["searchKey"];
-                string kind = req.Query["type"];
                 int start = Q(req, "start", 0), rows = Q(req, "rows", 20);
                 JsonObject result = new JsonObject();
                 Action<string, IEnumerable<JsonObject>> section = (name, items) => result[name] = Store.Page(items.Where(o =>
-                    (kind == null || kind == name) && !string.IsNullOrEmpty(key)
-                    && ((string)o["title"]).Contains(key, StringComparison.OrdinalIgnoreCase)), start, rows);
+                    !string.IsNullOrEmpty(key) && ((string)o["title"]).Contains(key, StringComparison.OrdinalIgnoreCase)), start, rows);
                 IEnumerable<JsonObject> albums = store.albums.OfType<JsonObject>(), apps = store.apps.OfType<JsonObject>();
                 section("ALBUM", albums.Where(a => !(bool)a["light"]));
                 section("LIGHTALBUM", albums.Where(a => (bool)a["light"]));
@@ -231,12 +227,6 @@ namespace CmsServer
             });
 
             api.MapGet("/images/{**path}", () => Results.Bytes(Png, "image/png"));
-            api.MapGet("/files/{**path}", () => Results.Bytes(new byte[64], "application/octet-stream"));
-            app.MapFallback("{**path}", (HttpRequest req) =>
-            {
-                string path = req.Path.Value.ToLowerInvariant();
-                return path.EndsWith(".png") || path.EndsWith(".jpg") || path.EndsWith(".jpeg") ? Results.Bytes(Png, "image/png") : Results.NotFound();
-            });
         }
 
         static int Q(HttpRequest req, string key, int fallback)

@@ -49,7 +49,6 @@ namespace UnityEngine
         }
 
         public static string temporaryCachePath { get { return Folder("cache"); } }
-        public static string persistentDataPath { get { return Folder("files"); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         // No screen is rendered, so there is nothing to capture.

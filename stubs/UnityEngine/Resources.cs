@@ -19,7 +19,6 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public override string ToString() { return text; }
     }
 
     public static class Resources

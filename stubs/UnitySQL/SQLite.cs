@@ -1,12 +1,9 @@
 // Stand-in for the UnitySQL SQLite helper (UnitySQL.SQLite; not on NuGet): one database file, named by
-// SetDbName (a full path as PlayRecordHelper passes it; a bare name goes under Application.persistentDataPath),
-// runs the SQL as given through Microsoft.Data.Sqlite on one connection kept open (the scripts bind no
-// parameters: QueryAsReader is always given null).
+// SetDbName (a full path, as PlayRecordHelper passes it), runs the SQL as given through Microsoft.Data.Sqlite
+// on one connection kept open (the scripts bind no parameters: QueryAsReader is always given null).
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using Microsoft.Data.Sqlite;
-using UnityEngine;
 
 namespace UnitySQL
 {
@@ -19,7 +16,7 @@ namespace UnitySQL
         {
             if (connection != null) connection.Dispose();
             connection = null;
-            dbPath = Path.IsPathRooted(name) ? name : Path.Combine(Application.persistentDataPath, name);
+            dbPath = name;
         }
 
         SqliteCommand Command(string sql)
