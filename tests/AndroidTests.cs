@@ -96,7 +96,8 @@ public class AndroidTests : SceneTest
         helper.createVideoTask(null, "Snail", 78, 738, 16, "", "");
         Poll();
         int id = videos.Single().downloadId;
-        Assert.Equal((-1, 16), (helper.getLocalVideos()[0].vType, helper.getLocalVideos()[0].mode));
+        VideoInfoObject frame = helper.getLocalVideos()[0];
+        Assert.Equal((-1, 16), (frame.vType, frame.mode));
 
         manager.pauseDownloadTask(id);
         Assert.True(manager.getDownloadInfo("78", true).isPaused());
