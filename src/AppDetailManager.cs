@@ -352,9 +352,11 @@ public class AppDetailManager : FocusGroup
 		if ("1".Equals(errorCode))
 		{
 			message = title + LanguageTool.Instance.GetValue("AppDetailManager_InstallSuccess");
-			mDownloadInfo = null;
-			installState = 9;
-			SetDownloadState();
+			if (mBoxApkItemInfo != null && package == mBoxApkItemInfo.packageName) {
+				mDownloadInfo = null;
+				installState = 9;
+				SetDownloadState();
+			}
 		}
 		else if ("-1".Equals(errorCode))
 		{

@@ -24,7 +24,7 @@ public class AppDownloadingListManager : FocusGroup
 		downloadingList.Clear();
 
 		foreach (APKDownloadInfo item in info) {
-			if (item.downloadType == downloadType && item.state!=9) {
+			if (item.downloadType == downloadType && item.state!=9 && !"com.pelbefen.boxlauncher".Equals(item.pkgName)) {
 				downloadingList.Add (item);
 			}
 		}
@@ -167,6 +167,7 @@ public class AppDownloadingListManager : FocusGroup
 			break;
 		case 1:
 			string showInstallingMsg = LanguageTool.Instance.GetValue ("AppDetailManager_Installing");
+			Toast.showToast (showInstallingMsg , 1, false);
 			break;
 		case 2:
 			string showInnerStorageLackMsg = LanguageTool.Instance.GetValue ("AppDetailManager_InnerStorageLack");

@@ -27,9 +27,9 @@ public class AppImageViewer : MonoBehaviour
     public Sprite commonCircle;
     public int msPageNum = 5;
     /// <summary>
-    /// Up to three page objects, destroyed on rebuild and on destroy.
+    /// The five ring items, destroyed on rebuild and on destroy.
     /// </summary>
-    GameObject[] pages = new GameObject[3];
+    GameObject[] pages = new GameObject[5];
     float anitime = 0.5f;
     bool animationEnd = true;
 
@@ -66,6 +66,7 @@ public class AppImageViewer : MonoBehaviour
         for (var i = 0; i < 5; i++) 
         {
             var go = Instantiate(Resources.Load("Prefab/AnnulusGameScrshot")) as GameObject;
+            pages[i] = go;
             go.transform.parent = transform;
             go.transform.FindChild("AppGalleryItem").localScale = new Vector3(width / 2f, height / 2f, 1f);
             go.transform.localEulerAngles = new Vector3(0, 72 * i, 0);

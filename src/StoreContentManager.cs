@@ -32,7 +32,7 @@ public class StoreContentManager : BaseContentController {
 
                 ApkListAdapter<CmsContextItem> apkadapter1 = new ApkListAdapter<CmsContextItem>(data[0].contents);
                 mCoverFlowList[0].setAdapter(apkadapter1);
-                ApkListAdapter<CmsContextItem> apkadapter2 = new ApkListAdapter<CmsContextItem>(data[1].contents);
+                ApkListAdapter<CmsContextItem> apkadapter2 = new ApkListAdapter<CmsContextItem>(data.Count > 1 ? data[1].contents : new List<CmsContextItem>());
                 mCoverFlowList[1].setAdapter(apkadapter2);
                 FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
             }else{

@@ -70,8 +70,8 @@ public class StoreDetailScrollview : FocusGroup
             if (mAppImageViewer == null)
             {
                 mAppImageViewer = mBrowseImage.GetComponent<AppImageViewer>();
-                mAppImageViewer.SetImageList(appId,currIndex);
             }           
+            mAppImageViewer.SetImageList(appId,currIndex);
             isInBigImageView = true;
             for (int i = 0; i < DEFINE_COUNT; i++)
             {

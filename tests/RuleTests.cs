@@ -172,6 +172,21 @@ public class RuleTests : SceneTest
         Assert.Equal(0, records[0].compareTo(records[1]));
     }
 
+    // ---- store (job 28) ----
+
+    [Fact]
+    public void AppDetailKeepsItsDownloadWhenAnotherAppInstalls()
+    {
+        FirstScene.Create(false);
+        var detail = new GameObject("AppDetail").AddComponent<AppDetailManager>();
+        detail.setAppInfo(new BoxApkInfo { packageName = "com.example.archery" }, "12");
+        FieldInfo download = typeof(AppDetailManager).GetField("mDownloadInfo", BindingFlags.NonPublic | BindingFlags.Instance);
+        var finished = new APKDownloadInfo { state = 3 };
+        download.SetValue(detail, finished);
+        detail.notifyAppInstallState("com.example.other", "1", "Other.apk");
+        Assert.Same(finished, download.GetValue(detail));
+    }
+
     // ---- downloads (jobs 28, 29, 31) ----
 
     [Fact]
