@@ -110,7 +110,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
             else if (o.GetType() == typeof(CmsModuleInfoItem))
             {
                 CmsModuleInfoItem cmsModuleInfoItem = (CmsModuleInfoItem)o;
-                if (cmsModuleInfoItem.contents != null && cmsModuleInfoItem.contents[0] != null)
+                if (cmsModuleInfoItem.contents != null && cmsModuleInfoItem.contents.Count > 0 && cmsModuleInfoItem.contents[0] != null)
                 {
                     convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(cmsModuleInfoItem.contents[0], DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
 

@@ -702,7 +702,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
         else
         {
             BoxLog.debug("mPlayRecord != null   mPlayRecord.getPlayResolution() = " + mPlayRecord.getPlayResolution() + string.Empty);
-            if (mPlayRecord.getPlayResolution () == PlayerContants.NORMAL_VOD_720_URL)
+            if ((mPlayRecord.getPlayResolution () == PlayerContants.NORMAL_VOD_720_URL && mRealPlayUrlInfo.getCurrent720P () != null) || mRealPlayUrlInfo.getCurrent1080P () == null)
             {
                 mDefintionType = PlayerContants.NORMAL_VOD_720_URL;
                 mCurrentSourceUrl = mRealPlayUrlInfo.getCurrent720P();

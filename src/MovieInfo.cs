@@ -92,7 +92,7 @@ public class MovieInfo : IResourceInfo
 		} else if (this.score.Length == 1) {
 			this.score += ".0";
 		} else if (this.score.Length == 2 || this.score.Length > 3) {
-			throw new Exception ("score lenght is wrong because the score is " + this.score);
+			this.score = float.Parse (this.score).ToString ("0.0");
 		}
 		
 		return this.score;

@@ -71,7 +71,7 @@ public class PlayRecordHelper
 	    db.Execute(sql);
 	}	
 
-	public PlayRecordHelper Instance()
+	public static PlayRecordHelper Instance()
 	{
 		if(mInstance == null)
 		{

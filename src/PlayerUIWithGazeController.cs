@@ -747,6 +747,7 @@ public class PlayerUIWithGazeController : MediaPlayerController
         }
         if (System.Math.Abs(lastSeekTime - DateTimeExtensions.currentTimeMillis()) < 1500)
         {
+            mIsKeyDown = false;
             return;
         }
         if (mIsKeyDown && mIPlayerInterface != null)

@@ -65,7 +65,7 @@ public class UrlsManager
 					BoxLog.debug("getHuashuUrl result = "+cdnUrl+"rtn = "+rtn);
 					onGotCDN(rtn,definition,realPlayUrlInfo,realPlayableUrl,avaliable,completion);
 				}
-				break;
+				continue;
 
 			}
 

@@ -539,6 +539,7 @@ public class VideoDetailsManager : FocusGroup {
         if (isDownloading)
         {
             SceneLoader.Instance.setDestoryDwonloadTip();
+            this.isDownloading = false;
             if (currentDownloadInfo != null)
             {
                 DELocalManager.getInstance().deleteDownloadTask((int)currentDownloadInfo.downloadId);

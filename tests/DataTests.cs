@@ -179,6 +179,12 @@ public class DataTests : SceneTest
         RealPlayUrlInfo huaShu = PlayUrls(1007, 10071);
         Assert.Equal(new[] { Media("1007/10071_720P_hs.mp4") }, huaShu.getP720List());
         Assert.False(huaShu.has1080Redition());
+
+        RealPlayUrlInfo both = new RealPlayUrlInfo();
+        bool complete = false;
+        new UrlsManager().transformPlayableUrl(Gslb(1007, 10071).getItemList().Concat(Gslb(1001, 10011).getItemList()).ToList(), both, () => { }, () => complete = true);
+        Assert.True(Frames.Until(() => complete, 20));
+        Assert.Equal(3, both.getP720List().Count);
     }
 
     [Fact]

@@ -1,7 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using BriviVia;
 using com.pelbefen.vrlauncher;
 using com.pelbefen.vrlauncher.manager;
 using Download.Data;
@@ -9,6 +16,7 @@ using Download.Interface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 11: the rules inside the screens (jobs 23-34) that need no prefab.
@@ -73,6 +81,19 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void ModuleItemWithNoContentsGetsItsTitleWithoutAPoster()
+    {
+        Transform item = new GameObject("Item").transform;
+        GameObject quad = new GameObject("Quad");
+        quad.AddComponent<MeshRenderer>();
+        quad.AddComponent<ImageView>().transform.parent = item;
+        new GameObject("Title").AddComponent<TextMesh>().transform.parent = item;
+        var module = new CmsModuleInfoItem { title = "Cinema", contents = new List<CmsContextItem>() };
+        new HomeMovieAdapter<CmsModuleInfoItem>(new List<CmsModuleInfoItem> { module }).fillData(item, 0);
+        Assert.Equal("Cinema", item.FindChild("Title").GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
     public void GetStr2CountsChineseCharactersTwiceAndCutsWithTheEnding()
     {
         Assert.Equal("abc", BaseAdapter.getStr2("abc", 8, "..."));
@@ -86,7 +107,7 @@ public class RuleTests : SceneTest
     // ---- video detail (job 25) ----
 
     [Fact]
-    public void ScoreDefaultsTo65GainsADecimalAndRejectsOtherLengths()
+    public void ScoreDefaultsTo65AndShowsOneDecimal()
     {
         foreach (string none in new[] { null, "", "0", "0.0" })
         {
@@ -94,8 +115,30 @@ public class RuleTests : SceneTest
         }
         Assert.Equal("7.0", new MovieInfo { score = "7" }.getScore());
         Assert.Equal("8.3", new MovieInfo { score = "8.3" }.getScore());
-        Assert.ThrowsAny<Exception>(() => new MovieInfo { score = "10" }.getScore());
-        Assert.ThrowsAny<Exception>(() => new MovieInfo { score = "7.15" }.getScore());
+        Assert.Equal("10.0", new MovieInfo { score = "10" }.getScore());
+        Assert.Equal("7.2", new MovieInfo { score = "7.16" }.getScore());
+    }
+
+    [Fact]
+    public void CancelledDownloadTipLetsTheNextClickDownload()
+    {
+        FirstScene.Create(true);
+        Androidispacher.Instance.RequestLogin();
+        VideoDetailsManager details = new GameObject("Details").AddComponent<VideoDetailsManager>();
+        DownloadButton button = new GameObject("Download").AddComponent<DownloadButton>();
+        button.buttonImage = new GameObject("ProgressImage").AddComponent<Image>();
+        button.buttonAni = button.gameObject.AddComponent<Animation>();
+        button.label = new GameObject("ProgressText").AddComponent<Text>();
+        var movie = new BoxMoviewDetailInfo { albumId = 1001, title = "Ocean Voyage", films = new List<VideoItem> { new VideoItem { videoId = 10011 } } };
+        foreach (var field in new (string, object)[] { ("downloadButton", button), ("movieDetailInfo", movie), ("mProductPriceInfo", new CmsProductPriceInfo()) })
+            typeof(VideoDetailsManager).GetField(field.Item1, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(details, field.Item2);
+
+        details.OnDownloadClick(null);
+        Assert.True(SceneLoader.Instance.getIsLoadDownloading());
+        Assert.True(details.OnBackPress());
+        Assert.False(SceneLoader.Instance.getIsLoadDownloading());
+        details.OnDownloadClick(null);
+        Assert.True(SceneLoader.Instance.getIsLoadDownloading());
     }
 
     static CmsProductPriceInfo Prices(params int[] currencies)
@@ -153,6 +196,65 @@ public class RuleTests : SceneTest
             Assert.Equal(m <= 3, StereoMode.is3DMode(m));
             Assert.Equal((m >= 4 && m <= 7) || m == 17, StereoMode.isPanorama(m));
         }
+    }
+
+    [Fact]
+    public void VideoSizeMessagesKeepOneDecodeLoopAndOneTextureAndTextureInfoReachesItsListener()
+    {
+        BriviVia.MediaPlayer player = new GameObject("Player").AddComponent<BriviVia.MediaPlayer>();
+        var looper = (EventLooper)typeof(BriviVia.MediaPlayer).GetField("mEventLooper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+        Texture available = null;
+        player.setOnVideoTextureAvailableListener((p, texture) => available = texture);
+        looper.gameObject.SendMessage("postEventFromNative", "{\"what\":5,\"ext1\":4,\"ext2\":2}");
+        Texture2D first = player.getVideoTexture();
+        looper.gameObject.SendMessage("postEventFromNative", "{\"what\":5,\"ext1\":8,\"ext2\":4}");
+        EditorLoop.Tick();
+        var decoding = (System.Collections.IList)typeof(MonoBehaviour).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+        Assert.Equal(1, decoding.Count);
+        Assert.True(first == null);
+        looper.gameObject.SendMessage("postEventFromNative", "{\"what\":200,\"ext1\":706,\"ext2\":0}");
+        Assert.Same(player.getVideoTexture(), available);
+    }
+
+    [Fact]
+    public void MediaServerCommandsGoOutOnceEachInOrderAndAnswerOffTheFrame()
+    {
+        new GameObject("EventLooper").AddComponent<EventLooper>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        Task.Run(() =>
+        {
+            using TcpClient client = listener.AcceptTcpClient();
+            NetworkStream stream = client.GetStream();
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            for (string line; (line = reader.ReadLine()) != null;)
+            {
+                if (!line.StartsWith("GET ")) continue;
+                string url = line.Split(' ')[1];
+                requests.Enqueue(url);
+                byte[] body = Encoding.UTF8.GetBytes(url.StartsWith("/getVodErrorInfo") ? "{\"ret\":0,\"msg\":\"出错\",\"resp\":{\"vod_resp_code\":7}}" : "{}");
+                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json;charset=utf-8\r\nContent-Length: " + body.Length + "\r\n\r\n"));
+                stream.Write(body);
+            }
+        });
+        var service = new CommandService("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        service.setupCommandContext();
+        int errorCode = 0;
+        TimeSpan? answeredAt = null;
+        Stopwatch watch = Stopwatch.StartNew();
+        string[] urls = { "/playVodUrl?src_url=a", "/startDownload?src_url=a", "/getVodErrorInfo?src_url=a", "/getVodTaskInfo?src_url=a" };
+        service.sendCommand(new Command { commandUrl = urls[0], commandType = Command.PLAY_URL_CMD });
+        service.sendCommand(new Command { commandUrl = urls[1], commandType = Command.START_DOWNLOAD_CMD });
+        service.sendCommand(new Command { commandUrl = urls[2], commandType = Command.GET_VOD_ERROR_INFO, errorDelegate = code => errorCode = code });
+        service.sendCommand(new Command { commandUrl = urls[3], commandType = Command.GET_VOD_TASK_INFO, getVodTask = info => answeredAt = watch.Elapsed });
+
+        Assert.True(Frames.Until(() => answeredAt != null));
+        Assert.True(watch.Elapsed - answeredAt.Value < TimeSpan.FromMilliseconds(500));
+        Assert.Equal(7, errorCode);
+        Assert.Equal(urls, requests);
+        service.unsetupCommandContext();
+        listener.Stop();
     }
 
     [Fact]

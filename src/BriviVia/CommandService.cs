@@ -39,7 +39,9 @@ namespace BriviVia{
 						Thread.Sleep(1000);
 						continue;
 					}
-					command = mCommandQueue.Peek();
+					lock (mCommandQueue) {
+						command = mCommandQueue.Dequeue();
+					}
 					BoxLog.debug("command = " + command.commandUrl);
 					string request= buildHttpRequest(command.commandUrl);
 					BoxLog.debug("command request = " + request);
@@ -54,19 +56,19 @@ namespace BriviVia{
 							Loom.QueueOnMainThread(() => {
 								if (command.getVodTask != null) {
 									command.getVodTask(vodTaskInfo);
-									Thread.Sleep(1000);
 								}
 
 							});
+							Thread.Sleep(1000);
 
 						}
 
 					} else {
 						if (command.commandType != null && Command.PLAY_URL_CMD.Equals(command.commandType)) {
-							return;
+							continue;
 						}
 						if (responseString == null || !responseString.Contains("ret")) {
-							return;
+							continue;
 						}
 						CommandResponse commandResponse = LitJson.JsonMapper.ToObject<CommandResponse>(responseString);
 						if (commandResponse.ret == 0 && command.errorDelegate != null) {
@@ -92,7 +94,9 @@ namespace BriviVia{
 
 		public void sendCommand(Command command)
 		{
-			mCommandQueue.Enqueue(command);
+			lock (mCommandQueue) {
+				mCommandQueue.Enqueue(command);
+			}
 		}
 
 	

@@ -187,7 +187,7 @@ namespace BriviVia
         private Texture2D mVideoTexture;
 
         /// <summary>
-        /// Set to false by prepare and prepareAsync.
+        /// Set to false by prepare and prepareAsync, and to true when the texture-available info arrives.
         /// </summary>
         private bool mVideoTextureAvailable;
 
@@ -559,6 +559,7 @@ namespace BriviVia
                     // needs its native id; arg1 and arg2 are width and height, so 1920 and 1080
                     // give a 1920x1080 ARGB32 texture.
                     CreateTextureAndPassToPlugin(arg1, arg2);
+                    StopCoroutine("DecodeCoroutine");
                     StartCoroutine("DecodeCoroutine");
                     if (mOnVideoSizeChangedListener != null)
                     {
@@ -574,6 +575,15 @@ namespace BriviVia
                     if (arg1 != MEDIA_INFO_VIDEO_TRACK_LAGGING)
                     {
                         BoxLog.debug("Info (" + arg1 + "," + arg2 + ")");
+                    }
+
+                    if (arg1 == MEDIA_INFO_TEXTURE_VAILABLE)
+                    {
+                        mVideoTextureAvailable = true;
+                        if (mOnVideoTextureAvailableListener != null)
+                        {
+                            mOnVideoTextureAvailableListener(this, mVideoTexture);
+                        }
                     }
 
                     if (mOnInfoListener != null)
@@ -614,6 +624,10 @@ namespace BriviVia
         /// </summary>
         private void CreateTextureAndPassToPlugin(int width, int height)
         {
+            if (mVideoTexture != null)
+            {
+                Destroy(mVideoTexture);
+            }
             mVideoTexture = new Texture2D(width, height, TextureFormat.ARGB32, false);
             mVideoTexture.filterMode = FilterMode.Bilinear;
             mVideoTexture.Apply();

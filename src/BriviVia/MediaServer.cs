@@ -113,7 +113,7 @@ namespace BriviVia
             Command cmd = new Command();
             cmd.commandUrl = url;
             cmd.commandType = Command.PLAY_URL_CMD;
-            mCommandService.sendCommand(cmd);
+            getCommandService().sendCommand(cmd);
         }
 
 
@@ -157,7 +157,7 @@ namespace BriviVia
             cmd.commandUrl = finalUrl;
             cmd.commandType = Command.GET_VOD_TASK_INFO;
             cmd.getVodTask = onVodTaskInfoListener;
-            mCommandService.sendCommand(cmd);
+            getCommandService().sendCommand(cmd);
         }
 
         /**
@@ -178,6 +178,16 @@ namespace BriviVia
             BoxLog.debug("generateGetVodPlayInfoURL url=" + url + ", finalUrl=" + finalUrl);
 
             return finalUrl;
+        }
+
+        private CommandService getCommandService()
+        {
+            if (mCommandService == null)
+            {
+                mCommandService = new CommandService("127.0.0.1", runmit_vod_get_http_listen_port());
+                mCommandService.setupCommandContext();
+            }
+            return mCommandService;
         }
 
         private string GetMediaServerURLPrefix()
@@ -270,7 +280,7 @@ namespace BriviVia
             Command cmd = new Command();
             cmd.commandUrl = finalUrl;
             cmd.commandType = Command.STOP_DOWNLOAD_CMD;
-            mCommandService.sendCommand(cmd);
+            getCommandService().sendCommand(cmd);
             return true;
         }
 
@@ -282,7 +292,7 @@ namespace BriviVia
             Command cmd = new Command();
             cmd.commandUrl = finalUrl;
             cmd.commandType = Command.START_DOWNLOAD_CMD;
-            mCommandService.sendCommand(cmd);
+            getCommandService().sendCommand(cmd);
 
             return true;
         }
@@ -314,8 +324,9 @@ namespace BriviVia
             string finalUrl = generateStartVodTaskErrorInfoURL(url);
             Command cmd = new Command();
             cmd.commandUrl = finalUrl;
-            cmd.commandType = Command.START_DOWNLOAD_CMD;
-            mCommandService.sendCommand(cmd);
+            cmd.commandType = Command.GET_VOD_ERROR_INFO;
+            cmd.errorDelegate = listener;
+            getCommandService().sendCommand(cmd);
 
             return;
         }
@@ -351,7 +362,7 @@ namespace BriviVia
             Command cmd = new Command();
             cmd.commandUrl = finalUrl;
             cmd.commandType = Command.POST_STAT_INFO;
-            mCommandService.sendCommand(cmd);
+            getCommandService().sendCommand(cmd);
         }
 
     }

@@ -237,8 +237,7 @@ namespace BriviVia {
 	        RaycastHit hit;
 	        int mask = 1 << LayerMask.NameToLayer("movieUI");
 
-	        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out hit, 200.0f, mask)) {
-	            if (hit.collider != null) {
+	        if (Physics.Raycast(cameraTransform.position, cameraTransform.forward, out hit, 200.0f, mask) && hit.collider != null) {
 	                if (hit.collider.transform.name == "movieUITrigger") {
 	                    isFacingTrigger = true;
 	                    if (!isUIVisible && !isRmcSoundBarShown) {
@@ -262,14 +261,13 @@ namespace BriviVia {
 	                        }
 	                    }
 	                }
-	            } else {
+	        } else {
 	                isFacingTrigger = false;
 	                if (isUIVisible) {
 	                    if (!IsInvoking("HideControllerUI")) {
 	                        Invoke("HideControllerUI", 5);
 	                    }
 	                }
-	            }
 	        }
 	    }
 

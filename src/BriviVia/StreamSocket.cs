@@ -73,14 +73,14 @@ namespace BriviVia
 			MemoryStream mms = new MemoryStream();
 			do
 			{
-				c = this.mTheReader.Read();
+				c = this.mTheStream.ReadByte();
 				if (c != CR && c != -1)
 				{
 					mms.WriteByte((byte)c);
 				}
 				else if (c == CR)
 				{
-					this.mTheReader.Read(); // Skip the LF
+					this.mTheStream.ReadByte(); // Skip the LF
 				}
 			}
 			while (c != CR && c != -1); // Read the response header
@@ -95,7 +95,7 @@ namespace BriviVia
 			int count = 0;
 			while (count++ < contentLength)
 			{
-				c = this.mTheReader.Read();	/* read conent body */
+				c = this.mTheStream.ReadByte();	/* read conent body */
 				if(c == -1) //end of stream
 				{
 					return mms.ToArray();
