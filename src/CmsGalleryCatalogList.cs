@@ -11,7 +11,7 @@ public class CmsGalleryCatalogList
     public override string ToString()
     {
         return "total " + total + "  start  " + start + "  rows  " + rows +
-            "  length  " + length + "  list  " + list.Count;
+            "  length  " + length + "  list  " + (list == null ? 0 : list.Count);
 
     }
 }

@@ -36,7 +36,7 @@ public class GalleryContentManage : BaseContentController
                 return;
             }
 
-            List<CmsModuleInfoItem> mList = boxGalleryInfo.data;
+            List<CmsModuleInfoItem> mList = rtn == 0 && boxGalleryInfo != null ? boxGalleryInfo.data : null;
             mContentTabs[0].gameObject.transform.FindChild("LoadingModel").gameObject.SetActive(false);
             mContentTabs[1].gameObject.transform.FindChild("LoadingModel").gameObject.SetActive(false);
             if (mList != null && mList.Count > 0)

@@ -33,6 +33,7 @@ public class GalleryDetailPanel : MonoBehaviour {
 		if(showSequence != null){
 			showSequence.Kill();
 			showSequence = null;
+			this.transform.localPosition = new Vector3(this.transform.localPosition.x,positiony,this.transform.localPosition.z);
 		}
 		if(positiony < -1000){		
 			positiony = this.transform.localPosition.y;

@@ -65,7 +65,7 @@ public class GalleryImageScanner : FocusGroup
     /// <param name="focusItem">Focus item.</param>
     public override void OnFocusItemClick(GameObject focusItem)
     {
-        if (!isDisplayOnline)
+        if (!isDisplayOnline || mSwitchSequence != null)
         {
             return;
         }
@@ -664,7 +664,7 @@ public class GalleryImageScanner : FocusGroup
 		}
 		else if(operation.InfoKey == gazeItem)
 		{
-            if (isDisplayOnline || loopSequence == null)
+            if ((isDisplayOnline || loopSequence == null) && mSwitchSequence == null)
             {
                 isInfoVisible = !isInfoVisible;
                 showInfo(isInfoVisible);

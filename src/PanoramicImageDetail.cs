@@ -100,7 +100,8 @@ public class PanoramicImageDetail : FocusGroup
 		titleText.text = curInfo.title;
 		posterQuard.GetComponent<ImageView>().setDisplay(curInfo.image, 16, true, null);
 		float mb = curInfo.fileSize / 1024f / 1024f;
-		sizeText.text = mb > 1 ? mb.ToString().Substring(0, 4) + "M" : (curInfo.fileSize / 1024f).ToString().Substring(0, 3) + "K";
+		string mbText = mb.ToString(), kbText = (curInfo.fileSize / 1024f).ToString();
+		sizeText.text = mb > 1 ? mbText.Substring(0, Mathf.Min(4, mbText.Length)) + "M" : kbText.Substring(0, Mathf.Min(3, kbText.Length)) + "K";
 		tagText.text = string.Empty;
 		foreach (string s in curInfo.tags)
 		{
@@ -186,7 +187,8 @@ public class PanoramicImageDetail : FocusGroup
 		{
 			if (type == 4 && beankey.Equals(info.mId + string.Empty))
 			{
-				downloadButton.SetState(DownloadButton.DownloadState.Finish);
+				if (info.mId == infoList[currIndex].id)
+					downloadButton.SetState(DownloadButton.DownloadState.Finish);
 				string title = info.title;
 				title = Regex.Replace(title, @"(\.jpg|\.png|\.bmp|\.tif)$", string.Empty);
 				string downloadSuccess = LanguageTool.Instance.GetValue("VideoDownloadListManager_DownLoadSuccess");
@@ -360,6 +362,7 @@ public class PanoramicImageDetail : FocusGroup
     /// <param name="index"></param>
     private void onCurrIndexChanged(int index) {
         currIndex = index;
+        currentDownloadInfo = null;
         initData();    
     }
 

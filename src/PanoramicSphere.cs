@@ -144,12 +144,15 @@ public class PanoramicSphere : FocusGroup {
                         mPhotoInfoList.Add(photoInfoObject);
                     }
                 }
-                if (list.Count <= 1)
+                if (list == null || list.Count <= 1)
                 {
                     notSwitchList = true;
                 }
                 BoxLog.debug("picturUrlList mPhotoInfoList.Size:" + mPhotoInfoList.Count);
-                showCurrentImage();
+                if (currIndex < mPhotoInfoList.Count)
+                {
+                    showCurrentImage();
+                }
             }
         });
     }

@@ -151,6 +151,7 @@ public class PhotoCacheManager : MonoBehaviour
         if (localPath.EndsWith(".mpo") || localPath.EndsWith(".MPO"))
         {
             //MPO path skip
+            fetchDataFinish(url, IMAGE_DATA_FETCH_EMPTY, null, false);
         }
         else
         {

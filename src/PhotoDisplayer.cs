@@ -91,6 +91,10 @@ public class PhotoDisplayer : MonoBehaviour {
     {
         BoxLog.debug ("setDisplay url=" + url + ",mode=" + mode);
         if (url == null) {
+            if (renderer == null) {
+                renderer = this.GetComponent<Renderer> ();
+            }
+            cancelTask ();
             renderer.material.mainTexture = DefaultTexture;
             mUrl = url;
         }
@@ -99,6 +103,7 @@ public class PhotoDisplayer : MonoBehaviour {
             BoxLog.debug ("url " + url);
         } 
         if (mUrl != url) {
+            cancelTask ();
             mUrl = url;
             this.mode = mode;
             mRequestTaskId = DataSourceProxy.ShareInstance ().requestDownloadImage (mUrl, (int rtn, string errMsg, ImageInfo imageInfo) => {
@@ -163,7 +168,11 @@ public class PhotoDisplayer : MonoBehaviour {
         if (renderer == null) {
             renderer = this.GetComponent<Renderer> ();
         }
+        if (hasChangedTexture) {
+            UnityEngine.GameObject.DestroyImmediate (renderer.material.mainTexture);
+        }
         renderer.material.mainTexture = texture;
+        hasChangedTexture = false;
     }
 
     public void setDisplay (int mode, Texture2D texture)
@@ -256,10 +265,8 @@ public class PhotoDisplayer : MonoBehaviour {
 
     public void SetTexture (Texture2D texture, int mode)
     {
-        if (renderer == null) {
-            renderer = this.GetComponent<Renderer> ();
-        }
-        renderer.material.mainTexture = texture;
+        this.mode = mode;
+        setTexture (texture);
         addMeshItem ();
     }
 
@@ -323,11 +330,13 @@ public class PhotoDisplayer : MonoBehaviour {
                 setUVMesh (defaultTex);
             }
 
+            cancelTask ();
             renderer.material.mainTexture = defaultTex;
             mUrl = url;
         }
 
         if (mUrl != url || (mUrl == url && this.mode != mode)) {
+            cancelTask ();
             mUrl = url;
             mUrl = url;
             this.mode = mode;
@@ -386,9 +395,15 @@ public class PhotoDisplayer : MonoBehaviour {
     private void loadlocalImageData (string filepath, OnImageLoadFinish call = null)
     {
         if (filepath != null) {
-            DataSourceProxy.ShareInstance ().requestLoadLocalImage (filepath, (int rtn, string errMsg, ImageInfo imageInfo) =>
+            mRequestTaskId = DataSourceProxy.ShareInstance ().requestLoadLocalImage (filepath, (int rtn, string errMsg, ImageInfo imageInfo) =>
                 {
                     Debug.Log("loadlocalImageData " + filepath);
+                    if (rtn != 0 || imageInfo == null) {
+                        if (call != null) {
+                            call (this.gameObject, IMAGE_DATA_FETCH_EMPTY);
+                        }
+                        return;
+                    }
                     Texture2D tmpimage = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
                     if (Application.platform == RuntimePlatform.Android) {
                         tmpimage.LoadRawTextureData(imageInfo.imageData);
@@ -450,6 +465,7 @@ public class PhotoDisplayer : MonoBehaviour {
         }
         meshUV = new LRStereoProcessor.MeshUVItem ();
         meshUV.gameObject = this.gameObject;
+        mMeshUVItem = meshUV;
         meshUV.mesh = this.gameObject.GetComponent<MeshFilter> ().mesh;
         meshUV.textureOffset = textureOffset;
 
@@ -542,6 +558,7 @@ public class PhotoDisplayer : MonoBehaviour {
         }
         meshUV = new LRStereoProcessor.MeshUVItem ();
         meshUV.gameObject = this.gameObject;
+        mMeshUVItem = meshUV;
         meshUV.mesh = this.gameObject.GetComponent<MeshFilter> ().mesh;
         meshUV.textureOffset = textureOffset;
         BoxLog.debug ("setUVMesh stere=" + mode);

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using DataSource.HttpCache;
+using Debugger;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,6 +28,21 @@ public class ImageTests : SceneTest
         GameObject quad = new GameObject("Poster");
         quad.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Texture"));
         return quad.AddComponent<ImageView>();
+    }
+
+    static PhotoDisplayer NewPhotoDisplayer()
+    {
+        GameObject quad = new GameObject("Photo");
+        quad.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Texture"));
+        quad.AddComponent<MeshFilter>();
+        return quad.AddComponent<PhotoDisplayer>();
+    }
+
+    static bool HasStereoUVs(GameObject quad)
+    {
+        var items = (List<LRStereoProcessor.MeshUVItem>)typeof(LRStereoProcessor)
+            .GetField("mMeshItemList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return items.Any(item => ReferenceEquals(item.gameObject, quad));
     }
 
     static Texture Shown(Component view)
@@ -116,5 +134,48 @@ public class ImageTests : SceneTest
         Assert.Equal((PhotoCacheManager.IMAGE_DATA_FETCH_SUCC, false), (results[0].result, results[0].fromCache));
         Assert.Equal(CachedSize(url), (results[0].texture.width, results[0].texture.height));
         Assert.Equal((PhotoCacheManager.IMAGE_DATA_FETCH_SUCC, results[0].texture, true), results[1]);
+    }
+
+    [Fact]
+    public void PhotoDisplayerShowsOnlyItsLastUrlAndKeepsTheTexturesItIsGiven()
+    {
+        using Socket closed = DataTests.ClosedPort();
+        string poster = Cms.BaseUrl + "images/albums/1001/poster.png", unreachable = DataTests.At(closed, "/images/poster.png");
+        PhotoDisplayer photo = NewPhotoDisplayer();
+        photo.setDisplay(null);
+        Assert.Same(PhotoDisplayer.DefaultTexture, Shown(photo));
+
+        var earlier = new List<int>();
+        var results = new List<int>();
+        photo.setDisplay(unreachable, 16, (sender, result) => earlier.Add(result));
+        photo.setDisplay(poster, 16, (sender, result) => results.Add(result));
+        bool answered = false;
+        DataSourceProxy.ShareInstance().requestDownloadImage(unreachable, (rtn, errMsg, image) => answered = true);
+        Assert.True(Frames.Until(() => answered && results.Count == 1, 20));
+        EditorLoop.RunFor(0.5f);
+        Assert.Equal((PhotoDisplayer.IMAGE_DATA_FETCH_SUCC, 0), (results[0], earlier.Count));
+        Texture downloaded = Shown(photo);
+        Texture2D given = new Texture2D(12, 10);
+        photo.setDisplay(16, given);
+        UnityEngine.Object.Destroy(photo.gameObject);
+        EditorLoop.Tick(1f / 60f);
+        Assert.True(downloaded == null);
+        Assert.False(given == null);
+    }
+
+    [Fact]
+    public void PhotoDisplayerLaysOutTheGivenStereoModeAndUnregistersItsUVsWhenDestroyed()
+    {
+        PhotoDisplayer onlyLeft = NewPhotoDisplayer(), shown = NewPhotoDisplayer();
+        onlyLeft.SetTexture(new Texture2D(24, 10), PhotoDisplayer.SDS3D_ORDER_ONLY_LEFT);
+        LRStereoProcessor.MeshUVItem item = LRStereoProcessor.getMeshUVItem(onlyLeft.gameObject);
+        Assert.Same(item.LUVS, item.RUVS);
+
+        shown.setDisplay(StereoMode.SDS3D_ORDER_LEFT_RIGHT, new Texture2D(24, 10));
+        GameObject quad = shown.gameObject;
+        Assert.True(HasStereoUVs(quad));
+        UnityEngine.Object.Destroy(quad);
+        EditorLoop.Tick(1f / 60f);
+        Assert.False(HasStereoUVs(quad));
     }
 }

@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using com.pelbefen.vrlauncher;
 using com.pelbefen.vrlauncher.manager;
+using DataSource.HttpCache;
 using Download.Data;
 using Download.Interface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 11: the rules inside the screens (jobs 23-34) that need no prefab.
@@ -170,6 +174,95 @@ public class RuleTests : SceneTest
         records.Sort((a, b) => a.compareTo(b));
         Assert.Equal(new[] { 300L, 300L, 200L, 100L }, records.Select(r => r.createTime));
         Assert.Equal(0, records[0].compareTo(records[1]));
+    }
+
+    // ---- gallery (job 29) ----
+
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        GameObject part = new GameObject(name);
+        part.AddComponent<RectTransform>();
+        part.transform.SetParent(parent);
+        return part.AddComponent<T>();
+    }
+
+    static GameObject Quad<T>(string name) where T : Component
+    {
+        GameObject quad = new GameObject(name);
+        quad.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Texture"));
+        quad.AddComponent<T>();
+        return quad;
+    }
+
+    [Fact]
+    public void PanoramaDetailShowsEachFileSizeAndTheDownloadStateOfItsOwnImage()
+    {
+        FirstScene.Create(true);
+        if (Directory.Exists(ApkDownloadMgr.PicturesPath)) Directory.Delete(ApkDownloadMgr.PicturesPath, true);
+        Directory.CreateDirectory(ApkDownloadMgr.PicturesPath);
+        File.WriteAllBytes(Path.Combine(ApkDownloadMgr.PicturesPath, "lake_360.jpg"), new byte[1]);
+        // Its value on the box, where the class loads after the start; an editor test may have loaded it before.
+        PanoramicImageDetail.PANORAMIC_IMAGE_PATH = Androidispacher.IMAGE_CACHE_PATH;
+        DownloadButton button = new GameObject("Download").AddComponent<DownloadButton>();
+        Part<Image>(button.transform, "ProgressImage");
+        Part<Text>(button.transform, "ProgressText");
+        button.gameObject.AddComponent<Animation>();
+        PanoramicImageDetail detail = new GameObject("PanoramicImageDetail").AddComponent<PanoramicImageDetail>();
+        Transform ui = detail.transform;
+        (detail.posterQuard, detail.downloadBtnObj, detail.playBtnObj) = (Quad<ImageView>("Poster"), button.gameObject, Part<Image>(ui, "Play").gameObject);
+        (detail.titleText, detail.sizeText, detail.tagText, detail.directorText, detail.introText) =
+            (Part<Text>(ui, "Title"), Part<Text>(ui, "Size"), Part<Text>(ui, "Tag"), Part<Text>(ui, "From"), Part<Text>(ui, "Intro"));
+        (detail.topTrans, detail.bottomTrans, detail.playSprite) = (new GameObject("Top").transform, new GameObject("Bottom").transform, new Sprite[2]);
+        ActionBarDispatcher bar = ActionBarDispatcher.GetInstance();
+        (bar.BackKey, bar.LeftKey, bar.RightKey, bar.bgImage) = (Part<Image>(bar.transform, "Back"), Part<Image>(bar.transform, "Left"),
+            Part<Image>(bar.transform, "Right"), Part<Image>(bar.transform, "Bg"));
+        // The box lists its local pictures with id 0: lake_360.jpg is the first picture, already downloaded.
+        detail.setPanoramicInfo(new List<PictureInfo> {
+            new PictureInfo { id = 0, title = "Lake", fileSize = 5 * 1024, tags = new string[0] },
+            new PictureInfo { id = 5, title = "Hill", fileSize = 1536 * 1024, tags = new[] { "sky" } } }, 0);
+        EditorLoop.Tick(1f / 60f);
+        Assert.Equal(("5K", DownloadButton.DownloadState.Finish), (detail.sizeText.text, button.DState));
+
+        typeof(PanoramicImageDetail).GetMethod("onCurrIndexChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(detail, new object[] { 1 });
+        Assert.Equal(("1.5M", DownloadButton.DownloadState.Start), (detail.sizeText.text, button.DState));
+        GameObject.Find("Androidispacher").SendMessage("notifyDownloadFinished", "[\"0\",\"4\"]");
+        Assert.Equal(DownloadButton.DownloadState.Start, button.DState);
+    }
+
+    [Fact]
+    public void PanoramaViewerTakesAHotWordCatalogWithoutPictures()
+    {
+        FirstScene.Create(true);
+        using Socket closed = DataTests.ClosedPort();
+        string link = DataTests.At(closed, "/api/v1/hotwords/4004?sort=common");
+        DataSourceProxy.ShareInstance();
+        string cacheFile = RestHttpCache.ShareInstance().getFileCachePath(link + "&start=0&rows=100&" + CmsCommonInfoHelper.getCMSUrlParameterString(false));
+        // The hot word's reply, read from the cache as the server cannot be reached, has no picture list.
+        File.WriteAllText(cacheFile, "{\"rtn\":0,\"data\":{\"total\":0}}");
+        PanoramicSphere viewer = Quad<ImageView>("PanoramicSphere").AddComponent<PanoramicSphere>();
+        (viewer.UI, viewer.title) = (new GameObject("UI"), Quad<TextMesh>("Title"));
+        Func<string, GameObject> button = name =>
+        {
+            GameObject sprite = new GameObject(name);
+            sprite.AddComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
+            return sprite;
+        };
+        (viewer.exit, viewer.left, viewer.right) = (button("Exit"), button("Left"), button("Right"));
+
+        viewer.setOnlineQuery(link, 0);
+        FieldInfo notSwitchList = typeof(PanoramicSphere).GetField("notSwitchList", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.True(Frames.Until(() => (bool)notSwitchList.GetValue(viewer), 20));
+    }
+
+    [Fact]
+    public void PhotoDisplayerReportsALocalFileItCannotRead()
+    {
+        FirstScene.Create(true);
+        int result = -1;
+        Quad<PhotoDisplayer>("Photo").GetComponent<PhotoDisplayer>().setLocalImage(
+            Path.Combine(Path.GetTempPath(), "missing-" + Guid.NewGuid().ToString("N") + ".png"), 16, (sender, r) => result = r);
+        Assert.True(Frames.Until(() => result != -1, 20));
+        Assert.Equal(PhotoDisplayer.IMAGE_DATA_FETCH_EMPTY, result);
     }
 
     // ---- downloads (jobs 28, 29, 31) ----
