@@ -41,6 +41,7 @@ public class AlphaFade : MonoBehaviour
 	public void setFadeState(FadeState state)
 	{
 		_fadeState = state;
+		_counter = _fadeState == FadeState.FadeOut ? MAX_ALPHA : 0f;
 		resetMaterial();
 	}
 
@@ -83,7 +84,7 @@ public class AlphaFade : MonoBehaviour
 					_fadeState = FadeState.FadeOut;
 					_material.color = new Color(_originalColor.r, _originalColor.g, _originalColor.b, MAX_ALPHA);
 				}
-				_counter = 0f;
+				_counter = _fadeState == FadeState.FadeOut ? MAX_ALPHA : 0f;
 			}
 		}
 		else if (_fadeState == FadeState.Delay)

@@ -194,7 +194,7 @@ public class Androidispacher : MonoBehaviour {
 
 	// 获取会员信息
 	public MemberInfo getUserInfo () {
-		string info = activity.Call<string>("onUnityGetMemberInfo");
+		string info = isAndroid ? activity.Call<string>("onUnityGetMemberInfo") : null;
 		if (info != null) {
 			MemberInfo vinfo = (MemberInfo) JsonConvert.DeserializeObject(info,typeof(MemberInfo));
 			return vinfo;
@@ -515,7 +515,7 @@ public class Androidispacher : MonoBehaviour {
 		if(results!=null && results.Count >1){
 			string package = results[0];
 			string errorcode = results[1];
-			string title = results[2];
+			string title = results.Count > 2 ? results[2] : string.Empty;
 			for(int i=0;i<onInstallCallList.Count;i++){
 				onAppInstallCallback call = onInstallCallList[i];
 				if (call!=null){

@@ -360,7 +360,10 @@ public class NativeInterfaceHelper
     }
 
     public int getScreenBrightness(){
-        int ret = mMainInterfaceObject.Call<int>("getScreenBrightness");
+        int ret = 0;
+        if (Application.platform == RuntimePlatform.Android) {
+            ret = mMainInterfaceObject.Call<int>("getScreenBrightness");
+        }
         return ret;
     }
 
@@ -372,17 +375,26 @@ public class NativeInterfaceHelper
     }
 
     public  int getMusicVolume() {
-        int ret = mMainInterfaceObject.Call<int>("getMusicVolume");
+        int ret = 0;
+        if (Application.platform == RuntimePlatform.Android) {
+            ret = mMainInterfaceObject.Call<int>("getMusicVolume");
+        }
         return ret;
     }
 
     public int changeMusicVolume (bool isUp) {
-        int ret = mMainInterfaceObject.Call<int>("changeMusicVolume", isUp);
+        int ret = 0;
+        if (Application.platform == RuntimePlatform.Android) {
+            ret = mMainInterfaceObject.Call<int>("changeMusicVolume", isUp);
+        }
         return ret;
     }
 
     public int changeMusicVolume (int index) {
-        int ret = mMainInterfaceObject.Call<int>("changeMusicVolume", index);
+        int ret = 0;
+        if (Application.platform == RuntimePlatform.Android) {
+            ret = mMainInterfaceObject.Call<int>("changeMusicVolume", index);
+        }
         return ret;
     }
 }

@@ -21,6 +21,7 @@ public class PagingTest : MonoBehaviour {
 
 	
 	void Start () {
+		instance = this;
 		paging = transform.GetComponent<Text>();
 		gameObject.SetActive(false);
 	}

@@ -36,6 +36,7 @@ public class SystemBar : MonoBehaviour {
 		wifi.SetActive(mPhoneInfo.wifi);
 		bluetooth.SetActive(mPhoneInfo.bluetooth);
 		charge.SetActive(mPhoneInfo.charge);
+		battery.SetActive(true);
 		time.text = mPhoneInfo.time;
 		Image mImage = battery.GetComponent<Image>();
 		if(mPhoneInfo.battery == 100){

@@ -22,7 +22,7 @@ public class UserInstance: MonoBehaviour {
 		{
 			if (instance == null) 
 			{
-				instance = new UserInstance();
+				instance = new GameObject("UserInstance").AddComponent<UserInstance>();
 			}
 			return instance;
 		}

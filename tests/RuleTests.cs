@@ -9,6 +9,7 @@ using Download.Interface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 11: the rules inside the screens (jobs 23-34) that need no prefab.
@@ -200,5 +201,56 @@ public class RuleTests : SceneTest
         var noKey = new APKDownloadInfo();
         noKey.decodeUserData(records[0].getUserData().Replace("\"mAppkey\":3", "\"mAppkey\":\"\""));
         Assert.Equal((0, "com.example.archery"), (noKey.mAppkey, noKey.pkgName));
+    }
+
+    // ---- fades, paging label and status bar (jobs 29, 34) ----
+
+    [Fact]
+    public void AlphaFadeFallsStepByStepAfterFadeInOrWhenSetToFadeOut()
+    {
+        AlphaFade fade = GameObject.CreatePrimitive(PrimitiveType.Quad).AddComponent<AlphaFade>();
+        Material material = fade.GetComponent<Renderer>().material;
+        fade.setFadeArgs(0.5f, 0f, 0.25f);
+        fade.setFadeState(AlphaFade.FadeState.FadeIn);
+        var alphas = new List<float>();
+        for (int i = 0; i < 5; i++)
+        {
+            EditorLoop.Tick();
+            alphas.Add(fade.GetComponent<Renderer>().material.color.a);
+        }
+        Assert.Equal(new[] { 0.5f, 1f, 1f, 0.75f, 0.5f }, alphas);
+
+        fade.setFadeState(AlphaFade.FadeState.FadeOut);
+        EditorLoop.Tick();
+        Assert.Equal(0.75f, fade.GetComponent<Renderer>().material.color.a);
+    }
+
+    [Fact]
+    public void PagingLabelOfTheSceneShowsThePage()
+    {
+        Text label = new GameObject("Paging").AddComponent<Text>();
+        label.gameObject.AddComponent<PagingTest>();
+        EditorLoop.Tick();
+        PagingTest.GetInstance().SetPaging(2, 5);
+        Assert.Equal("<color=#ffa500ff>2</color>/5", label.text);
+    }
+
+    [Fact]
+    public void StatusBarShowsTheBatteryOnceTheSystemInfoComes()
+    {
+        Application.SetPlatform(RuntimePlatform.Android);
+        SystemBar bar = new GameObject("SystemBar").AddComponent<SystemBar>();
+        bar.wifi = new GameObject("Wifi");
+        bar.bluetooth = new GameObject("Bluetooth");
+        bar.charge = new GameObject("Charge");
+        bar.time = new GameObject("Time").AddComponent<Text>();
+        bar.battery = new GameObject("Battery");
+        bar.battery.AddComponent<Image>();
+        EditorLoop.Tick();
+        Assert.False(bar.battery.activeSelf);
+
+        bar.gameObject.SendMessage("onGetSystemInfo", "{\"wifi\":true,\"battery\":50,\"time\":\"12:00\",\"charge\":false}");
+        Assert.True(bar.battery.activeSelf && bar.wifi.activeSelf);
+        Assert.Equal("12:00", bar.time.text);
     }
 }

@@ -61,12 +61,12 @@ public class StartTests : SceneTest
         foreach (string line in new[] {
             "notifyUnityLoginStateChange 0", "notifyUnityAccountChange 12", "notifyDownloadErrorCallback 10002",
             "notifyDownloadFinished [\"78\",\"3\"]", "notifyLocalVideoChange 0", "notifyLocalVideoChange 1",
-            "notifyOnlinePlayError [2,-609]", "notifyAppInstallState [\"com.a.b\",\"1\",\"Game\"]",
+            "notifyOnlinePlayError [2,-609]", "notifyAppInstallState [\"com.a.b\",\"1\",\"Game\"]", "notifyAppInstallState [\"com.c.d\",\"-1\"]",
             "notifyIatResult 1#snail race", "notifyFastInstallStateChange 0", "OnInputBluetoothChangeListener true" })
             Send("Androidispacher " + line);
 
         Assert.Equal(new[] { "login 0", "account 12", "error 10002", "finished 78 3", "local", "local", "sd",
-            "play 2 -609", "install com.a.b 1 Game", "iat 1#snail race", "fast True" }, heard);
+            "play 2 -609", "install com.a.b 1 Game", "install com.c.d -1 ", "iat 1#snail race", "fast True" }, heard);
         Assert.False(GvrViewer.Instance.GazeInputEnabled);
     }
 
