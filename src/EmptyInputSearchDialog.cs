@@ -8,6 +8,7 @@ public class EmptyInputSearchDialog : MonoBehaviour  {
 	
 	public static EmptyInputSearchDialog showProgressDialog (string message) {
 		if (mDialog != null) {
+			mDialog.SetActive (false);
 			Destroy (mDialog);
 		}
 		mDialog = Instantiate (Resources.Load ("prefabs/EmptySearchDialog")) as GameObject;

@@ -113,19 +113,19 @@ public class FocusManager : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyUp(KeyCode.UpArrow))
+        if (Input.GetKeyUp(KeyCode.UpArrow) && !hasPressDownY)
         {
             OnKeyCodeUp(KeyCode.UpArrow);
         }
-        else if (Input.GetKeyUp(KeyCode.DownArrow))
+        else if (Input.GetKeyUp(KeyCode.DownArrow) && !hasPressDownY)
         {
             OnKeyCodeUp(KeyCode.DownArrow);
         }
-        else if (Input.GetKeyUp(KeyCode.LeftArrow))
+        else if (Input.GetKeyUp(KeyCode.LeftArrow) && !hasPressDownX)
         {
             OnKeyCodeUp(KeyCode.LeftArrow);
         }
-        else if (Input.GetKeyUp(KeyCode.RightArrow))
+        else if (Input.GetKeyUp(KeyCode.RightArrow) && !hasPressDownX)
         {
             OnKeyCodeUp(KeyCode.RightArrow);
         }

@@ -59,6 +59,8 @@ public class Gallery : MonoBehaviour
         }
         BoxLog.debug("totalDataCount=" + mCount + ",totalPage=" + totalPage);
         if (mCount == 0){
+            Clear();
+            mBaseAdapter = baseAdapter;
             setEmptyView(baseAdapter);
         }else{
             if (mEmptyView){
@@ -291,7 +293,9 @@ public class Gallery : MonoBehaviour
             setAdapter(baseAdapter);
             return;
 		}	
-		if (baseAdapter.getCount()<mChildList.Count || (baseAdapter.getCount()!=mChildList.Count && mChildList.Count<PageChildCount)){
+        int pageEnd = (currPage - 1) * PageChildCount + mChildList.Count;
+		if (baseAdapter.getCount()<pageEnd || (baseAdapter.getCount()!=pageEnd && mChildList.Count<PageChildCount)
+            || baseAdapter.getCount()>totalPage*PageChildCount || baseAdapter.getCount()<=(totalPage-1)*PageChildCount){
 			setAdapter(baseAdapter);
             return;
 		}	

@@ -88,8 +88,8 @@ public class GazeCursor : MonoBehaviour
 
 	public void StopRateAnim ()
 	{
-		// Acts only while a fill is running.
-		if (!playing)
+		// Acts only while a fill is running or waiting to start or repeat.
+		if (!playing && !IsInvoking ("RateAnim") && !IsInvoking ("rateAnimAgain"))
 			return;
 		if (IsInvoking ("RateAnim")) {
 			CancelInvoke ("RateAnim");

@@ -251,13 +251,13 @@ public class MenuManager : FocusGroup
         }
 
         // Disabled items are skipped by recursing from the new index, so mCurPosition lands only
-        // on an enabled item.
+        // on an enabled item; back at mCurPosition with none enabled, no object is returned.
         if (menuButtonList[index].isEnable)
         {
             mCurPosition = index;
             result = menuButtonList[index].gameObject;
         }
-        else
+        else if (index != mCurPosition)
         {
             return findNextObj(nextdown, index);
         }

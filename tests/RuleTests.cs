@@ -105,6 +105,51 @@ public class RuleTests : SceneTest
         Assert.Equal("a一b...", BaseAdapter.getStr2("a一b二c三", 8, "..."));
     }
 
+    // ---- galleries (jobs 24, 29) ----
+
+    class Pages : BaseAdapter
+    {
+        readonly int count;
+        public Pages(int count) { this.count = count; }
+        public override int getCount() { return count; }
+        public override UnityEngine.Object getTypeView(int position)
+        {
+            GameObject item = new GameObject("Item");
+            item.AddComponent<BoxCollider>();
+            return item;
+        }
+        public override object getItemData(int position) { return position; }
+        public override void fillData(Transform convertTransform, int position, bool isCurrent)
+        {
+            if (position >= count) throw new ArgumentOutOfRangeException(nameof(position));
+        }
+    }
+
+    [Fact]
+    public void GalleryPagesFollowTheDataAsItShrinksGrowsAndEmpties()
+    {
+        new GameObject("GvrViewer").AddComponent<GvrViewer>();
+        Gallery gallery = new GameObject("Gallery").AddComponent<Gallery>();
+        gallery.transform.SetParent(new GameObject("Page").transform, false);
+        gallery.setAdapter(new Pages(10));
+        gallery.FlipPageRight();
+        Assert.Equal(7, gallery.getCurrentDataIndex());
+
+        gallery.OnDataChanged(new Pages(7));
+        Assert.Equal(2, gallery.getCurrentDataIndex());
+        gallery.OnDataChanged(new Pages(11));
+        gallery.FlipPageLeft();
+        Assert.Equal(10, gallery.getCurrentDataIndex());
+
+        List<GameObject> shown = gallery.mChildList.ToList();
+        // The empty view is a prefab; an object stands in for it.
+        typeof(Gallery).GetField("mEmptyView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gallery, new GameObject("Empty"));
+        gallery.OnDataChanged(new Pages(0));
+        EditorLoop.Tick();
+        Assert.All(shown, item => Assert.True(item == null));
+        Assert.True(GameObject.Find("PagingText") == null);
+    }
+
     // ---- video detail (job 25) ----
 
     [Fact]

@@ -162,6 +162,13 @@ public class StartTests : SceneTest
         Assert.True(detail == null);
         Assert.Equal(1, focus.GetSceneCount());
         Assert.Same(row, focus.getCurrentFocusGroup());
+
+        MenuManager menu = new GameObject("Menu").AddComponent<MenuManager>();
+        menu.menuButtonList = new List<MenuButton> { new MenuButton("Open", null, false), new MenuButton("Delete", null, false) };
+        menu.menuButtonList.ForEach(b => b.gameObject = new GameObject(b.content));
+        focus.LoadScene(menu.gameObject);
+        Send("key DownArrow");
+        Assert.Same(menu, focus.getCurrentFocusGroup());
     }
 
     [Fact]
@@ -212,5 +219,21 @@ public class StartTests : SceneTest
 
         Assert.Equal(new[] { false, true }, shown.gazeEnabled);
         Assert.Empty(behind.gazeEnabled);
+    }
+
+    [Fact]
+    public void GazeLeavingBeforeTheCursorFillsStopsTheFill()
+    {
+        GazeCursor cursor = new GameObject("GazeCursor").AddComponent<GazeCursor>();
+        MeshRenderer renderer = cursor.gameObject.AddComponent<MeshRenderer>();
+        renderer.material = new Material(Shader.Find("Cursor"));
+        cursor.dotTex = new Texture2D(1, 1);
+        cursor.aniTex = new Texture2D(1, 1);
+
+        cursor.RateAnimWithDelay();
+        cursor.StopRateAnim();
+        EditorLoop.RunFor(1f);
+
+        Assert.Same(cursor.dotTex, renderer.material.GetTexture("_MainTex"));
     }
 }
