@@ -165,7 +165,7 @@ public class CmsCommonInfoHelper
                 break;
             case SystemLanguage.Finnish:
                 {
-                    Code = "fu";
+                    Code = "fi";
                 }
                 break;
             case SystemLanguage.French:

@@ -41,14 +41,20 @@ public class DELocalManager:MonoBehaviour{
 
 	public static DELocalManager getInstance() {
 		if (_instance == null) {
-			_instance = new DELocalManager ();
+			_instance = FindObjectOfType<DELocalManager> ();
+			if (_instance == null) {
+				_instance = new GameObject (TAG).AddComponent<DELocalManager> ();
+			}
+			_instance.init ();
 		}
 		return _instance;
 	}
 
 	public void Start () {
 		_instance = this;
-		init ();
+		if (mDownloadManager == null) {
+			init ();
+		}
 	}
 	
 	public int checkAppState(BoxApkInfo mAppItem, ref APKDownloadInfo  dwnInfo){

@@ -172,7 +172,7 @@ public class DataSourceProxy
     public int requestVrsSearchResultInfo(string searchKey, RequestCmsDataInfoCompletion<VrsSearchResultInfo> completion)
     {
         string url = VRS_MODULE_PREFIX;
-        url = url + "search?searchKey=" + searchKey + "&start=0&rows=100&";
+        url = url + "search?searchKey=" + System.Uri.EscapeDataString(searchKey) + "&start=0&rows=100&";
         url += CmsCommonInfoHelper.getCMSUrlParameterString(false);
         BoxLog.debug("search url is:" + url);
         Executors.ICallable<VrsSearchResultInfo> callable = new RequestGetFileTask<VrsSearchResultInfo>(url, completion, false, false, false);

@@ -233,7 +233,7 @@ public class FAKE_CMSAPPDATA
         appInfo.boxROMVersion = "";
         appInfo.bluetoothHandle = false;
         appInfo.packageType = 0;
-        appInfo.controllerConfig = "http =//cdn.store.example/public/controller/com.example.game.store/341";
+        appInfo.controllerConfig = "http://cdn.store.example/public/controller/com.example.game.store/341";
         appInfo.image = "http://cdn.store.example/public/image/apps/540/img.png?ratio=icon";
 
         mList.Add(appInfo);

@@ -50,9 +50,9 @@ public class VideoDownloadListAdapter : BaseAdapter
 
             VideoDownloadInfo downlaodData = (VideoDownloadInfo)data;
 
-            // The poster is requested by the album id converted to a string, with DEFINE_HEIGHT
-            // passed for both size arguments.
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + downlaodData.albumnId, DEFINE_HEIGHT, DEFINE_HEIGHT),16, true);
+            // The poster is requested by the album id converted to a string, at DEFINE_WIDTH by
+            // DEFINE_HEIGHT.
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + downlaodData.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT),16, true);
             //標題處理
             string mTextmeshText = downlaodData.mTitle;
 

@@ -45,7 +45,12 @@ public class WebClientWrapper : WebClient
 			throw new InvalidOperationException("Unable to retrieve the status code, maybe you haven't made a request yet.");
 		}
 		HttpStatusCode statuscode;
-		HttpWebResponse response = base.GetWebResponse(mRequest) as HttpWebResponse;
+		HttpWebResponse response;
+		try {
+			response = base.GetWebResponse(mRequest) as HttpWebResponse;
+		} catch (WebException e) {
+			response = e.Response as HttpWebResponse;
+		}
 		if (response != null)
 		{
 			statuscode = response.StatusCode;

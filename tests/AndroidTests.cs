@@ -67,6 +67,9 @@ public class AndroidTests : SceneTest
         VideoDownloadInfo video = Assert.Single(videos);
         Assert.Equal((78, 738, 3, "http://127.0.0.1/p.png", "[]", "Snail.mp4", DownloadInfo.WAITING),
             (video.albumnId, video.videoId, video.mode, video.poster, video.mSubTitleInfos, video.mTitle, video.state));
+        VideoDownloadInfo restored = new VideoDownloadInfo();
+        restored.decodeUserData(new VideoDownloadInfo { albumnId = 78 }.getUserData());
+        Assert.Equal((78, (string)null, (string)null), (restored.albumnId, restored.mSubTitleInfos, restored.udid));
         GalleryDownloadInfo photo = Assert.Single(photos);
         Assert.Equal((870, 123, "Ann", "calm", "photo", 4, "http://127.0.0.1/lake.png", "Lake.png", 2048L),
             (photo.mId, photo.mAuthorId, photo.mAuthorName, photo.mDescription, photo.mType, photo.mode, photo.poster, photo.mTitle, photo.mFileSize));
@@ -136,6 +139,20 @@ public class AndroidTests : SceneTest
         APKDownloadInfo info = null;
         manager.checkAppState(App("com.example.other", 1), ref info);
         Assert.Equal(DownloadInfo.STATE_UPDATE, info.installState);
+
+        for (int i = 0; i < 17; i++)
+            ApkDownloadMgr.AddInstalledApp("9" + i, "com.example.book" + i, "Book", 1, 3);
+        Assert.Equal(17, manager.getInstallApps(3).Count);
+    }
+
+    [Fact]
+    public void InstanceAskedForBeforeStartIsTheReadySceneManager()
+    {
+        DELocalManager scene = new GameObject("DELocalManager").AddComponent<DELocalManager>();
+        Assert.Same(scene, DELocalManager.getInstance());
+        Assert.Null(DELocalManager.getInstance().getDownloadInfo("78"));
+        EditorLoop.Tick();
+        Assert.Same(scene, DELocalManager.getInstance());
     }
 
     [Fact]

@@ -140,6 +140,7 @@ public class DataTests : SceneTest
         Assert.Equal(new[] { 2002 }, found.GAME.list.Select(a => a.id));
         Assert.Empty(found.APP.list);
         Assert.Empty(found.MODEL.list);
+        Assert.Empty(Data<VrsSearchResultInfo>(c => Proxy.requestVrsSearchResultInfo("Kart & Rally", c)).ALBUM.list);
     }
 
     [Fact]

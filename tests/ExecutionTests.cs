@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Executors;
 using UnityEngine;
@@ -67,10 +68,30 @@ public class ExecutionTests : SceneTest
         bool calledBack = false;
         int id = manager.SubmitAndManage(queued, (c, f) => calledBack = true);
         manager.Cancel(id);
+        IExecutor executor = (IExecutor)typeof(ExecutionManager).GetField("executor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+        var waiting = new Task();
+        waiting.SetTaskId(-7);
+        Future<string> future = executor.Submit(waiting);
+        executor.Cancel(-7);
+        Assert.True(future.IsDone && future.Canceled);
         gate.Set();
         Assert.True(Frames.Until(() => busy.TrueForAll(t => t.called) && manager.GetQueueSize() == 0));
         EditorLoop.RunFor(0.2f);
         Assert.False(queued.called);
         Assert.False(calledBack);
+    }
+
+    [Fact]
+    public void ShutdownFinishesTheQueuedTasks()
+    {
+        var gate = new ManualResetEventSlim(false);
+        for (int i = 0; i < manager.threadCount; i++)
+            manager.SubmitAndManage(new Task { gate = gate }, (c, f) => { });
+        var queued = new Task();
+        manager.SubmitAndManage(queued, (c, f) => { });
+        new Thread(() => { Thread.Sleep(300); gate.Set(); }).Start();
+        UnityEngine.Object.Destroy(manager.gameObject);
+        EditorLoop.Tick();
+        Assert.True(Frames.Until(() => queued.called));
     }
 }

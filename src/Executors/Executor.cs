@@ -3,8 +3,9 @@
  * the caller's thread. MultiThreadExecutor queues the work, and a dedicated dispatcher thread
  * moves items onto the .NET thread pool, keeping at most threadCount items in flight. In-flight
  * items sit in requestingTaskList until their pool callback finishes, and that list's count is
- * what enforces the cap. Cancel either drops a still-queued item or marks an in-flight one, and
- * Shutdown ends the dispatcher loop, after which IsShutdown reports true.
+ * what enforces the cap. Cancel either cancels and drops a still-queued item or marks an in-flight
+ * one, and Shutdown ends the dispatcher loop (in FinishAll mode once the queue is empty), after
+ * which IsShutdown reports true.
  */
 namespace Executors
 {
@@ -212,7 +213,7 @@ namespace Executors
 
         private void RunWorker()
         {
-            while(!shutdown)
+            while(!shutdown || (shutdownMode.Equals(ShutdownMode.FinishAll) && taskQueue.Count > 0))
             {
                 lock (locker)
                 {
@@ -225,7 +226,7 @@ namespace Executors
                 }
 
                 // In CancelQueuedTasks mode the loop stops right away. In FinishAll mode it goes
-                // on through the current pass.
+                // on until the queue is empty.
                 bool cancelAllTasksOnShutdown = shutdown
                     && shutdownMode.Equals(ShutdownMode.CancelQueuedTasks);
 
@@ -272,8 +273,8 @@ namespace Executors
                 }
             }
 
-            // Items still waiting when the loop ends are canceled with the reason "Shutdown"
-            // rather than executed.
+            // Items still waiting when the loop ends (CancelQueuedTasks mode) are canceled with
+            // the reason "Shutdown" rather than executed.
             foreach(IWorkItem workItem in taskQueue)
             {
                 workItem.Cancel("Shutdown");
@@ -341,6 +342,7 @@ namespace Executors
                     {
                         // Returning right after Remove matters, because continuing a foreach over
                         // a LinkedList that has just changed would throw.
+                        workItem.Cancel("Canceled");
                         taskQueue.Remove(workItem);
                         return;
                     }

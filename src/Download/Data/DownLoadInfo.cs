@@ -181,11 +181,11 @@ namespace Download.Data
 			JsonData jsonData = JsonMapper.ToObject(userdata);
 			string keystr = jsonData["mAppkey"].ToString();
 			mAppkey = int.Parse(string.Empty.Equals(keystr)?"0":keystr);
-			mAppId = jsonData["mAppId"].ToString();
-			pkgName = jsonData["pkgName"].ToString();
+			mAppId = jsonData["mAppId"]?.ToString();
+			pkgName = jsonData["pkgName"]?.ToString();
 			versioncode = int.Parse(jsonData["versioncode"].ToString());
 			packageType = int.Parse(jsonData["packageType"].ToString());
-			aRemoteVersion=jsonData["aRemoteVersion"].ToString();
+			aRemoteVersion=jsonData["aRemoteVersion"]?.ToString();
 		}
 		
 		public override string ToString(){
@@ -245,9 +245,9 @@ namespace Download.Data
 			albumnId = int.Parse(jsonData["albumnId"].ToString());
 			videoId = int.Parse(jsonData["videoId"].ToString());
 			mode = int.Parse(jsonData["mode"].ToString());
-			poster = jsonData["poster"].ToString();
-			mSubTitleInfos = jsonData["mSubTitleInfos"].ToString();
-			udid = jsonData["udid"].ToString();
+			poster = jsonData["poster"]?.ToString();
+			mSubTitleInfos = jsonData["mSubTitleInfos"]?.ToString();
+			udid = jsonData["udid"]?.ToString();
 		}
 		
 		public override void setBeanKey(string key)
@@ -320,10 +320,10 @@ namespace Download.Data
 			JsonData jsonData = JsonMapper.ToObject(userdata);
 			mId = int.Parse(jsonData["mId"].ToString());
 			mAuthorId = int.Parse(jsonData["mAuthorId"].ToString());
-			mAuthorName = jsonData["mAuthorName"].ToString();
-			mDescription = jsonData["mDescription"].ToString();
-			mType = jsonData["mType"].ToString();
-			poster = jsonData["poster"].ToString();
+			mAuthorName = jsonData["mAuthorName"]?.ToString();
+			mDescription = jsonData["mDescription"]?.ToString();
+			mType = jsonData["mType"]?.ToString();
+			poster = jsonData["poster"]?.ToString();
 			mode = int.Parse(jsonData["mode"].ToString());
 		}
 

@@ -252,7 +252,7 @@ namespace Download.Interface
 						return score1 - score2;
 					}
 
-					return -1;
+					return 0;
 				});
 
 				foreach (AppInfoObject tempInfo in tempList) {
