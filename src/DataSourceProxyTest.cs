@@ -34,7 +34,7 @@ public class DataSourceProxyTest : MonoBehaviour {
 	void Start () {
 
 		DataSourceProxy.ShareInstance().requestCmsModuleInfoInfo("video", (int rtn, string errMessage, CmsModuleInfo boxGameListInfo) =>{
-			BoxLog.debug("The video errMessage is:" + errMessage + "video is :" + boxGameListInfo + "number of list is:" + boxGameListInfo.data[0].contents.Count);
+			BoxLog.debug("The video errMessage is:" + errMessage + "video is :" + boxGameListInfo + "number of list is:" + (boxGameListInfo == null || boxGameListInfo.data.Count == 0 ? 0 : boxGameListInfo.data[0].contents.Count));
 		});
 		
 	}

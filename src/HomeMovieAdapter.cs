@@ -148,7 +148,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
                     BoxLog.debug("local islocal = " + islocal + " type: " + video.vType + " name:" + video.vName + "  albumnId:" + video.albumnId + " poster:" + video.postUrl);
                     if (!islocal)
                     {
-                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + video.albumnId, DEFINE_HEIGHT, DEFINE_HEIGHT), 16, true, null);
+                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + video.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
                     }
                     else
                     {
