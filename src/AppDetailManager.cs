@@ -289,6 +289,7 @@ public class AppDetailManager : FocusGroup
 			if (installState <= 0) {
 				bool showDownloadingTipsResult = SceneLoader.Instance.loadDownloadingTips ();
 				if (showDownloadingTipsResult) {
+					mButtonClick = true;
 					return;
 				}
 				NativeInterfaceHelper.getInstance().createAppTask(mBoxApkItemInfo);
@@ -297,6 +298,7 @@ public class AppDetailManager : FocusGroup
 			} else if (installState == 10) {
 				bool showDownloadingTipsResult = SceneLoader.Instance.loadDownloadingTips ();
 				if (showDownloadingTipsResult) {
+					mButtonClick = true;
 					return;
 				}
 				NativeInterfaceHelper.getInstance().createAppTask(mBoxApkItemInfo);
