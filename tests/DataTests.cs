@@ -252,6 +252,11 @@ public class DataTests : SceneTest
         Assert.Equal((-1, "Download File Error"), (album.rtn, album.errMsg));
         Assert.Null(album.data);
         Assert.NotEqual(0, Gslb(1001, 99999).rtn);
+        using (WebClientWrapper wc = new WebClientWrapper())
+        {
+            Assert.Throws<WebException>(() => wc.DownloadString(Cms.BaseUrl + "cdn/dispatch/9999/1/720P/1"));
+            Assert.Equal(HttpStatusCode.NotFound, wc.StatusCode());
+        }
     }
 
     [Fact]
