@@ -379,6 +379,8 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
         if (gazeItem != null)
         {
             imageHalo.SetActive(false);
+            mTopFocusIndex = mBaseContentController.getCurPosition() + (hasSearchTab ? 1 : 0);
+            setTitleText();
         }
     }
     protected virtual void searchStart()
