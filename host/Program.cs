@@ -11,7 +11,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const float FrameSeconds = 1f / 60f;
+    internal const float FrameSeconds = 1f / 60f;
 
     public static int Main(string[] args)
     {
@@ -69,7 +69,7 @@ public static class FirstScene
         actionBar.AddComponent<Canvas>();
         actionBar.AddComponent<ActionBarDispatcher>();
         new GameObject("GvrViewer").AddComponent<GvrViewer>();
-        EditorLoop.Tick(1f / 60f);
+        EditorLoop.Tick(Program.FrameSeconds);
     }
 
     /// <summary>
