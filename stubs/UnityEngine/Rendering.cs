@@ -77,12 +77,12 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         // As in Unity, the arrays are copied in and out.
-        Vector3[] v = new Vector3[0];
-        Vector2[] u = new Vector2[0];
-        int[] t = new int[0];
-        public Vector3[] vertices { get { return (Vector3[])v.Clone(); } set { v = (Vector3[])value.Clone(); } }
-        public Vector2[] uv { get { return (Vector2[])u.Clone(); } set { u = (Vector2[])value.Clone(); } }
-        public int[] triangles { get { return (int[])t.Clone(); } set { t = (int[])value.Clone(); } }
+        Vector3[] verts = new Vector3[0];
+        Vector2[] uvs = new Vector2[0];
+        int[] tris = new int[0];
+        public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
+        public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
+        public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
