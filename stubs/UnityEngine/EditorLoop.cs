@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly Queue<Action> posted = new Queue<Action>();
         static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
 
-        // DOTween, iTween and Loom stand-ins hook their per-frame work here.
+        // The DOTween and iTween stand-ins and GvrEye hook their per-frame work here.
         public static event Action OnFrameEnd;
 
         // Runs an action on the main thread at the start of the next Tick (safe from any thread).
