@@ -60,7 +60,7 @@ namespace CmsServer
         public List<JsonObject> HotWordItems(JsonObject hw)
         {
             string type = (string)hw["type"];
-            Func<string, JsonObject> look = type == "games" ? App : type == "models" ? (Func<string, JsonObject>)Picture : Album;
+            Func<string, JsonObject> look = type == "games" ? App : type == "models" ? Picture : Album;
             return hw["items"].AsArray().Select(i => look(i.ToString())).Where(o => o != null).ToList();
         }
 
