@@ -148,7 +148,7 @@ public class ApkListAdapter<T> : BaseAdapter {
           {
               mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_2;
               mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(Color.white, 0.6f);
-              if ((bool)titleHalo) 
+              if (titleHalo) 
               {
                   titleHalo.GetComponent<MeshRenderer>().material.DOFade(0f, 0.6f);
               }
@@ -162,7 +162,7 @@ public class ApkListAdapter<T> : BaseAdapter {
               mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_1;
               mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(Color.white,  0.6f);
 
-              if ((bool)titleHalo) 
+              if (titleHalo) 
               {
                   titleHalo.GetComponent<MeshRenderer>().material.DOFade(1f, 0.6f);
               }
@@ -176,7 +176,7 @@ public class ApkListAdapter<T> : BaseAdapter {
       {
 		    mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(UIColor.Gray_2, 0.6f);
             mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_2;
-            if ((bool)titleHalo) 
+            if (titleHalo) 
             {
                 titleHalo.GetComponent<MeshRenderer>().material.DOFade(0f, 0.6f);
             }

@@ -101,7 +101,7 @@ public class DownloadingAdapter : BaseAdapter
             mCurrentItem.transform.FindChild("Title").GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
             mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_1;
             Transform titleHalo = mCurrentItem.transform.FindChild("titleHalo");
-            if ((bool)titleHalo)
+            if (titleHalo)
             {
                 titleHalo.GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
             }
@@ -120,7 +120,7 @@ public class DownloadingAdapter : BaseAdapter
             mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(UIColor.Gray_2,0.6f);
 
             Transform titleHalo = mCurrentItem.transform.FindChild("titleHalo");
-            if ((bool)titleHalo)
+            if (titleHalo)
             {
                 titleHalo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
             }
