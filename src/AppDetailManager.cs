@@ -107,46 +107,46 @@ public class AppDetailManager : FocusGroup
 			if( installState == -1 ){
 
 				downloadButton.SetState(DownloadButton.DownloadState.Start);
-			}else if( installState == 9 ){
+			}else if( installState == DownloadInfo.STATE_INSTALL ){
 				downloadButton.SetState(DownloadButton.DownloadState.STATE_INSTALL);
-			}else if( installState == 10 ){
+			}else if( installState == DownloadInfo.STATE_UPDATE ){
 				downloadButton.SetState(DownloadButton.DownloadState.STATE_UPDATE);
 			}
 
-			if( installState >= 7 ){
+			if( installState >= DownloadInfo.STATE_INSTALLING ){
 				MoveMessagePosition();
 			}
 
 		}else{
 			BoxLog.debug("SetDownloadState mDownloadInfo.state=" + mDownloadInfo.state);
-			if( mDownloadInfo.state == 4 ){
+			if( mDownloadInfo.state == DownloadInfo.FAILED ){
 				downloadButton.SetState(DownloadButton.DownloadState.Failed);
-				if( installState == 10 ){
+				if( installState == DownloadInfo.STATE_UPDATE ){
 					downloadButton.SetState(DownloadButton.DownloadState.STATE_UPDATE);
 				}
-			}else if( mDownloadInfo.state == 2 ){
+			}else if( mDownloadInfo.state == DownloadInfo.PAUSE ){
 				downloadButton.SetState(DownloadButton.DownloadState.Pause);
-			}else if( mDownloadInfo.state == 0 ){
+			}else if( mDownloadInfo.state == DownloadInfo.WAITING ){
 				downloadButton.SetProgress(mDownloadInfo.progress);
 				downloadButton.SetState(DownloadButton.DownloadState.Waiting);
-			}else if( mDownloadInfo.state == 3 ){
+			}else if( mDownloadInfo.state == DownloadInfo.SUCCESS ){
 				mButtonClick = true;
 				MoveMessagePosition();
 				downloadButton.SetState(DownloadButton.DownloadState.Finish);
-			}else if( mDownloadInfo.state == 7 ){
+			}else if( mDownloadInfo.state == DownloadInfo.STATE_INSTALLING ){
 				downloadButton.SetState(DownloadButton.DownloadState.STATE_INSTALLING);
 				BoxLog.debug("SetDownloadState show installing");
-			}else if( mDownloadInfo.state == 8 ){
+			}else if( mDownloadInfo.state == DownloadInfo.STATE_INSTALLFAILED ){
 				BoxLog.debug("SetDownloadState show install failed");
 				downloadButton.SetState(DownloadButton.DownloadState.STATE_INSTALLFAILED);
-			}else if( mDownloadInfo.state == 9 ){
+			}else if( mDownloadInfo.state == DownloadInfo.STATE_INSTALL ){
 				mButtonClick = true;
 				downloadButton.SetState(DownloadButton.DownloadState.STATE_INSTALL);
-			}else if( mDownloadInfo.state == 1 ){
+			}else if( mDownloadInfo.state == DownloadInfo.RUNNING ){
 				downloadButton.SetProgress( mDownloadInfo.progress );
 				downloadButton.SetState(DownloadButton.DownloadState.Downloading);
 			}
-			if( mDownloadInfo.state>=7 ){
+			if( mDownloadInfo.state>=DownloadInfo.STATE_INSTALLING ){
 				MoveMessagePosition();
 			}
 		}
@@ -293,9 +293,9 @@ public class AppDetailManager : FocusGroup
 					return;
 				}
 				NativeInterfaceHelper.getInstance().createAppTask(mBoxApkItemInfo);
-			} else if (installState == 9) {
+			} else if (installState == DownloadInfo.STATE_INSTALL) {
 				NativeInterfaceHelper.getInstance ().launchApp (mBoxApkItemInfo.packageName, string.Empty, false);
-			} else if (installState == 10) {
+			} else if (installState == DownloadInfo.STATE_UPDATE) {
 				bool showDownloadingTipsResult = SceneLoader.Instance.loadDownloadingTips ();
 				if (showDownloadingTipsResult) {
 					mButtonClick = true;
@@ -305,7 +305,7 @@ public class AppDetailManager : FocusGroup
 			}
 		} else {
 			BoxLog.debug("OnDownloadButtonClick mDownloadInfo.state=" + mDownloadInfo.state);
-			if ( mDownloadInfo.state == 3 ) {
+			if ( mDownloadInfo.state == DownloadInfo.SUCCESS ) {
 				string showMsg = LanguageTool.Instance.GetValue ("NativeInterfaceHelper_GotoInstall");
 				SceneLoader.Instance.ShowAlertDialog (showMsg, cancel => {
 				}
@@ -316,7 +316,7 @@ public class AppDetailManager : FocusGroup
 
 				});
 
-			} else if ( mDownloadInfo.state == 9 ) {
+			} else if ( mDownloadInfo.state == DownloadInfo.STATE_INSTALL ) {
 				BoxLog.debug ("OnDownloadButtonClick mBoxApkItemInfo.packageName = " + mBoxApkItemInfo.packageName);
 				NativeInterfaceHelper.getInstance ().launchApp (mBoxApkItemInfo.packageName, string.Empty, false);
 			}
@@ -356,7 +356,7 @@ public class AppDetailManager : FocusGroup
 			message = title + LanguageTool.Instance.GetValue("AppDetailManager_InstallSuccess");
 			if (mBoxApkItemInfo != null && package == mBoxApkItemInfo.packageName) {
 				mDownloadInfo = null;
-				installState = 9;
+				installState = DownloadInfo.STATE_INSTALL;
 				SetDownloadState();
 			}
 		}

@@ -24,7 +24,7 @@ public class AppDownloadingListManager : FocusGroup
 		downloadingList.Clear();
 
 		foreach (APKDownloadInfo item in info) {
-			if (item.downloadType == downloadType && item.state!=9 && !"com.pelbefen.boxlauncher".Equals(item.pkgName)) {
+			if (item.downloadType == downloadType && item.state!=DownloadInfo.STATE_INSTALL && !"com.pelbefen.boxlauncher".Equals(item.pkgName)) {
 				downloadingList.Add (item);
 			}
 		}
@@ -59,7 +59,7 @@ public class AppDownloadingListManager : FocusGroup
 			foreach (DownloadInfo item in downloadList) {
 				BoxLog.debug ("downloadingList info=" + item.getBeanKey () + ",status=" + item.getState () + ",name=" + item.mTitle);
 				APKDownloadInfo apk = (APKDownloadInfo)item;
-				if (item.state!=9 && !"com.pelbefen.boxlauncher".Equals(apk.pkgName)) {
+				if (item.state!=DownloadInfo.STATE_INSTALL && !"com.pelbefen.boxlauncher".Equals(apk.pkgName)) {
 					downloadingList.Add (item);
 				}
 			}
@@ -128,28 +128,28 @@ public class AppDownloadingListManager : FocusGroup
 		mButtonClick = true;
 		int ret=0;
 		switch (gameInfo.getState()) {
-		case 2: //暂停中
-		case 3:
+		case DownloadInfo.PAUSE: //暂停中
+		case DownloadInfo.SUCCESS:
 			ret = DELocalManager.getInstance().resumeDownloadTask(gameInfo.downloadId);
 			showToastFromResume(ret);
 			break;
-		case 1: //下载中
+		case DownloadInfo.RUNNING: //下载中
 			string ss = LanguageTool.Instance.GetValue("AppDetailManager_PauseTask");
 			Toast.showToast (ss, 1, false);
 			DELocalManager.getInstance().pauseDownloadTask(gameInfo.downloadId);
 			break;
-		case 4: //错误
+		case DownloadInfo.FAILED: //错误
 			ret = DELocalManager.getInstance().resumeDownloadTask(gameInfo.downloadId);
 			showToastFromResume(ret);
 			break;
-		case 8: //安装错误
+		case DownloadInfo.STATE_INSTALLFAILED: //安装错误
 			ret = DELocalManager.getInstance().resumeDownloadTask(gameInfo.downloadId);
 			showToastFromResume(ret);
 			break;
-		case 9: //安装成功
+		case DownloadInfo.STATE_INSTALL: //安装成功
 			NativeInterfaceHelper.getInstance().launchApp(gameInfo.getBeanKey(), string.Empty, false);
 			break;
-		case 0:
+		case DownloadInfo.WAITING:
 			string ss1 = LanguageTool.Instance.GetValue("AppDetailManager_PauseTask");
 			Toast.showToast (ss1, 1, false);
 			DELocalManager.getInstance().pauseDownloadTask(gameInfo.downloadId);

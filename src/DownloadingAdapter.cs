@@ -41,10 +41,10 @@ public class DownloadingAdapter : BaseAdapter
 
             Transform child = convertTransform.FindChild("DownRing").FindChild("obj01");
             child.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, info.progress / PROGRESS_FACTOR));
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadLackSpace").gameObject.SetActive(info.state == 4 && info.errorCode == 112);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadFailed").gameObject.SetActive(info.state == 4 && info.errorCode != 112 || info.state == 8);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadWait").gameObject.SetActive(info.state == 0);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadStop").gameObject.SetActive(info.state == 2);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadLackSpace").gameObject.SetActive(info.state == DownloadInfo.FAILED && info.errorCode == 112);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadFailed").gameObject.SetActive(info.state == DownloadInfo.FAILED && info.errorCode != 112 || info.state == DownloadInfo.STATE_INSTALLFAILED);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadWait").gameObject.SetActive(info.state == DownloadInfo.WAITING);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadStop").gameObject.SetActive(info.state == DownloadInfo.PAUSE);
 
             if (isCurrent)
             {
@@ -61,12 +61,12 @@ public class DownloadingAdapter : BaseAdapter
     {
         string originTitle = info.mTitle;
 
-        if (info.state == 7)
+        if (info.state == DownloadInfo.STATE_INSTALLING)
         {
             string appInstalling = LanguageTool.Instance.GetValue("DownloadingAdapter_Installing");
             return appInstalling;
         }
-        else if (info.state == 8)
+        else if (info.state == DownloadInfo.STATE_INSTALLFAILED)
         {
             string appInstallFailed = LanguageTool.Instance.GetValue("DownloadingAdapter_InstallFailed");
             return originTitle + appInstallFailed;
