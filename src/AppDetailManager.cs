@@ -330,17 +330,17 @@ public class AppDetailManager : FocusGroup
 		mButtonClick = true;
 		switch (errorCode)
 		{
-		case 10000:
-		case 0:
+		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS:
+		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS_1:
 			mButtonClick = false;
 			break;
-		case 10001:
+		case Androidispacher.RET_CREATE_DOWNLOAD_STORAGEFULL:
 			break;
-		case 10002:
+		case Androidispacher.RET_CREATE_DOWNLOAD_ALREADY_EXIST:
 			break;
-		case 10003:
-		case 10004:
-		case 10006:
+		case Androidispacher.RET_CREATE_DOWNLOAD_JSON_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FILESIZE_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FETCHURL_ERROR:
 			break;
 		default:
 			break;
