@@ -7,7 +7,7 @@ using Download.Data;
 
 public class AppDownloadingListManager : FocusGroup
 {
-	private int downloadType = 2;
+	private int downloadType = DownloadInfo.DOWNLOAD_TYPE_GAME;
 
 	private List<DownloadInfo> downloadingList;
 	private BaseAdapter baseAdapter;
@@ -38,7 +38,7 @@ public class AppDownloadingListManager : FocusGroup
 
 	private void Start()
 	{
-		if(downloadType==1){			
+		if(downloadType==DownloadInfo.DOWNLOAD_TYPE_APP){			
 			FirstLetter.text = LanguageTool.Instance.GetValue ("AppDownloadingListManager_App");
 		}else{			
 			FirstLetter.text = LanguageTool.Instance.GetValue ("AppDownloadingListManager_Game");
