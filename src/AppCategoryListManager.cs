@@ -47,8 +47,7 @@ public class AppCategoryListManager : FocusGroup
 			{
 				if (cmsAppCatalogList != null && cmsAppCatalogList.list.Count >0)
 				{
-					CmsAppCatalogList realNoteData = cmsAppCatalogList;
-					mContentBaseAdapter = new ApkListAdapter<BoxApkInfo>(realNoteData.list);
+					mContentBaseAdapter = new ApkListAdapter<BoxApkInfo>(cmsAppCatalogList.list);
 					mContentCoverFlow.setAdapter(mContentBaseAdapter);
 				} else {
 					string value = LanguageTool.Instance.GetValue ("EmptyTips_Empty");
@@ -66,7 +65,6 @@ public class AppCategoryListManager : FocusGroup
     {
         if (GvrViewer.Instance.GazeInputEnabled)
         {
-            GameObject obj = null;
             if (direction == ViewFocus.NextFoucsDirection.nextLeft)
             {
                 mContentCoverFlow.FlipPageLeft();
@@ -76,7 +74,7 @@ public class AppCategoryListManager : FocusGroup
                 mContentCoverFlow.FlipPageRight();
             }
             mNextFocusGroup = this;
-            return obj;
+            return null;
         }
 
         if (direction == ViewFocus.NextFoucsDirection.nextLeft || direction == ViewFocus.NextFoucsDirection.nextRight)

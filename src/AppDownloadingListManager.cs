@@ -134,8 +134,7 @@ public class AppDownloadingListManager : FocusGroup
 			showToastFromResume(ret);
 			break;
 		case DownloadInfo.RUNNING: //下载中
-			string ss = LanguageTool.Instance.GetValue("AppDetailManager_PauseTask");
-			Toast.showToast (ss, 1, false);
+			Toast.showToast (LanguageTool.Instance.GetValue("AppDetailManager_PauseTask"), 1, false);
 			DELocalManager.getInstance().pauseDownloadTask(gameInfo.downloadId);
 			break;
 		case DownloadInfo.FAILED: //错误
@@ -150,8 +149,7 @@ public class AppDownloadingListManager : FocusGroup
 			NativeInterfaceHelper.getInstance().launchApp(gameInfo.getBeanKey(), string.Empty, false);
 			break;
 		case DownloadInfo.WAITING:
-			string ss1 = LanguageTool.Instance.GetValue("AppDetailManager_PauseTask");
-			Toast.showToast (ss1, 1, false);
+			Toast.showToast (LanguageTool.Instance.GetValue("AppDetailManager_PauseTask"), 1, false);
 			DELocalManager.getInstance().pauseDownloadTask(gameInfo.downloadId);
 			break;
 		default:

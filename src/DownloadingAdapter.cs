@@ -63,8 +63,7 @@ public class DownloadingAdapter : BaseAdapter
 
         if (info.state == DownloadInfo.STATE_INSTALLING)
         {
-            string appInstalling = LanguageTool.Instance.GetValue("DownloadingAdapter_Installing");
-            return appInstalling;
+            return LanguageTool.Instance.GetValue("DownloadingAdapter_Installing");
         }
         else if (info.state == DownloadInfo.STATE_INSTALLFAILED)
         {

@@ -28,8 +28,7 @@ public class SearchAppResultsAdapter : BaseAdapter{
 	public override void fillData (Transform convertTransform, int position,bool isCurrent)
 	{
 		if (getCount()>0){
-			object obj = getItemData(position);
-			BoxApkInfo apk  = (BoxApkInfo)obj;
+			BoxApkInfo apk  = (BoxApkInfo)getItemData(position);
 			convertTransform.FindChild ("Quad").GetComponent<ImageView> ().setDisplay (TDImageWrap.getSteroAppIcon(apk.appId), 0, false, null);
 			convertTransform.FindChild ("Title").GetComponent<TextMesh> ().text = apk.title;
 			convertTransform.transform.DOScale (1f, 0);

@@ -142,7 +142,6 @@ public class StoreContentManager : BaseContentController {
 
     public override GameObject FindFocus(ViewFocus.NextFoucsDirection direction, out FocusGroup mNextFocusGroup) {
         if (GvrViewer.Instance.GazeInputEnabled) {
-            GameObject target = null;
             if (direction == ViewFocus.NextFoucsDirection.nextLeft) {
                 mCoverFlowList[mCurPosition].FlipPageLeft();
             } else if (direction == ViewFocus.NextFoucsDirection.nextRight) {
@@ -150,7 +149,7 @@ public class StoreContentManager : BaseContentController {
             } 
 
             mNextFocusGroup = this;
-            return target;
+            return null;
         }
 
         if (direction == ViewFocus.NextFoucsDirection.nextLeft || direction == ViewFocus.NextFoucsDirection.nextRight) {
