@@ -262,10 +262,10 @@ public class AppDownloadingListManager : FocusGroup
 		if (coverFlow == null) {
 			return;
 		}
-		int n = coverFlow.getGazeItemIndex (gazeItem);
-		if (n != 0) {
-			StartCoroutine (moveGallery (n));
-			BoxLog.debug (n + "   " + gazeItem);
+		int offset = coverFlow.getGazeItemIndex (gazeItem);
+		if (offset != 0) {
+			StartCoroutine (moveGallery (offset));
+			BoxLog.debug (offset + "   " + gazeItem);
 		}
 	}
 	private IEnumerator moveGallery(int offset){
