@@ -53,8 +53,8 @@ public class AppImageViewer : MonoBehaviour
 
         if (index >= 0 && index < msPageNum)
         {
-            var i = one.GetComponentInChildren<ImageView>();
-            i.setDisplay(imageUrlList[index], 16, false, null);
+            var view = one.GetComponentInChildren<ImageView>();
+            view.setDisplay(imageUrlList[index], 16, false, null);
         }
         return one;
     }
