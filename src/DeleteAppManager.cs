@@ -33,7 +33,7 @@ public class DeleteAppManager : FocusGroup
 		/// Copy of the texture passed to SetContent; this dialog owns it and destroys it in
 		/// OnDestroy.
 		/// </summary>
-		Texture2D tmpTxt;
+		Texture2D posterCopy;
 
 		// Use this for initialization
 		void Start ()
@@ -65,12 +65,12 @@ public class DeleteAppManager : FocusGroup
 				this.nameText.text = string.Format (conFormat, name);
 				// Copies the pixels into a new texture instead of using the caller's one;
 				// GetPixels needs the source texture to be readable.
-				tmpTxt = new Texture2D (texture.width, texture.height);
-				tmpTxt.SetPixels (texture.GetPixels ());
-				tmpTxt.Apply ();
-				posterObj.GetComponent<Renderer> ().sharedMaterial.mainTexture = tmpTxt;
+				posterCopy = new Texture2D (texture.width, texture.height);
+				posterCopy.SetPixels (texture.GetPixels ());
+				posterCopy.Apply ();
+				posterObj.GetComponent<Renderer> ().sharedMaterial.mainTexture = posterCopy;
 				if (posterObj2 != null)
-						posterObj2.GetComponent<Renderer> ().sharedMaterial.mainTexture = tmpTxt;
+						posterObj2.GetComponent<Renderer> ().sharedMaterial.mainTexture = posterCopy;
 				BoxLog.debug ("iconTxt  iconTxt " + texture + "   posterObj " + posterObj + "   posterObj2 " + posterObj2);
 				// Focus starts on cancel each time content is set.
 				currentObj = cancelBtnObj;
@@ -159,16 +159,16 @@ public class DeleteAppManager : FocusGroup
 
 		public override void OnDestroy ()
 		{
-				if (tmpTxt != null) {
-						GameObject.Destroy (tmpTxt);
-						tmpTxt = null;
+				if (posterCopy != null) {
+						GameObject.Destroy (posterCopy);
+						posterCopy = null;
 				}
 				// Puts a preset icon back on the shared poster materials, which would otherwise
 				// keep pointing at the destroyed copy.
-				Texture2D t = Resources.Load<Texture2D> ("Preset3DIcon/com.vectorunit.redcmgeplaycn");
-				posterObj.GetComponent<Renderer> ().sharedMaterial.mainTexture = t;
+				Texture2D presetIcon = Resources.Load<Texture2D> ("Preset3DIcon/com.vectorunit.redcmgeplaycn");
+				posterObj.GetComponent<Renderer> ().sharedMaterial.mainTexture = presetIcon;
 				if (posterObj2 != null)
-						posterObj2.GetComponent<Renderer> ().sharedMaterial.mainTexture = t;
+						posterObj2.GetComponent<Renderer> ().sharedMaterial.mainTexture = presetIcon;
 				base.OnDestroy ();
 		}
 }
