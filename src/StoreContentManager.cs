@@ -114,16 +114,16 @@ public class StoreContentManager : BaseContentController {
         string content =string.Empty;
         BoxLog.debug("StoreContentManager firstLetter: " + firstLetter+",item.GetType()="+item.GetType());
         if (item.GetType() == typeof(AppInfoObject)) {
-            AppInfoObject obj = (AppInfoObject) item;
-            NativeInterfaceHelper.getInstance().launchApp(obj.packagename,string.Empty,false);
+            AppInfoObject appInfo = (AppInfoObject) item;
+            NativeInterfaceHelper.getInstance().launchApp(appInfo.packagename,string.Empty,false);
         }else{
             if(item.GetType() == typeof(CmsContextItem)){
-                var temp = (CmsContextItem)item;
-                title = temp.content.getTitle();
+                var contextItem = (CmsContextItem)item;
+                title = contextItem.content.getTitle();
             }            
             else if(item.GetType() == typeof(CmsModuleInfoItem)){
-                var temp = (CmsModuleInfoItem)item;
-                title = temp.title;
+                var moduleItem = (CmsModuleInfoItem)item;
+                title = moduleItem.title;
             }
             SceneLoader.Instance.loadDetail(item,firstLetter,title,content,false);
         }
