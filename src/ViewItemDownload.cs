@@ -79,9 +79,9 @@ public class ViewItemDownload : MonoBehaviour
         SetState(info);
     }
 
-    private void SetProgress(int _pro)
+    private void SetProgress(int progress)
     {
-        progree = _pro;
+        progree = progress;
         progressText.text = progree + "%";
         // The bar is driven by the material's _Rate float as a 0 to 1 fraction, so progress 45
         // shows "45%" and sets _Rate to 0.45.
