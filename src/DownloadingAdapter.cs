@@ -41,10 +41,10 @@ public class DownloadingAdapter : BaseAdapter
 
             Transform child = convertTransform.FindChild("DownRing").FindChild("obj01");
             child.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, info.progress / PROGRESS_FACTOR));
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadLackSpace").gameObject.SetActive(info.state == 4 && info.errorCode == 112);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadFailed").gameObject.SetActive(info.state == 4 && info.errorCode != 112 || info.state == 8);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadWait").gameObject.SetActive(info.state == 0);
-            convertTransform.FindChild("DownRing").FindChild("GameDownloadStop").gameObject.SetActive(info.state == 2);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadLackSpace").gameObject.SetActive(info.state == DownloadInfo.FAILED && info.errorCode == 112);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadFailed").gameObject.SetActive(info.state == DownloadInfo.FAILED && info.errorCode != 112 || info.state == DownloadInfo.STATE_INSTALLFAILED);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadWait").gameObject.SetActive(info.state == DownloadInfo.WAITING);
+            convertTransform.FindChild("DownRing").FindChild("GameDownloadStop").gameObject.SetActive(info.state == DownloadInfo.PAUSE);
 
             if (isCurrent)
             {
@@ -61,12 +61,11 @@ public class DownloadingAdapter : BaseAdapter
     {
         string originTitle = info.mTitle;
 
-        if (info.state == 7)
+        if (info.state == DownloadInfo.STATE_INSTALLING)
         {
-            string appInstalling = LanguageTool.Instance.GetValue("DownloadingAdapter_Installing");
-            return appInstalling;
+            return LanguageTool.Instance.GetValue("DownloadingAdapter_Installing");
         }
-        else if (info.state == 8)
+        else if (info.state == DownloadInfo.STATE_INSTALLFAILED)
         {
             string appInstallFailed = LanguageTool.Instance.GetValue("DownloadingAdapter_InstallFailed");
             return originTitle + appInstallFailed;
@@ -101,7 +100,7 @@ public class DownloadingAdapter : BaseAdapter
             mCurrentItem.transform.FindChild("Title").GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
             mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_1;
             Transform titleHalo = mCurrentItem.transform.FindChild("titleHalo");
-            if ((bool)titleHalo)
+            if (titleHalo)
             {
                 titleHalo.GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
             }
@@ -120,7 +119,7 @@ public class DownloadingAdapter : BaseAdapter
             mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(UIColor.Gray_2,0.6f);
 
             Transform titleHalo = mCurrentItem.transform.FindChild("titleHalo");
-            if ((bool)titleHalo)
+            if (titleHalo)
             {
                 titleHalo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
             }
