@@ -16,16 +16,16 @@ namespace BriviVia
         private Thread mMediaServerThread;
 
         // Native export
-        [System.Runtime.InteropServices.DllImport ("runmit_vod")]
+        [System.Runtime.InteropServices.DllImport (pluginName)]
         private static extern int runmit_vod_init(int port, string rootPath);
 
-        [System.Runtime.InteropServices.DllImport ("runmit_vod")]
+        [System.Runtime.InteropServices.DllImport (pluginName)]
         private static extern void runmit_vod_uninit();
         
-        [System.Runtime.InteropServices.DllImport ("runmit_vod")]
+        [System.Runtime.InteropServices.DllImport (pluginName)]
         private static extern int runmit_vod_run();
         
-        [System.Runtime.InteropServices.DllImport ("runmit_vod")]
+        [System.Runtime.InteropServices.DllImport (pluginName)]
         private static extern int runmit_vod_get_http_listen_port();
 
         private static int MEDIA_SERVER_PORT = 17626;
