@@ -466,12 +466,12 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
         BoxLog.debug("onInfo what = " + what+ "extra = "+extra);
         switch (what)
         {
-            case 3:
+            case MediaPlayer.MEDIA_INFO_VIDEO_RENDERING_START:
                 {
                     BoxLog.debug("开始播放");
                     break;
                 }
-            case 701:
+            case MediaPlayer.MEDIA_INFO_BUFFERING_START:
                 {
                     if (mPlayerStartParams.isLocal)
                     {
@@ -485,7 +485,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
                     mMediaPlayerController.setBufferingProgress("正在缓冲");
                     break;
                 }
-            case 702:
+            case MediaPlayer.MEDIA_INFO_BUFFERING_END:
                 {
                     if (mPlayerStartParams.isLocal)
                     {
@@ -498,7 +498,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
                     mMediaPlayer.start();
                     break;
                 }
-            case 706:
+            case MediaPlayer.MEDIA_INFO_TEXTURE_VAILABLE:
                 {
                     mMediaPlayerController.setUIEnable(true);
                     if (mIsChangeSolution)
