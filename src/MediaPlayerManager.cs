@@ -908,7 +908,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
         {
             if (forward)
             {
-                mCurrentPosition += 10000;
+                mCurrentPosition += PlayerContants.MOVIE_FLIP_STEP_DURATION;
                 if (mCurrentPosition > mMovieDuration)
                 {
                     mCurrentPosition = mMovieDuration;
@@ -916,7 +916,7 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
             }
             else
             {
-                mCurrentPosition -= 10000;
+                mCurrentPosition -= PlayerContants.MOVIE_FLIP_STEP_DURATION;
                 if (mCurrentPosition < 0)
                 {
                     mCurrentPosition = 0;
