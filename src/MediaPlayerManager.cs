@@ -251,20 +251,20 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
         BoxLog.debug("mPlayerStartParams.albumId = " + mPlayerStartParams.albumId);
         mPlayRecord = NativeInterfaceHelper.getInstance().getPlayRecord(mPlayerStartParams.albumId);
 
-		if (mPlayerStartParams.mode == 17 
-			|| (mPlayerStartParams.mode >= 4 && mPlayerStartParams.mode <= 7)) {
+		if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_PANORAMA_2D 
+			|| (mPlayerStartParams.mode >= PlayerStartParams.TEXTURE_MODE_PANORAMA_LEFT_RIGHT && mPlayerStartParams.mode <= PlayerStartParams.TEXTURE_MODE_PANORAMA_BOTTOM_TOP)) {
             mMediaPlayerGameObject = Instantiate(Resources.Load("Prefabs/PanoramaScreen")) as GameObject;
             mMediaPlayerGameObject.transform.parent = mParentObj.transform;
             mMediaPlayerController = mMediaPlayerGameObject.GetComponent<MediaPlayerController>();
             mMediaPlayerController.setIPlayerInterface(this);
             mMeidaPlayerSurface = mMediaPlayerGameObject.GetComponentInChildren<MediaPlayerSurface> ();
-            if (mPlayerStartParams.mode == 4) {   //全景球体左右结构
+            if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_PANORAMA_LEFT_RIGHT) {   //全景球体左右结构
                 mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeLeftRight);
-            } else if (mPlayerStartParams.mode == 5) {  //全景球体右左结构
+            } else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_PANORAMA_RIGHT_LEFT) {  //全景球体右左结构
                 mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeRightLeft);
-            } else if (mPlayerStartParams.mode == 6) {  //全景球体上下结构
+            } else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_PANORAMA_TOP_BOTTOM) {  //全景球体上下结构
                 mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeTopBottom);
-            } else if (mPlayerStartParams.mode == 7) {  //全景球体下上结构
+            } else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_PANORAMA_BOTTOM_TOP) {  //全景球体下上结构
                 mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeBottomTop);
             } else {
                 mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeOrigin);
@@ -275,13 +275,13 @@ public class MediaPlayerManager : MonoBehaviour,IPlayerInterface
 			mMediaPlayerController = mMediaPlayerGameObject.GetComponent<MediaPlayerController>();
 			mMediaPlayerController.setIPlayerInterface(this);
 			mMeidaPlayerSurface = mMediaPlayerGameObject.GetComponentInChildren<MediaPlayerSurface> ();
-			if (mPlayerStartParams.mode == 0) { //场景画面左右结构
+			if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_LEFT_RIGHT) { //场景画面左右结构
 				mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeLeftRight);
-			} else if (mPlayerStartParams.mode == 1) {  //场景画面右左结构
+			} else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_RIGHT_LEFT) {  //场景画面右左结构
 				mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeRightLeft);
-			} else if (mPlayerStartParams.mode == 2) {  //场景画面上下结构
+			} else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_TOP_BOTTOM) {  //场景画面上下结构
 				mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeTopBottom);
-			} else if (mPlayerStartParams.mode == 3) {  //场景画面下上结构
+			} else if (mPlayerStartParams.mode == PlayerStartParams.TEXTURE_MODE_BOTTOM_TOP) {  //场景画面下上结构
 				mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeBottomTop);
 			} else {
 				mMeidaPlayerSurface.setTextureMode (MediaPlayerSurface.TextureMode.TextureModeOrigin);
