@@ -18,7 +18,7 @@ namespace BriviVia {
 
 	    public override void setUIEnable(bool enable) {
 	        base.setUIEnable(enable);
-	        Invoke("HideControllerUI", 5);
+	        Invoke("HideControllerUI", HIDE_UI_ELEMENT_TIME);
 	    }
 	    public override void setDuration(string duration) {
 	        base.setDuration(duration);
@@ -153,17 +153,17 @@ namespace BriviVia {
 	            if (IsInvoking("HideControllerUI")) {
 	                CancelInvoke("HideControllerUI");
 	            }
-	            Invoke("HideControllerUI", 5);
+	            Invoke("HideControllerUI", HIDE_UI_ELEMENT_TIME);
 	        } else if (hitObj.name == "volumnUITrigger") {
 	            if (IsInvoking("HideVolumnBarUI")) {
 	                CancelInvoke("HideVolumnBarUI");
 	            }
-	            Invoke("HideVolumnBarUI", 5);
+	            Invoke("HideVolumnBarUI", HIDE_UI_ELEMENT_TIME);
 	        } else if (hitObj.name == "brightUITrigger") {
 	            if (IsInvoking("HideBrightBarUI")) {
 	                CancelInvoke("HideBrightBarUI");
 	            }
-	            Invoke("HideBrightBarUI", 5);
+	            Invoke("HideBrightBarUI", HIDE_UI_ELEMENT_TIME);
 	        }
 	    }
 

@@ -250,14 +250,14 @@ namespace BriviVia {
 	                        BoxLog.debug("isUIVisible  " + isUIVisible + "  isRmcSoundBarShown=" + isRmcSoundBarShown);
 	                    } else {
 	                        if (!IsInvoking("HideControllerUI")) {
-	                            Invoke("HideControllerUI", 5);
+	                            Invoke("HideControllerUI", HIDE_UI_ELEMENT_TIME);
 	                        }
 	                    }
 	                } else {
 	                    isFacingTrigger = false;
 	                    if (isUIVisible) {
 	                        if (!IsInvoking("HideControllerUI")) {
-	                            Invoke("HideControllerUI", 5);
+	                            Invoke("HideControllerUI", HIDE_UI_ELEMENT_TIME);
 	                        }
 	                    }
 	                }
@@ -265,7 +265,7 @@ namespace BriviVia {
 	                isFacingTrigger = false;
 	                if (isUIVisible) {
 	                    if (!IsInvoking("HideControllerUI")) {
-	                        Invoke("HideControllerUI", 5);
+	                        Invoke("HideControllerUI", HIDE_UI_ELEMENT_TIME);
 	                    }
 	                }
 	        }
