@@ -72,8 +72,8 @@ namespace BriviVia {
 	        if (isPlayLocalMovie) {
 	            return;
 	        }
-	        string txt720 = LanguageTool.Instance.GetValue("player_super_high_definition");
-	        string txt480 = LanguageTool.Instance.GetValue("player_high_definition");
+	        string txt1080 = LanguageTool.Instance.GetValue("player_super_high_definition");
+	        string txt720 = LanguageTool.Instance.GetValue("player_high_definition");
 	        bool is720pAvailable = false;
 	        bool is1080pAvailable = false;
 	        int selectIndex = 0;
@@ -90,7 +90,7 @@ namespace BriviVia {
 	        }
 	        List<MenuButton> settingList = new List<MenuButton>();
 
-	        MenuSelectButton max = new MenuSelectButton(txt720, (sender) => {
+	        MenuSelectButton max = new MenuSelectButton(txt1080, (sender) => {
 	            if (!mIPlayerInterface.onGetIsSeeking()) {
 	                if (CurrentSolutionMode != PlayerContants.HIGH_VOD_1080_URL) {
 	                    BoxLog.debug("setSolutionMode  HIGH_VOD_1080_URL");
@@ -101,7 +101,7 @@ namespace BriviVia {
 	            }
 	        }, CurrentSolutionMode == PlayerContants.HIGH_VOD_1080_URL, is1080pAvailable);
 	        settingList.Add(max);
-	        MenuSelectButton normal = new MenuSelectButton(txt480, (sender) => {
+	        MenuSelectButton normal = new MenuSelectButton(txt720, (sender) => {
 	            if (!mIPlayerInterface.onGetIsSeeking()) {
 	                if (CurrentSolutionMode != PlayerContants.NORMAL_VOD_720_URL) {
 	                    BoxLog.debug("setSolutionMode  NORMAL_VOD_720_URL");
