@@ -121,8 +121,7 @@ public class MovieInfo : IResourceInfo
 	public int getDuration ()
 	{
 		if (this.films != null && this.films.Count > 0) {
-			long seconds = this.films[0].duration;
-			return (int)seconds;
+			return this.films[0].duration;
 		}
 		
 		return 0;

@@ -270,7 +270,7 @@ public class VideoContentManager : BaseContentController
 
     public override void OnFocusItemClick(GameObject focusItem)
     {
-        if ((int)DG.Tweening.DOTween.TotalPlayingTweens() != 0)
+        if (DG.Tweening.DOTween.TotalPlayingTweens() != 0)
         {
             return;
         }

@@ -380,17 +380,17 @@ public class VideoDetailsManager : FocusGroup {
                 break;
 
             case DownloadButton.DownloadState.Pause:
-                ret = DELocalManager.getInstance().resumeDownloadTask((int)currentDownloadInfo.downloadId);
+                ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
                 showToastFromResume(ret);
                 break;
             case DownloadButton.DownloadState.Failed:
-                ret = DELocalManager.getInstance().resumeDownloadTask((int)currentDownloadInfo.downloadId);
+                ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
                 showToastFromResume(ret);
                 downloadButton.SetState(DownloadButton.DownloadState.Start);
                 break;
 
             case DownloadButton.DownloadState.Waiting:
-                DELocalManager.getInstance().pauseDownloadTask((int)currentDownloadInfo.downloadId);
+                DELocalManager.getInstance().pauseDownloadTask(currentDownloadInfo.downloadId);
                 break;
 
             case DownloadButton.DownloadState.Finish:
@@ -426,7 +426,7 @@ public class VideoDetailsManager : FocusGroup {
         string pauseDownLoad = LanguageTool.Instance.GetValue("VideoDetailsManager_PauseDownLoad");
         Toast.showToast(pauseDownLoad, 1f, false);
 
-        DELocalManager.getInstance().pauseDownloadTask((int)currentDownloadInfo.downloadId);
+        DELocalManager.getInstance().pauseDownloadTask(currentDownloadInfo.downloadId);
         downloadButton.SetState(DownloadButton.DownloadState.Pause);
     }
 
@@ -542,7 +542,7 @@ public class VideoDetailsManager : FocusGroup {
             this.isDownloading = false;
             if (currentDownloadInfo != null)
             {
-                DELocalManager.getInstance().deleteDownloadTask((int)currentDownloadInfo.downloadId);
+                DELocalManager.getInstance().deleteDownloadTask(currentDownloadInfo.downloadId);
             }
             downloadButton.SetState(DownloadButton.DownloadState.Start);
             return true;
