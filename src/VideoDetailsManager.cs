@@ -141,9 +141,9 @@ public class VideoDetailsManager : FocusGroup {
     {
         DataSourceProxy.ShareInstance().requestBoxMovieDetailInfo(
             albumid,
-            delegate (int rtn, string errMessage, BoxMoviewDetailInfo boxGalleryInfo) {
-                BoxLog.debug("The errMessage is : " + errMessage + ",rtn=" + rtn + ", boxGalleryInfo is : " + boxGalleryInfo);
-                movieDetailInfo = boxGalleryInfo;
+            delegate (int rtn, string errMessage, BoxMoviewDetailInfo detailInfo) {
+                BoxLog.debug("The errMessage is : " + errMessage + ",rtn=" + rtn + ", detailInfo is : " + detailInfo);
+                movieDetailInfo = detailInfo;
 
                 if (movieDetailInfo != null)
                 {
