@@ -215,8 +215,7 @@ public class VideoDetailsManager : FocusGroup {
     {
         if (currentDownloadInfo == null)
         {
-            var loadFinish = downloadButton.DState == DownloadButton.DownloadState.Start;
-            if (loadFinish)
+            if (downloadButton.DState == DownloadButton.DownloadState.Start)
             {
                 return;
             }
@@ -227,8 +226,7 @@ public class VideoDetailsManager : FocusGroup {
             downloadButton.SetState(DownloadButton.DownloadState.Failed);
         }else if(currentDownloadInfo.state == 3)
         {
-            var loadFinish = downloadButton.DState == DownloadButton.DownloadState.Finish;
-            if (loadFinish)
+            if (downloadButton.DState == DownloadButton.DownloadState.Finish)
             {
                 return;
             }
