@@ -533,8 +533,8 @@ public class VideoDetailsManager : FocusGroup {
     /// <returns>returns the true represent this method has taken over the back key</returns>
     public override bool OnBackPress()
     {
-        bool isDownloading = SceneLoader.Instance.getIsLoadDownloading();
-        if (isDownloading)
+        bool isDownloadTipShown = SceneLoader.Instance.getIsLoadDownloading();
+        if (isDownloadTipShown)
         {
             SceneLoader.Instance.setDestoryDwonloadTip();
             this.isDownloading = false;
