@@ -51,13 +51,12 @@ namespace BriviVia
                 return false;
             }
 
-            JSONObject Object = null;
-            Object = new JSONObject(resultJson);
+            JSONObject jsonObject = new JSONObject(resultJson);
             int ret = -1;
-            Object.GetField(ref ret, "ret", fieldNotFound);
+            jsonObject.GetField(ref ret, "ret", fieldNotFound);
             if (ret == 0)
             {
-                JSONObject resp = Object.GetField("resp");
+                JSONObject resp = jsonObject.GetField("resp");
                 if (resp != null)
                 {
                     long fileSize = -1;
