@@ -83,10 +83,8 @@ public class ClassifyListManager : FocusGroup
 						transform.FindChild("Loading").gameObject.SetActive(false);
 						if (rtn == 0) {
 							if (cmsGallerCatalogList != null && cmsGallerCatalogList.list.Count > 0) {
-								CmsGalleryCatalogList picturelist = cmsGallerCatalogList;
-
-								this.mPictureInfoList = picturelist.list;
-								mContentBaseAdapter = new HomeMovieAdapter<PictureInfo> (picturelist.list);
+								this.mPictureInfoList = cmsGallerCatalogList.list;
+								mContentBaseAdapter = new HomeMovieAdapter<PictureInfo> (cmsGallerCatalogList.list);
 
 								mContentCoverFlow.setAdapter (mContentBaseAdapter);
 							}
@@ -106,11 +104,10 @@ public class ClassifyListManager : FocusGroup
 
 							//根据数据请求
 							if (cmsVideoCatalogList != null && cmsVideoCatalogList.list.Count > 0) {
-								CmsVideoCatalogList getMovieList = cmsVideoCatalogList;
 								if (firsttitle.Equals (LanguageTool.Instance.GetValue ("VideoContentManager_Movie"))) {
-									mContentBaseAdapter = new PosterVideoInfoAdapter (getMovieList.list);
+									mContentBaseAdapter = new PosterVideoInfoAdapter (cmsVideoCatalogList.list);
 								} else {
-									mContentBaseAdapter = new HomeMovieAdapter<MovieInfo> (getMovieList.list);
+									mContentBaseAdapter = new HomeMovieAdapter<MovieInfo> (cmsVideoCatalogList.list);
 								}			 	
 								mContentCoverFlow.setAdapter (mContentBaseAdapter);
 							} else {
