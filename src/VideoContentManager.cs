@@ -274,9 +274,8 @@ public class VideoContentManager : BaseContentController
         {
             return;
         }
-        int positison = mCoverFlowList[mCurPosition].getGazeItemIndex(focusItem);
+        mGazePosition = mCoverFlowList[mCurPosition].getGazeItemIndex(focusItem);
         object item = mCoverFlowList[mCurPosition].GetGameObjectData(focusItem);
-        mGazePosition = positison;
         if (item == null)
         {
             return;
