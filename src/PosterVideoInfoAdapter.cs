@@ -37,9 +37,7 @@ public class PosterVideoInfoAdapter : BaseAdapter
     {
         if (getCount() > 0)
         {
-            object item = getItemData(position);
-
-            MovieInfo info = (MovieInfo)item;
+            MovieInfo info = (MovieInfo)getItemData(position);
 
             String strTitle = String.Empty;
             String strImageUrl = String.Empty;

@@ -42,8 +42,7 @@ public class SearchVideoResultsAdapter : BaseAdapter
     {
         if (getCount() > 0)
         {
-            object videoInfoData = getItemData(position);
-            MovieInfo movieInfo = (MovieInfo)videoInfoData;
+            MovieInfo movieInfo = (MovieInfo)getItemData(position);
 
             convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), 16);
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = movieInfo.getTitle();

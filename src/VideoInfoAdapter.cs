@@ -69,9 +69,7 @@ public class VideoInfoAdapter : BaseAdapter
         if (getCount() > 0)
         {
 
-            object data = getItemData(position);
-
-            CmsContextItem cmsItem = (CmsContextItem)data;
+            CmsContextItem cmsItem = (CmsContextItem)getItemData(position);
 
             IResourceInfo info = cmsItem.content;
 
