@@ -102,8 +102,8 @@ public class HomeMovieAdapter<T> : BaseAdapter
             if (o.GetType() == typeof(CmsContextItem))
             {
                 CmsContextItem item = (CmsContextItem)o;
-                IResourceInfo tmpInfo = item.content;
-                string title = tmpInfo.getTitle();
+                IResourceInfo info = item.content;
+                string title = info.getTitle();
                 convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(item, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = title;
             }
