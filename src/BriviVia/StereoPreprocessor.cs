@@ -27,8 +27,7 @@ namespace BriviVia
     {
       foreach (MeshUVItem uvItem in mLeftMeshItemList)
       {
-        Mesh tmp = uvItem.mesh;
-        tmp.uv = uvItem.UVS;
+        uvItem.mesh.uv = uvItem.UVS;
       }
 
     }
@@ -37,8 +36,7 @@ namespace BriviVia
     {
       foreach (MeshUVItem uvItem in mRightMeshItemList)
       {
-        Mesh tmp = uvItem.mesh;
-        tmp.uv = uvItem.UVS;
+        uvItem.mesh.uv = uvItem.UVS;
       }
     }
 
@@ -46,8 +44,7 @@ namespace BriviVia
     {
       foreach (MeshUVItem uvItem in mTopMeshItemList)
       {
-        Mesh tmp = uvItem.mesh;
-        tmp.uv = uvItem.UVS;
+        uvItem.mesh.uv = uvItem.UVS;
       }
     }
 
@@ -55,8 +52,7 @@ namespace BriviVia
     {
       foreach (MeshUVItem uvItem in mBottomMeshItemList)
       {
-        Mesh tmp = uvItem.mesh;
-        tmp.uv = uvItem.UVS;
+        uvItem.mesh.uv = uvItem.UVS;
       }
     }
 
@@ -65,8 +61,7 @@ namespace BriviVia
     {
       foreach (MeshUVItem uvItem in mOriginMeshItemList)
       {
-        Mesh tmp = uvItem.mesh;
-        tmp.uv = uvItem.UVS;
+        uvItem.mesh.uv = uvItem.UVS;
       }
     }
 
