@@ -270,13 +270,12 @@ public class VideoContentManager : BaseContentController
 
     public override void OnFocusItemClick(GameObject focusItem)
     {
-        if ((int)DG.Tweening.DOTween.TotalPlayingTweens() != 0)
+        if (DG.Tweening.DOTween.TotalPlayingTweens() != 0)
         {
             return;
         }
-        int positison = mCoverFlowList[mCurPosition].getGazeItemIndex(focusItem);
+        mGazePosition = mCoverFlowList[mCurPosition].getGazeItemIndex(focusItem);
         object item = mCoverFlowList[mCurPosition].GetGameObjectData(focusItem);
-        mGazePosition = positison;
         if (item == null)
         {
             return;

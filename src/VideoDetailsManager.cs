@@ -141,9 +141,9 @@ public class VideoDetailsManager : FocusGroup {
     {
         DataSourceProxy.ShareInstance().requestBoxMovieDetailInfo(
             albumid,
-            delegate (int rtn, string errMessage, BoxMoviewDetailInfo boxGalleryInfo) {
-                BoxLog.debug("The errMessage is : " + errMessage + ",rtn=" + rtn + ", boxGalleryInfo is : " + boxGalleryInfo);
-                movieDetailInfo = boxGalleryInfo;
+            delegate (int rtn, string errMessage, BoxMoviewDetailInfo detailInfo) {
+                BoxLog.debug("The errMessage is : " + errMessage + ",rtn=" + rtn + ", detailInfo is : " + detailInfo);
+                movieDetailInfo = detailInfo;
 
                 if (movieDetailInfo != null)
                 {
@@ -215,8 +215,7 @@ public class VideoDetailsManager : FocusGroup {
     {
         if (currentDownloadInfo == null)
         {
-            var loadFinish = downloadButton.DState == DownloadButton.DownloadState.Start;
-            if (loadFinish)
+            if (downloadButton.DState == DownloadButton.DownloadState.Start)
             {
                 return;
             }
@@ -227,8 +226,7 @@ public class VideoDetailsManager : FocusGroup {
             downloadButton.SetState(DownloadButton.DownloadState.Failed);
         }else if(currentDownloadInfo.state == 3)
         {
-            var loadFinish = downloadButton.DState == DownloadButton.DownloadState.Finish;
-            if (loadFinish)
+            if (downloadButton.DState == DownloadButton.DownloadState.Finish)
             {
                 return;
             }
@@ -380,17 +378,17 @@ public class VideoDetailsManager : FocusGroup {
                 break;
 
             case DownloadButton.DownloadState.Pause:
-                ret = DELocalManager.getInstance().resumeDownloadTask((int)currentDownloadInfo.downloadId);
+                ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
                 showToastFromResume(ret);
                 break;
             case DownloadButton.DownloadState.Failed:
-                ret = DELocalManager.getInstance().resumeDownloadTask((int)currentDownloadInfo.downloadId);
+                ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
                 showToastFromResume(ret);
                 downloadButton.SetState(DownloadButton.DownloadState.Start);
                 break;
 
             case DownloadButton.DownloadState.Waiting:
-                DELocalManager.getInstance().pauseDownloadTask((int)currentDownloadInfo.downloadId);
+                DELocalManager.getInstance().pauseDownloadTask(currentDownloadInfo.downloadId);
                 break;
 
             case DownloadButton.DownloadState.Finish:
@@ -426,7 +424,7 @@ public class VideoDetailsManager : FocusGroup {
         string pauseDownLoad = LanguageTool.Instance.GetValue("VideoDetailsManager_PauseDownLoad");
         Toast.showToast(pauseDownLoad, 1f, false);
 
-        DELocalManager.getInstance().pauseDownloadTask((int)currentDownloadInfo.downloadId);
+        DELocalManager.getInstance().pauseDownloadTask(currentDownloadInfo.downloadId);
         downloadButton.SetState(DownloadButton.DownloadState.Pause);
     }
 
@@ -535,14 +533,14 @@ public class VideoDetailsManager : FocusGroup {
     /// <returns>returns the true represent this method has taken over the back key</returns>
     public override bool OnBackPress()
     {
-        bool isDownloading = SceneLoader.Instance.getIsLoadDownloading();
-        if (isDownloading)
+        bool isDownloadTipShown = SceneLoader.Instance.getIsLoadDownloading();
+        if (isDownloadTipShown)
         {
             SceneLoader.Instance.setDestoryDwonloadTip();
             this.isDownloading = false;
             if (currentDownloadInfo != null)
             {
-                DELocalManager.getInstance().deleteDownloadTask((int)currentDownloadInfo.downloadId);
+                DELocalManager.getInstance().deleteDownloadTask(currentDownloadInfo.downloadId);
             }
             downloadButton.SetState(DownloadButton.DownloadState.Start);
             return true;
