@@ -31,7 +31,7 @@ public class VideoDownloadListManager : FocusGroup
     /// Download type code for videos, used both to fetch the download list and to filter
     /// download-finished callbacks.
     /// </summary>
-    private const int FILE_TYPE_VIDEO = 3;
+    private const int FILE_TYPE_VIDEO = DownloadInfo.DOWNLOAD_TYPE_VIDEO;
 
     public Text Local;
     public Text Downloading;

@@ -66,11 +66,11 @@ namespace Download.Interface
 			if (retObj.IsArray) {
 				DownloadInfo infoTemp;
 				for (int i = 0; i < retObj.Count; i++) {
-					if(int.Parse(retObj[i]["downloadType"].ToString()) == 3)
+					if(int.Parse(retObj[i]["downloadType"].ToString()) == DownloadInfo.DOWNLOAD_TYPE_VIDEO)
 					{
 						infoTemp = new VideoDownloadInfo();
 					}
-					else if(int.Parse(retObj[i]["downloadType"].ToString()) == 4)
+					else if(int.Parse(retObj[i]["downloadType"].ToString()) == DownloadInfo.DOWNLOAD_TYPE_GALLERY)
 					{
 						infoTemp = new GalleryDownloadInfo();
 					}
@@ -145,11 +145,11 @@ namespace Download.Interface
 			DownloadInfo infoTemp;
 
 			int type = int.Parse(retObj["downloadType"].ToString());
-			if(type == 3)
+			if(type == DownloadInfo.DOWNLOAD_TYPE_VIDEO)
 			{
 				infoTemp = new VideoDownloadInfo();
 			}
-			else if(type == 4)
+			else if(type == DownloadInfo.DOWNLOAD_TYPE_GALLERY)
 			{
 				infoTemp = new GalleryDownloadInfo();
 			}
