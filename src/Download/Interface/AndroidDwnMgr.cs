@@ -231,7 +231,7 @@ namespace Download.Interface
 				List<AppInfoObject> tempList = new List<AppInfoObject>();
 
 				foreach (AppInfoObject tempInfo in list) {
-					if (tempInfo.type == (int)showType && !"com.pelbefen.gallery".Equals(tempInfo.packagename)) {
+					if (tempInfo.type == showType && !"com.pelbefen.gallery".Equals(tempInfo.packagename)) {
 						BoxLog.debug("tempInfo="+tempInfo.title);
 						tempList.Add(tempInfo);
 					}
