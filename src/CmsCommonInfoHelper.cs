@@ -72,11 +72,11 @@ public class CmsCommonInfoHelper
 
     public static double CurrentTimestamps() 
     {
-        System.DateTime dt1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
+        System.DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
 
-        DateTime dt2 = DateTime.Now;
+        DateTime now = DateTime.Now;
         
-        double timeStamp = Math.Round((dt2 - dt1).TotalMilliseconds, MidpointRounding.AwayFromZero);
+        double timeStamp = Math.Round((now - epoch).TotalMilliseconds, MidpointRounding.AwayFromZero);
 
         return timeStamp;
     }
@@ -86,11 +86,11 @@ public class CmsCommonInfoHelper
         string Code = null;
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass playerClass = new AndroidJavaClass("java/util/Locale");
-            AndroidJavaObject playerActivity = playerClass.CallStatic<AndroidJavaObject>("getDefault");
-            Code = playerActivity.Call<string>("getLanguage");
-            string Code_1 = playerActivity.Call<string>("getCountry");
-            if (Code_1 == "TW" && Code == "zh")
+            AndroidJavaClass localeClass = new AndroidJavaClass("java/util/Locale");
+            AndroidJavaObject defaultLocale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
+            Code = defaultLocale.Call<string>("getLanguage");
+            string countryCode = defaultLocale.Call<string>("getCountry");
+            if (countryCode == "TW" && Code == "zh")
             {
                 Code = "zh_tw";
             }
