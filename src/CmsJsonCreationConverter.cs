@@ -30,40 +30,40 @@ public class CmsJsonCreationConverter : JsonConverter
         // Populate the object properties  
         serializer.Populate(jo.CreateReader(), response);
 
-        JToken jcontents = null;
+        JToken j_data = null;
         try
         {
-            jcontents = jo["data"];
+            j_data = jo["data"];
         }
         catch (Exception)
         {
 
         }
 
-        if (jcontents == null)
+        if (j_data == null)
             return null;
 
-        JArray array = jcontents.ToObject<JArray>();
+        JArray array = j_data.ToObject<JArray>();
         if (array == null)
             return null;
 
         int j = 0;
-        foreach (JObject joo in array)
+        foreach (JObject j_item in array)
         {
             CmsModuleInfoItem item = response.data[j];
-            JToken j_contents = joo["contents"];
+            JToken j_contents = j_item["contents"];
             JArray j_contentsArray = j_contents.ToObject<JArray>();
 
             int i = 0;
-            foreach (JObject jtype in j_contentsArray)
+            foreach (JObject j_contextItem in j_contentsArray)
             {
                 CmsContextItem context = item.contents[i];
 
-                JToken j_type = jtype["type"];
-                JToken j_content = jtype["content"];
-                JObject jjj_type = j_type.ToObject<JObject>();
-                String type = (string)jjj_type.GetValue("value");
-                context.type = JsonConvert.DeserializeObject<CmsItemType>(jjj_type.ToString());
+                JToken j_type = j_contextItem["type"];
+                JToken j_content = j_contextItem["content"];
+                JObject j_typeObject = j_type.ToObject<JObject>();
+                String type = (string)j_typeObject.GetValue("value");
+                context.type = JsonConvert.DeserializeObject<CmsItemType>(j_typeObject.ToString());
                 if (type.Equals(HOTWORD))
                 {
                     context.content = JsonConvert.DeserializeObject<BoxHostwordInfo>(j_content.ToString());
