@@ -10,10 +10,10 @@ public class SearchContentManager : FocusGroup
 {
 	#region define key
 
-	public const int						DOWNLOAD_TYPE_VIDEO = 0;
-	public const int						DOWNLOAD_TYPE_APP = 1;
-	public const int						DOWNLOAD_TYPE_GALLERY = 2;
-	public const int						DOWNLOAD_TYPE_PANORAMIC = 3;
+	public const int						SEARCH_TYPE_VIDEO = 0;
+	public const int						SEARCH_TYPE_APP = 1;
+	public const int						SEARCH_TYPE_GALLERY = 2;
+	public const int						SEARCH_TYPE_PANORAMIC = 3;
 
 
 	#endregion
@@ -555,22 +555,22 @@ public class SearchContentManager : FocusGroup
 			string eventData = string.Empty;
 			string labelDefault = string.Empty;
 			string snapshotSourcePageName = string.Empty;
-			if (searchType == DOWNLOAD_TYPE_GALLERY)
+			if (searchType == SEARCH_TYPE_GALLERY)
 			{
 				List<PictureInfo> selectList = new List<PictureInfo>();
 				selectList.Add((PictureInfo)data);
 				GalleryImageScanner galleryDetailScript =  SceneLoader.Instance.loadGalleryDetail() ;
 				galleryDetailScript.setListData(selectList, 0);
 			}
-			else if (searchType == DOWNLOAD_TYPE_APP)
+			else if (searchType == SEARCH_TYPE_APP)
 			{
 				SceneLoader.Instance.loadDetail(data, string.Empty, string.Empty,string.Empty,false);
 			}
-			else if (searchType == DOWNLOAD_TYPE_VIDEO)
+			else if (searchType == SEARCH_TYPE_VIDEO)
 			{
 				SceneLoader.Instance.loadDetail(data, eventData, labelDefault,snapshotSourcePageName,false);
 			}
-			else if (searchType == DOWNLOAD_TYPE_PANORAMIC)
+			else if (searchType == SEARCH_TYPE_PANORAMIC)
 			{
 				if (data.GetType() == typeof(MovieInfo))
 				{
