@@ -74,19 +74,19 @@ public class SearchContentManager : FocusGroup
 		searchType = type;
 		switch (searchType)
 		{
-			case 0:
+			case SEARCH_TYPE_VIDEO:
 				string placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_MovieSearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 1:
+			case SEARCH_TYPE_APP:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_AppGameSearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 2:
+			case SEARCH_TYPE_GALLERY:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_GallerySearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 3:
+			case SEARCH_TYPE_PANORAMIC:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_PanoramicSearchPlaceHolder");
 				searchText.text = placeHolder;
 				break;
@@ -101,13 +101,13 @@ public class SearchContentManager : FocusGroup
 		mNoAppSearchResultsString = LanguageTool.Instance.GetValue ("SearchContentManager_NoSearchResults");
 		mEmptyStringSearchResultsString = LanguageTool.Instance.GetValue ("SearchContentManager_EmptyInputTips");
 		string languageCode = CmsCommonInfoHelper.CurrentLanguageCode();
-		if (searchType == 0) {
+		if (searchType == SEARCH_TYPE_VIDEO) {
 			searchCoverFlow = searchMovieContent.GetComponent<Gallery>(); 
-		} else if (searchType == 2) {
+		} else if (searchType == SEARCH_TYPE_GALLERY) {
 			searchCoverFlow = searchGalleryContent.GetComponent<Gallery>(); 
-		} else if (searchType == 3) {
+		} else if (searchType == SEARCH_TYPE_PANORAMIC) {
 			searchCoverFlow = searchPanoramicContent.GetComponent<Gallery>();
-		}else if (searchType == 1) {
+		}else if (searchType == SEARCH_TYPE_APP) {
 			searchCoverFlow = searchAppContent.GetComponent<Gallery>(); 
 		}
 		searchCoverFlow.SetHasParentFocus(true);
@@ -151,19 +151,19 @@ public class SearchContentManager : FocusGroup
 			}
 		}
 		preSearchContentStr = searchKeyWords;
-		if (searchType == 0) {
+		if (searchType == SEARCH_TYPE_VIDEO) {
 			videoSearchResults.Clear ();
 			SearchVideoResultsAdapter loader = new SearchVideoResultsAdapter (videoSearchResults);
 			searchCoverFlow.setAdapter (loader);
-		} else if (searchType == 2) {
+		} else if (searchType == SEARCH_TYPE_GALLERY) {
 			gallerySearchResults.Clear ();
 			SearchGalleryResultsAdapter loader = new SearchGalleryResultsAdapter (gallerySearchResults);
 			searchCoverFlow.setAdapter (loader);
-		} else if (searchType == 3) {
+		} else if (searchType == SEARCH_TYPE_PANORAMIC) {
 			panoraSearchResults.Clear ();
 			SearchPanoraResultsAdapter loader = new SearchPanoraResultsAdapter (panoraSearchResults);
 			searchCoverFlow.setAdapter (loader);
-		}else if (searchType == 1) {
+		}else if (searchType == SEARCH_TYPE_APP) {
 			apkSearchResults.Clear ();
 			SearchAppResultsAdapter loader = new SearchAppResultsAdapter (apkSearchResults);
 			searchCoverFlow.setAdapter (loader);
@@ -212,7 +212,7 @@ public class SearchContentManager : FocusGroup
 				else
 				{
 					///根据原始数据来分到各个list中去，搜索全景已有相册里的视频和图片
-					if (searchType == 3)
+					if (searchType == SEARCH_TYPE_PANORAMIC)
 					{
 						if (searchResultInfo.ALBUM.list.Count > 0)
 						{
@@ -249,12 +249,12 @@ public class SearchContentManager : FocusGroup
 
 						if (panoraSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,3);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_PANORAMIC);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,3);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_PANORAMIC);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchPanoraResultsAdapter searchResultsAdapter = new SearchPanoraResultsAdapter(panoraSearchResults);
 							searchResultsAdapter.searchType = 3;
@@ -262,7 +262,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 0)//video search
+					else if (searchType == SEARCH_TYPE_VIDEO)//video search
 					{
 						if (searchResultInfo.ALBUM.list.Count > 0)
 						{
@@ -288,12 +288,12 @@ public class SearchContentManager : FocusGroup
 
 						if (videoSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,0);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_VIDEO);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,0);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_VIDEO);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchVideoResultsAdapter searchResultsAdapter = new SearchVideoResultsAdapter(videoSearchResults);
 							searchResultsAdapter.searchType = 0;
@@ -301,7 +301,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 2) //gallery search
+					else if (searchType == SEARCH_TYPE_GALLERY) //gallery search
 					{
 						if (searchResultInfo.MODEL.list.Count > 0)
 						{
@@ -316,12 +316,12 @@ public class SearchContentManager : FocusGroup
 
 						if (gallerySearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,2);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_GALLERY);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,2);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_GALLERY);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchGalleryResultsAdapter searchResultsAdapter = new SearchGalleryResultsAdapter(gallerySearchResults);
 							searchResultsAdapter.searchType = 2;
@@ -329,7 +329,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 1) //app search
+					else if (searchType == SEARCH_TYPE_APP) //app search
 					{
 						if (searchResultInfo.GAME.list.Count > 0)
 						{
@@ -356,12 +356,12 @@ public class SearchContentManager : FocusGroup
 						}
 						if (apkSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,1);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_APP);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,1);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_APP);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchAppResultsAdapter searchResultsAdapter = new SearchAppResultsAdapter(apkSearchResults);
 							searchResultsAdapter.searchType = 1;
@@ -381,7 +381,7 @@ public class SearchContentManager : FocusGroup
 		TipPanel.gameObject.SetActive(false);
 		if (isShowNoSearchResultTip)
 		{
-			if (searchType == 0){
+			if (searchType == SEARCH_TYPE_VIDEO){
 				noSearchResultsText.text = mNoMovieSearchResultsString;}
 			else{
 				noSearchResultsText.text = mNoAppSearchResultsString;}
@@ -399,7 +399,7 @@ public class SearchContentManager : FocusGroup
 	{
 		if (isShowNoSearchResultTip)
 		{
-			if (searchType == 0){
+			if (searchType == SEARCH_TYPE_VIDEO){
 				noSearchResultsText.text = tipString;}
 			else{
 				noSearchResultsText.text = tipString;}
