@@ -30,7 +30,6 @@ public class JsonParseHelper
 			T result = default(T);
 			if(isUsingConverter)
 			{
-				string commonDetailJson = content;
 				JsonSerializerSettings jsSettings = new JsonSerializerSettings{
 					Error = delegate(object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args) {
 						errors.Add(args.ErrorContext.Error.Message);
@@ -38,7 +37,7 @@ public class JsonParseHelper
 					},
 				};
 				jsSettings.Converters.Add(new CmsJsonCreationConverter());
-				result = JsonConvert.DeserializeObject<T>(commonDetailJson,jsSettings);
+				result = JsonConvert.DeserializeObject<T>(content,jsSettings);
 				if(errors.Count>0){
 					foreach (string str in errors) {
 						BoxLog.debug("The parser json error is : "+str);

@@ -192,8 +192,7 @@ public class SearchContentManager : FocusGroup
 
 		preRequestTaskId = DataSourceProxy.ShareInstance().requestVrsSearchResultInfo(searchKeyWords,
 			delegate(int rtn, string errMessage, VrsSearchResultInfo searchResultInfo){
-				string tempY = JsonConvert.SerializeObject(searchResultInfo);
-				BoxLog.debug("search ************* result: " + tempY);
+				BoxLog.debug("search ************* result: " + JsonConvert.SerializeObject(searchResultInfo));
 				if(mDialog != null)//dismiss并置空
 				{
 					mDialog.dismiss();
@@ -510,14 +509,13 @@ public class SearchContentManager : FocusGroup
 				return searchButton;
 			}
 			if (GvrViewer.Instance.GazeInputEnabled == true) {
-				GameObject mReturn = null;
 				if (direction == ViewFocus.NextFoucsDirection.nextLeft) {
 					searchCoverFlow.FlipPageLeft ();
 				} else if (direction == ViewFocus.NextFoucsDirection.nextRight) {
 					searchCoverFlow.FlipPageRight ();
 				}
 				mNextFocusGroup = this;
-				return mReturn;
+				return null;
 			} else {
 				if (direction == ViewFocus.NextFoucsDirection.nextLeft) {
 					searchCoverFlow.MoveLeft ();

@@ -35,8 +35,7 @@ public class VideoDownloadListAdapter : BaseAdapter
     {
         // The same prefab is returned for every position, and Resources.Load runs on each request
         // because nothing is cached here.
-        var bj = Resources.Load("Prefab/Video/VideoItemDownload");
-        return bj;
+        return Resources.Load("Prefab/Video/VideoItemDownload");
 
     }
 
