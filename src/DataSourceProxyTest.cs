@@ -33,8 +33,8 @@ public class DataSourceProxyTest : MonoBehaviour {
 
 	void Start () {
 
-		DataSourceProxy.ShareInstance().requestCmsModuleInfoInfo("video", (int rtn, string errMessage, CmsModuleInfo boxGameListInfo) =>{
-			BoxLog.debug("The video errMessage is:" + errMessage + "video is :" + boxGameListInfo + "number of list is:" + (boxGameListInfo == null || boxGameListInfo.data.Count == 0 ? 0 : boxGameListInfo.data[0].contents.Count));
+		DataSourceProxy.ShareInstance().requestCmsModuleInfoInfo("video", (int rtn, string errMessage, CmsModuleInfo videoModuleInfo) =>{
+			BoxLog.debug("The video errMessage is:" + errMessage + "video is :" + videoModuleInfo + "number of list is:" + (videoModuleInfo == null || videoModuleInfo.data.Count == 0 ? 0 : videoModuleInfo.data[0].contents.Count));
 		});
 		
 	}
