@@ -461,8 +461,8 @@ public class SearchContentManager : FocusGroup
 		if (!string.IsNullOrEmpty (inputString)) 
 		{
 
-			Regex regex1 = new Regex("( )+");  
-			if(regex1.IsMatch(inputString))  
+			Regex spacesRegex = new Regex("( )+");  
+			if(spacesRegex.IsMatch(inputString))  
 			{  
 				return true;
 			} 
