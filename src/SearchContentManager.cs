@@ -10,10 +10,10 @@ public class SearchContentManager : FocusGroup
 {
 	#region define key
 
-	public const int						DOWNLOAD_TYPE_VIDEO = 0;
-	public const int						DOWNLOAD_TYPE_APP = 1;
-	public const int						DOWNLOAD_TYPE_GALLERY = 2;
-	public const int						DOWNLOAD_TYPE_PANORAMIC = 3;
+	public const int						SEARCH_TYPE_VIDEO = 0;
+	public const int						SEARCH_TYPE_APP = 1;
+	public const int						SEARCH_TYPE_GALLERY = 2;
+	public const int						SEARCH_TYPE_PANORAMIC = 3;
 
 
 	#endregion
@@ -74,19 +74,19 @@ public class SearchContentManager : FocusGroup
 		searchType = type;
 		switch (searchType)
 		{
-			case 0:
+			case SEARCH_TYPE_VIDEO:
 				string placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_MovieSearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 1:
+			case SEARCH_TYPE_APP:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_AppGameSearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 2:
+			case SEARCH_TYPE_GALLERY:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_GallerySearchPlaceHolder");
 				searchText.text =  placeHolder;
 				break;
-			case 3:
+			case SEARCH_TYPE_PANORAMIC:
 				placeHolder = LanguageTool.Instance.GetValue ("SearchContentManager_PanoramicSearchPlaceHolder");
 				searchText.text = placeHolder;
 				break;
@@ -101,13 +101,13 @@ public class SearchContentManager : FocusGroup
 		mNoAppSearchResultsString = LanguageTool.Instance.GetValue ("SearchContentManager_NoSearchResults");
 		mEmptyStringSearchResultsString = LanguageTool.Instance.GetValue ("SearchContentManager_EmptyInputTips");
 		string languageCode = CmsCommonInfoHelper.CurrentLanguageCode();
-		if (searchType == 0) {
+		if (searchType == SEARCH_TYPE_VIDEO) {
 			searchCoverFlow = searchMovieContent.GetComponent<Gallery>(); 
-		} else if (searchType == 2) {
+		} else if (searchType == SEARCH_TYPE_GALLERY) {
 			searchCoverFlow = searchGalleryContent.GetComponent<Gallery>(); 
-		} else if (searchType == 3) {
+		} else if (searchType == SEARCH_TYPE_PANORAMIC) {
 			searchCoverFlow = searchPanoramicContent.GetComponent<Gallery>();
-		}else if (searchType == 1) {
+		}else if (searchType == SEARCH_TYPE_APP) {
 			searchCoverFlow = searchAppContent.GetComponent<Gallery>(); 
 		}
 		searchCoverFlow.SetHasParentFocus(true);
@@ -151,19 +151,19 @@ public class SearchContentManager : FocusGroup
 			}
 		}
 		preSearchContentStr = searchKeyWords;
-		if (searchType == 0) {
+		if (searchType == SEARCH_TYPE_VIDEO) {
 			videoSearchResults.Clear ();
 			SearchVideoResultsAdapter loader = new SearchVideoResultsAdapter (videoSearchResults);
 			searchCoverFlow.setAdapter (loader);
-		} else if (searchType == 2) {
+		} else if (searchType == SEARCH_TYPE_GALLERY) {
 			gallerySearchResults.Clear ();
 			SearchGalleryResultsAdapter loader = new SearchGalleryResultsAdapter (gallerySearchResults);
 			searchCoverFlow.setAdapter (loader);
-		} else if (searchType == 3) {
+		} else if (searchType == SEARCH_TYPE_PANORAMIC) {
 			panoraSearchResults.Clear ();
 			SearchPanoraResultsAdapter loader = new SearchPanoraResultsAdapter (panoraSearchResults);
 			searchCoverFlow.setAdapter (loader);
-		}else if (searchType == 1) {
+		}else if (searchType == SEARCH_TYPE_APP) {
 			apkSearchResults.Clear ();
 			SearchAppResultsAdapter loader = new SearchAppResultsAdapter (apkSearchResults);
 			searchCoverFlow.setAdapter (loader);
@@ -192,8 +192,7 @@ public class SearchContentManager : FocusGroup
 
 		preRequestTaskId = DataSourceProxy.ShareInstance().requestVrsSearchResultInfo(searchKeyWords,
 			delegate(int rtn, string errMessage, VrsSearchResultInfo searchResultInfo){
-				string tempY = JsonConvert.SerializeObject(searchResultInfo);
-				BoxLog.debug("search ************* result: " + tempY);
+				BoxLog.debug("search ************* result: " + JsonConvert.SerializeObject(searchResultInfo));
 				if(mDialog != null)//dismiss并置空
 				{
 					mDialog.dismiss();
@@ -212,7 +211,7 @@ public class SearchContentManager : FocusGroup
 				else
 				{
 					///根据原始数据来分到各个list中去，搜索全景已有相册里的视频和图片
-					if (searchType == 3)
+					if (searchType == SEARCH_TYPE_PANORAMIC)
 					{
 						if (searchResultInfo.ALBUM.list.Count > 0)
 						{
@@ -249,12 +248,12 @@ public class SearchContentManager : FocusGroup
 
 						if (panoraSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,3);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_PANORAMIC);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,3);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_PANORAMIC);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchPanoraResultsAdapter searchResultsAdapter = new SearchPanoraResultsAdapter(panoraSearchResults);
 							searchResultsAdapter.searchType = 3;
@@ -262,7 +261,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 0)//video search
+					else if (searchType == SEARCH_TYPE_VIDEO)//video search
 					{
 						if (searchResultInfo.ALBUM.list.Count > 0)
 						{
@@ -288,12 +287,12 @@ public class SearchContentManager : FocusGroup
 
 						if (videoSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,0);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_VIDEO);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,0);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_VIDEO);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchVideoResultsAdapter searchResultsAdapter = new SearchVideoResultsAdapter(videoSearchResults);
 							searchResultsAdapter.searchType = 0;
@@ -301,7 +300,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 2) //gallery search
+					else if (searchType == SEARCH_TYPE_GALLERY) //gallery search
 					{
 						if (searchResultInfo.MODEL.list.Count > 0)
 						{
@@ -316,12 +315,12 @@ public class SearchContentManager : FocusGroup
 
 						if (gallerySearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,2);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_GALLERY);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,2);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_GALLERY);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchGalleryResultsAdapter searchResultsAdapter = new SearchGalleryResultsAdapter(gallerySearchResults);
 							searchResultsAdapter.searchType = 2;
@@ -329,7 +328,7 @@ public class SearchContentManager : FocusGroup
 							FocusManager.Singleton.OnKeyCodeUp(KeyCode.DownArrow);
 						}
 					}
-					else if (searchType == 1) //app search
+					else if (searchType == SEARCH_TYPE_APP) //app search
 					{
 						if (searchResultInfo.GAME.list.Count > 0)
 						{
@@ -356,12 +355,12 @@ public class SearchContentManager : FocusGroup
 						}
 						if (apkSearchResults.Count == 0)
 						{
-							SwitchNoSearchResultsTipText(true,1);
+							SwitchNoSearchResultsTipText(true,SEARCH_TYPE_APP);
 							searchCoverFlow.gameObject.SetActive(false);
 						}
 						else
 						{
-							SwitchNoSearchResultsTipText(false,1);
+							SwitchNoSearchResultsTipText(false,SEARCH_TYPE_APP);
 							searchCoverFlow.gameObject.SetActive(true);
 							SearchAppResultsAdapter searchResultsAdapter = new SearchAppResultsAdapter(apkSearchResults);
 							searchResultsAdapter.searchType = 1;
@@ -381,7 +380,7 @@ public class SearchContentManager : FocusGroup
 		TipPanel.gameObject.SetActive(false);
 		if (isShowNoSearchResultTip)
 		{
-			if (searchType == 0){
+			if (searchType == SEARCH_TYPE_VIDEO){
 				noSearchResultsText.text = mNoMovieSearchResultsString;}
 			else{
 				noSearchResultsText.text = mNoAppSearchResultsString;}
@@ -399,7 +398,7 @@ public class SearchContentManager : FocusGroup
 	{
 		if (isShowNoSearchResultTip)
 		{
-			if (searchType == 0){
+			if (searchType == SEARCH_TYPE_VIDEO){
 				noSearchResultsText.text = tipString;}
 			else{
 				noSearchResultsText.text = tipString;}
@@ -462,8 +461,8 @@ public class SearchContentManager : FocusGroup
 		if (!string.IsNullOrEmpty (inputString)) 
 		{
 
-			Regex regex1 = new Regex("( )+");  
-			if(regex1.IsMatch(inputString))  
+			Regex spacesRegex = new Regex("( )+");  
+			if(spacesRegex.IsMatch(inputString))  
 			{  
 				return true;
 			} 
@@ -510,14 +509,13 @@ public class SearchContentManager : FocusGroup
 				return searchButton;
 			}
 			if (GvrViewer.Instance.GazeInputEnabled == true) {
-				GameObject mReturn = null;
 				if (direction == ViewFocus.NextFoucsDirection.nextLeft) {
 					searchCoverFlow.FlipPageLeft ();
 				} else if (direction == ViewFocus.NextFoucsDirection.nextRight) {
 					searchCoverFlow.FlipPageRight ();
 				}
 				mNextFocusGroup = this;
-				return mReturn;
+				return null;
 			} else {
 				if (direction == ViewFocus.NextFoucsDirection.nextLeft) {
 					searchCoverFlow.MoveLeft ();
@@ -555,22 +553,22 @@ public class SearchContentManager : FocusGroup
 			string eventData = string.Empty;
 			string labelDefault = string.Empty;
 			string snapshotSourcePageName = string.Empty;
-			if (searchType == DOWNLOAD_TYPE_GALLERY)
+			if (searchType == SEARCH_TYPE_GALLERY)
 			{
 				List<PictureInfo> selectList = new List<PictureInfo>();
 				selectList.Add((PictureInfo)data);
 				GalleryImageScanner galleryDetailScript =  SceneLoader.Instance.loadGalleryDetail() ;
 				galleryDetailScript.setListData(selectList, 0);
 			}
-			else if (searchType == DOWNLOAD_TYPE_APP)
+			else if (searchType == SEARCH_TYPE_APP)
 			{
 				SceneLoader.Instance.loadDetail(data, string.Empty, string.Empty,string.Empty,false);
 			}
-			else if (searchType == DOWNLOAD_TYPE_VIDEO)
+			else if (searchType == SEARCH_TYPE_VIDEO)
 			{
 				SceneLoader.Instance.loadDetail(data, eventData, labelDefault,snapshotSourcePageName,false);
 			}
-			else if (searchType == DOWNLOAD_TYPE_PANORAMIC)
+			else if (searchType == SEARCH_TYPE_PANORAMIC)
 			{
 				if (data.GetType() == typeof(MovieInfo))
 				{
