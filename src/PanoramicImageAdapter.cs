@@ -54,7 +54,7 @@ public class PanoramicImageAdapter : BaseAdapter
                 string title = info.getTitle();
                 convertTransform.FindChild("Quad").GetComponent<ImageView>().
                 setDisplay(TDImageWrap.getVideoPoster(dataInfo, DEFINE_WIDTH, DEFINE_HEIGHT),
-                    16, true, null);
+                    StereoMode.SDS2D, true, null);
                
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = title;
             }

@@ -98,7 +98,7 @@ public class PanoramicImageDetail : FocusGroup
 		downloadButton = downloadBtnObj.GetComponent<DownloadButton>();
 		checkDownloadState();
 		titleText.text = curInfo.title;
-		posterQuard.GetComponent<ImageView>().setDisplay(curInfo.image, 16, true, null);
+		posterQuard.GetComponent<ImageView>().setDisplay(curInfo.image, StereoMode.SDS2D, true, null);
 		float mb = curInfo.fileSize / 1024f / 1024f;
 		string mbText = mb.ToString(), kbText = (curInfo.fileSize / 1024f).ToString();
 		sizeText.text = mb > 1 ? mbText.Substring(0, Mathf.Min(4, mbText.Length)) + "M" : kbText.Substring(0, Mathf.Min(3, kbText.Length)) + "K";

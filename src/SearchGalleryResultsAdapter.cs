@@ -32,7 +32,7 @@ public class SearchGalleryResultsAdapter : BaseAdapter
 
 		PictureInfo pictureInfo = (PictureInfo)itemData;
 		//background
-		convertTransform.FindChild("Quad").GetComponent<ImageView> ().setDisplay (TDImageWrap.getPhotoPoster (pictureInfo.id, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+		convertTransform.FindChild("Quad").GetComponent<ImageView> ().setDisplay (TDImageWrap.getPhotoPoster (pictureInfo.id, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
 		//title
 		convertTransform.FindChild("Title").GetComponent<TextMesh>().text = pictureInfo.title;
 		convertTransform.FindChild ("Title").GetComponent<TextMesh> ().text = pictureInfo.title.Length <= 9 ? pictureInfo.title : pictureInfo.title.Substring (0, 9) + "...";

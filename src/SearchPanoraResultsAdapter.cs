@@ -46,13 +46,13 @@ public class SearchPanoraResultsAdapter : BaseAdapter
             IResourceInfo movieInfo = (IResourceInfo)videoInfoData;
             if (typeof(MovieInfo) == movieInfo.GetType())
             {
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), 16);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
                 convertTransform.FindChild("Moviemark").gameObject.SetActive(true);
                 convertTransform.FindChild("picmark").gameObject.SetActive(false);
             }
             else if (typeof(PictureInfo) == movieInfo.GetType())
             {
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getPhotoPoster(movieInfo.getId(), DEFINE_WIDTH, DEFINE_HEIGHT), 16);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getPhotoPoster(movieInfo.getId(), DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
                 convertTransform.FindChild("Moviemark").gameObject.SetActive(false);
                 convertTransform.FindChild("picmark").gameObject.SetActive(true);
             }
