@@ -546,11 +546,11 @@ public class GalleryImageScanner : FocusGroup
         int mIndex = 0;
         switch (mode)
         {
-            case 0: mIndex = 0; break;
-            case 1: mIndex = 1; break;
-            case 2: mIndex = 2; break;
-            case 3: mIndex = 3; break;
-            case 16: mIndex = 4; break;
+            case StereoMode.SDS3D_ORDER_LEFT_RIGHT: mIndex = 0; break;
+            case StereoMode.SDS3D_ORDER_RIGHT_LEFT: mIndex = 1; break;
+            case StereoMode.SDS3D_ORDER_TOP_BOTTOM: mIndex = 2; break;
+            case StereoMode.SDS3D_ORDER_BOTTOM_TOP: mIndex = 3; break;
+            case StereoMode.SDS2D: mIndex = 4; break;
         }
 
         List<MenuButton> menus = new List<MenuButton>();
@@ -558,7 +558,7 @@ public class GalleryImageScanner : FocusGroup
         MenuButton.onMenuItemClick clicklr = delegate(GameObject sender)
         {
             BoxLog.debug("hi1");
-            switchCurrentMode(0);
+            switchCurrentMode(StereoMode.SDS3D_ORDER_LEFT_RIGHT);
         };
         MenuSelectButton mitem_zero = new MenuSelectButton("左右模式", clicklr, (mIndex == 0), true);
         menus.Add(mitem_zero);
@@ -566,7 +566,7 @@ public class GalleryImageScanner : FocusGroup
         MenuButton.onMenuItemClick clickrl = delegate(GameObject sender)
         {
             BoxLog.debug("hi2");
-            switchCurrentMode(1);
+            switchCurrentMode(StereoMode.SDS3D_ORDER_RIGHT_LEFT);
         };
         MenuSelectButton mitem_one = new MenuSelectButton("右左模式", clickrl, (mIndex == 1), true);
         menus.Add(mitem_one);
@@ -574,7 +574,7 @@ public class GalleryImageScanner : FocusGroup
         MenuButton.onMenuItemClick clicktb = delegate(GameObject sender)
         {
             BoxLog.debug("ffff:" + 2);
-            switchCurrentMode(2);
+            switchCurrentMode(StereoMode.SDS3D_ORDER_TOP_BOTTOM);
         };
         MenuSelectButton mitem_two = new MenuSelectButton("上下模式", clicktb, (mIndex == 2), true);
         menus.Add(mitem_two);
@@ -582,7 +582,7 @@ public class GalleryImageScanner : FocusGroup
         MenuButton.onMenuItemClick clickbt = delegate(GameObject sender)
         {
             BoxLog.debug("hi4");
-            switchCurrentMode(3);
+            switchCurrentMode(StereoMode.SDS3D_ORDER_BOTTOM_TOP);
         };
         MenuSelectButton mitem_three = new MenuSelectButton("下上模式", clickbt, (mIndex == 3), true);
         menus.Add(mitem_three);
@@ -590,7 +590,7 @@ public class GalleryImageScanner : FocusGroup
         MenuButton.onMenuItemClick clickmo = delegate(GameObject sender)
         {
             BoxLog.debug("hi5");
-            switchCurrentMode(16);
+            switchCurrentMode(StereoMode.SDS2D);
         };
         MenuSelectButton mitem_four = new MenuSelectButton("2D模式", clickmo, (mIndex == 4), true);
         menus.Add(mitem_four);

@@ -149,7 +149,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 renderer.material.mainTexture = tmpimage;
                 hasChangedTexture = true;
 
-                if (mode == 17) {
+                if (mode == StereoMode.PANORAMA_2D) {
                     
                 } else if (isFitImage) {
                     fitImage (tmpimage);
@@ -179,7 +179,7 @@ public class PhotoDisplayer : MonoBehaviour {
     {
         this.mode = mode;
         setTexture (texture);
-        if (mode == 17) {
+        if (mode == StereoMode.PANORAMA_2D) {
 
         } else if (isFitImage) {
             fitImage (texture);
@@ -472,7 +472,7 @@ public class PhotoDisplayer : MonoBehaviour {
         float screenAspect = quadScale.x / quadScale.y;
         meshUV.mode = mode;
         BoxLog.debug ("screenAspect=" + screenAspect);
-        if (mode == 0 || mode == 1) {
+        if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT || mode == StereoMode.SDS3D_ORDER_RIGHT_LEFT) {
             int halfWidth = 0;
             if (StereoMode.is3DMode (mode)) {
                 halfWidth = texture.width / 2;
@@ -489,7 +489,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 this.transform.localScale = new Vector3 (waspect, 1, 1);
             } else {
             }
-            if (mode == 0) {
+            if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT) {
                 meshUV.LUVS = LRStereoProcessor.LUVS;
                 meshUV.RUVS = LRStereoProcessor.RUVS;
             } else {
@@ -516,7 +516,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 this.transform.localScale = new Vector3 (waspect, 1, 1);
             } else { 
             }
-            if (mode == 2) {
+            if (mode == StereoMode.SDS3D_ORDER_TOP_BOTTOM) {
                 meshUV.LUVS = new Vector2[] {
                     new Vector2 (0, 0), 
                     new Vector2 (1, 0.5f), 
@@ -562,11 +562,11 @@ public class PhotoDisplayer : MonoBehaviour {
         meshUV.mesh = this.gameObject.GetComponent<MeshFilter> ().mesh;
         meshUV.textureOffset = textureOffset;
         BoxLog.debug ("setUVMesh stere=" + mode);
-        if (mode == 0 || mode == 1) {
+        if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT || mode == StereoMode.SDS3D_ORDER_RIGHT_LEFT) {
             int halfWidth = texture.width / 2;
             BoxLog.debug ("halfWidth=" + halfWidth + ",height=" + texture.height + ",height_aspect=" + height_aspect + ",this=" + this.gameObject.name + ",mode=" + mode);
             if ((float)texture.height / halfWidth == height_aspect) {
-                if (mode == 0) {
+                if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT) {
                     meshUV.LUVS = LRStereoProcessor.LUVS;
                     meshUV.RUVS = LRStereoProcessor.RUVS; 
                 } else {
@@ -578,7 +578,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 float startHeightU = (texture.height - needHeight) / (2 * texture.height);
                 float endHeightU = 1.0f - startHeightU; 
                 BoxLog.debug ("needHeight=" + needHeight + ",y_start=" + startHeightU + ",y_end=" + endHeightU + ",this=" + this.gameObject.name);
-                if (mode == 0) {
+                if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT) {
 
 
                     meshUV.LUVS = new Vector2[] {
@@ -619,7 +619,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 startWidthU = startWidthU < 0 ? 0 : startWidthU;
                 startWidthU /= 2;
                 BoxLog.debug ("needHalfWidth=" + needHalfWidth + ",x_start=" + startWidthU + ",this=" + this.gameObject.name);
-                if (mode == 0) {
+                if (mode == StereoMode.SDS3D_ORDER_LEFT_RIGHT) {
 
                     meshUV.LUVS = new Vector2[] {
                         new Vector2 (startWidthU, 0), 
@@ -662,7 +662,7 @@ public class PhotoDisplayer : MonoBehaviour {
 
 
             if ((float)halfHeight / texture.width == height_aspect) {
-                if (mode == 2) {
+                if (mode == StereoMode.SDS3D_ORDER_TOP_BOTTOM) {
                     meshUV.LUVS = new Vector2[] {
                         new Vector2 (0, 0), 
                         new Vector2 (1, 0.5f), 
@@ -694,7 +694,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 float startHeightU = (halfHeight - needHeight) / (2f);
                 startHeightU /= texture.height;
                 BoxLog.debug ("needHeight=" + needHeight + ",startHeightY=" + startHeightU + ",this=" + this.gameObject.name);
-                if (mode == 2) {
+                if (mode == StereoMode.SDS3D_ORDER_TOP_BOTTOM) {
                     meshUV.LUVS = new Vector2[] {
                         new Vector2 (0, startHeightU), 
                         new Vector2 (1, 0.5f - startHeightU), 
@@ -725,7 +725,7 @@ public class PhotoDisplayer : MonoBehaviour {
                 float needWidth = halfHeight / height_aspect;
                 float startU = (texture.width - needWidth) / (2 * texture.width);
                 BoxLog.debug ("needWidth=" + needWidth + ",startU=" + startU + ",this=" + this.gameObject.name);
-                if (mode == 2) {
+                if (mode == StereoMode.SDS3D_ORDER_TOP_BOTTOM) {
                     meshUV.LUVS = new Vector2[] {
                         new Vector2 (startU, 0), 
                         new Vector2 (1 - startU, 0.5f), 
