@@ -168,9 +168,9 @@ public class PanoramicImageDetail : FocusGroup
 			}
 		}
 		System.Collections.Generic.List<PhotoInfoObject> list = NativeInterfaceHelper.getInstance().getLocalPanoImage();
-		foreach (PhotoInfoObject info1 in list)
+		foreach (PhotoInfoObject localImage in list)
 		{
-			if (infoList[currIndex].id == info1.mId)
+			if (infoList[currIndex].id == localImage.mId)
 			{
 				currentDownloadInfo = new GalleryDownloadInfo();
 				currentDownloadInfo.state = (int)DBDownloadInfo.STATE.FINISHED;
@@ -185,7 +185,7 @@ public class PanoramicImageDetail : FocusGroup
 		System.Collections.Generic.List<PhotoInfoObject> list = NativeInterfaceHelper.getInstance().getLocalPanoImage();
 		foreach (PhotoInfoObject info in list)
 		{
-			if (type == 4 && beankey.Equals(info.mId + string.Empty))
+			if (type == DownloadInfo.DOWNLOAD_TYPE_GALLERY && beankey.Equals(info.mId + string.Empty))
 			{
 				if (info.mId == infoList[currIndex].id)
 					downloadButton.SetState(DownloadButton.DownloadState.Finish);
@@ -204,8 +204,7 @@ public class PanoramicImageDetail : FocusGroup
 	{
 		if (currentDownloadInfo == null)
 		{
-			bool stateFlag = downloadButton.DState == DownloadButton.DownloadState.Start;
-			if (stateFlag) 
+			if (downloadButton.DState == DownloadButton.DownloadState.Start)
 				return;
 			downloadButton.SetState(DownloadButton.DownloadState.Start);
 		}
@@ -215,8 +214,7 @@ public class PanoramicImageDetail : FocusGroup
 		}
 		else if (currentDownloadInfo.state == (int)DBDownloadInfo.STATE.FINISHED)
 		{
-			bool stateFlag = downloadButton.DState == DownloadButton.DownloadState.Finish;
-			if (stateFlag)
+			if (downloadButton.DState == DownloadButton.DownloadState.Finish)
 				return;
 			downloadButton.SetProgress(currentDownloadInfo.progress);
 			downloadButton.SetState(DownloadButton.DownloadState.Finish);
@@ -269,28 +267,28 @@ public class PanoramicImageDetail : FocusGroup
 		int ret = 0;
 		int state = Androidispacher.Instance.getLoginState();
 
-		switch ((int)downloadButton.DState)
+		switch (downloadButton.DState)
 		{
-			case (int)DownloadButton.DownloadState.Start:
+			case DownloadButton.DownloadState.Start:
 				startDownload();
 				break;
-			case (int)DownloadButton.DownloadState.Downloading:
+			case DownloadButton.DownloadState.Downloading:
 				pauseDownload();
 				break;
-			case (int)DownloadButton.DownloadState.Pause:
+			case DownloadButton.DownloadState.Pause:
 				ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
 				showToastFromResume(ret);
 				break;
-			case (int)DownloadButton.DownloadState.Failed:
+			case DownloadButton.DownloadState.Failed:
 				ret = DELocalManager.getInstance().resumeDownloadTask(currentDownloadInfo.downloadId);
 				showToastFromResume(ret);
 				downloadButton.SetState(DownloadButton.DownloadState.Start);
 				break;
-			case (int)DownloadButton.DownloadState.Waiting:
+			case DownloadButton.DownloadState.Waiting:
 				DELocalManager.getInstance().pauseDownloadTask(currentDownloadInfo.downloadId);
 				break;
 
-			case (int)DownloadButton.DownloadState.Finish:
+			case DownloadButton.DownloadState.Finish:
 				break;
 		}
 	}
