@@ -35,8 +35,7 @@ public class PanoramicImageAdapter : BaseAdapter
 
     public override Object getTypeView(int position)
     {
-        Object view = Resources.Load("Prefab/Video/VideoItem3");
-        return view;
+        return Resources.Load("Prefab/Video/VideoItem3");
     }
     public override void fillData(Transform convertTransform, int position,bool isCurrent)
     {
@@ -78,17 +77,17 @@ public class PanoramicImageAdapter : BaseAdapter
         Transform titleHalo = mCurrentItem.transform.FindChild("titleHalo");
         if (hasSelect)
         {
-            ((MeshRenderer)mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>()).material.DOColor(Color.white, 0.6f);
+            mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(Color.white, 0.6f);
             if (!hasParentFocus)
             {
                 (mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>()).color = UIColor.Blue_2;
                 if (titleHalo)
                 {
-                    ((MeshRenderer)titleHalo.GetComponent<MeshRenderer>()).material.DOFade(0, 0.6f);
+                    titleHalo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
                 }
                 if (halo != null)
                 {
-                    ((MeshRenderer)halo.GetComponent<MeshRenderer>()).material.DOFade(0, 0.6f);
+                    halo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
                 }
             }
             else
@@ -96,25 +95,25 @@ public class PanoramicImageAdapter : BaseAdapter
                 (mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>()).color = UIColor.Blue_1;
                 if (titleHalo)
                 {
-                    ((MeshRenderer)titleHalo.GetComponent<MeshRenderer>()).material.DOFade(1, 0.6f);
+                    titleHalo.GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
                 }
                 if (halo != null)
                 {
-                    ((MeshRenderer)halo.GetComponent<MeshRenderer>()).material.DOFade(1, 0.6f);
+                    halo.GetComponent<MeshRenderer>().material.DOFade(1, 0.6f);
                 }
             }
         }
         else
         {
-            ((MeshRenderer)mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>()).material.DOColor(UIColor.Gray_2, 0.6f);
+            mCurrentItem.transform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(UIColor.Gray_2, 0.6f);
             (mCurrentItem.transform.FindChild("Title").GetComponent<TextMesh>()).color = UIColor.Blue_2;
             if (titleHalo)
             {
-                ((MeshRenderer)titleHalo.GetComponent<MeshRenderer>()).material.DOFade(0, 0.6f);
+                titleHalo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
             }
             if (halo != null)
             {
-                ((MeshRenderer)halo.GetComponent<MeshRenderer>()).material.DOFade(0, 0.6f);
+                halo.GetComponent<MeshRenderer>().material.DOFade(0, 0.6f);
             }
         }
     }
