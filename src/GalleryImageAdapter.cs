@@ -21,9 +21,7 @@ public class GalleryImageAdapter:BaseAdapter{
     public override UnityEngine.Object getTypeView(int position)
     {
         BoxLog.debug("getTypeView1");
-        Object mTypeObject = Resources.Load("Prefab/Video/VideoItem4");
-        
-        return mTypeObject;
+        return Resources.Load("Prefab/Video/VideoItem4");
     }
 
     public override void fillData(Transform convertTransform, int position, bool isCurrent)
