@@ -20,11 +20,11 @@ public class GalleryDetailPanel : MonoBehaviour {
 	}
 	public void setInfo(PhotoInfoObject info){
 		title.text = info.title;
-		string temp = info.tags;
+		string tagLine = info.tags;
 		if(info.mAuthorName != string.Empty){
-			temp = temp+"   来源："+info.mAuthorName;
+			tagLine = tagLine+"   来源："+info.mAuthorName;
 		}
-		tag.text = temp;
+		tag.text = tagLine;
 		tDesc.text = info.mDescription;
 	}
 
