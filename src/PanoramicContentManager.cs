@@ -19,22 +19,22 @@ public class PanoramicContentManager : BaseContentController
             mCoverFlowList.Add(gallery);
             mContentTabs[i].transform.localPosition = new Vector3(pos[i], mContentTabs[i].transform.localPosition.y, mContentTabs[i].transform.localPosition.z);
         }
-        System.Collections.Generic.List<CmsContextItem> list = new System.Collections.Generic.List<CmsContextItem>();
+        System.Collections.Generic.List<CmsContextItem> videoItems = new System.Collections.Generic.List<CmsContextItem>();
         for (int i = 0; i < 3; i++)
         {
-            list.Add(new CmsContextItem());
+            videoItems.Add(new CmsContextItem());
         }
-        PanoramicImageAdapter adapter = new PanoramicImageAdapter(list, PanoramicImageAdapter.VIDEO_TYPE);
+        PanoramicImageAdapter videoAdapter = new PanoramicImageAdapter(videoItems, PanoramicImageAdapter.VIDEO_TYPE);
 
-        mCoverFlowList[0].setAdapter(adapter);
+        mCoverFlowList[0].setAdapter(videoAdapter);
 
-        System.Collections.Generic.List<CmsContextItem> list1 = new System.Collections.Generic.List<CmsContextItem>();
+        System.Collections.Generic.List<CmsContextItem> imageItems = new System.Collections.Generic.List<CmsContextItem>();
         for (int i = 0; i < 3; i++)
         {
-            list1.Add(new CmsContextItem());
+            imageItems.Add(new CmsContextItem());
         }
-        PanoramicImageAdapter adapter1 = new PanoramicImageAdapter(list1, PanoramicImageAdapter.IMAGE_TYPE);
-        mCoverFlowList[1].setAdapter(adapter1);
+        PanoramicImageAdapter imageAdapter = new PanoramicImageAdapter(imageItems, PanoramicImageAdapter.IMAGE_TYPE);
+        mCoverFlowList[1].setAdapter(imageAdapter);
 
         DataSourceProxy.ShareInstance().requestCmsModuleInfoInfo(DataSourceProxy.MODULE_PANORAMIC, delegate(int rtn, string errMessage, CmsModuleInfo boxGalleryInfo)
         {
@@ -53,13 +53,13 @@ public class PanoramicContentManager : BaseContentController
                 {
                     if (item.name == "movie")
                     {
-                        PanoramicImageAdapter adapt = new PanoramicImageAdapter(item.contents, PanoramicImageAdapter.VIDEO_TYPE);
-                        mCoverFlowList[0].setAdapter(adapt);
+                        PanoramicImageAdapter movieAdapter = new PanoramicImageAdapter(item.contents, PanoramicImageAdapter.VIDEO_TYPE);
+                        mCoverFlowList[0].setAdapter(movieAdapter);
                     }
                     else if (item.name == "photo")
                     {
-                        PanoramicImageAdapter adapt1 = new PanoramicImageAdapter(item.contents, PanoramicImageAdapter.IMAGE_TYPE);
-                        mCoverFlowList[1].setAdapter(adapt1);    
+                        PanoramicImageAdapter photoAdapter = new PanoramicImageAdapter(item.contents, PanoramicImageAdapter.IMAGE_TYPE);
+                        mCoverFlowList[1].setAdapter(photoAdapter);    
                     }
 
                 }
