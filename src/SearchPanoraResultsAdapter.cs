@@ -42,21 +42,20 @@ public class SearchPanoraResultsAdapter : BaseAdapter
     {
         if (getCount() > 0)
         {
-            object videoInfoData = getItemData(position);
-            IResourceInfo movieInfo = (IResourceInfo)videoInfoData;
-            if (typeof(MovieInfo) == movieInfo.GetType())
+            IResourceInfo resourceInfo = (IResourceInfo)getItemData(position);
+            if (typeof(MovieInfo) == resourceInfo.GetType())
             {
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(resourceInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
                 convertTransform.FindChild("Moviemark").gameObject.SetActive(true);
                 convertTransform.FindChild("picmark").gameObject.SetActive(false);
             }
-            else if (typeof(PictureInfo) == movieInfo.GetType())
+            else if (typeof(PictureInfo) == resourceInfo.GetType())
             {
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getPhotoPoster(movieInfo.getId(), DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getPhotoPoster(resourceInfo.getId(), DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
                 convertTransform.FindChild("Moviemark").gameObject.SetActive(false);
                 convertTransform.FindChild("picmark").gameObject.SetActive(true);
             }
-            convertTransform.FindChild("Title").GetComponent<TextMesh>().text = movieInfo.getTitle().Length <= 9 ? movieInfo.getTitle() : movieInfo.getTitle().Substring(0, 9) + "...";
+            convertTransform.FindChild("Title").GetComponent<TextMesh>().text = resourceInfo.getTitle().Length <= 9 ? resourceInfo.getTitle() : resourceInfo.getTitle().Substring(0, 9) + "...";
         }
     }
 
