@@ -28,9 +28,7 @@ public class SearchGalleryResultsAdapter : BaseAdapter
 		if (getCount() <= 0) {
 			return;	
 		}
-		object itemData =getItemData (position);
-
-		PictureInfo pictureInfo = (PictureInfo)itemData;
+		PictureInfo pictureInfo = (PictureInfo)getItemData (position);
 		//background
 		convertTransform.FindChild("Quad").GetComponent<ImageView> ().setDisplay (TDImageWrap.getPhotoPoster (pictureInfo.id, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
 		//title
