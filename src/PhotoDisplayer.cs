@@ -125,16 +125,16 @@ public class PhotoDisplayer : MonoBehaviour {
                     return;
                 }
 
-                Texture2D tmpimage = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
+                Texture2D texture = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
                 if (Application.platform == RuntimePlatform.Android) {
-                    tmpimage.LoadRawTextureData(imageInfo.imageData);
-                    tmpimage.Apply();
+                    texture.LoadRawTextureData(imageInfo.imageData);
+                    texture.Apply();
                 } else {
-                    tmpimage.LoadImage (imageInfo.imageData);
+                    texture.LoadImage (imageInfo.imageData);
                 }
 
-                BoxLog.debug ("texture2=" + tmpimage.width + ",height=" + tmpimage.height);
-                if (tmpimage.width <= 8 || tmpimage.height <= 8) {
+                BoxLog.debug ("texture2=" + texture.width + ",height=" + texture.height);
+                if (texture.width <= 8 || texture.height <= 8) {
                     if (onImageLoadFinish != null) {
                         onImageLoadFinish (this.gameObject, IMAGE_DATA_FETCH_TEXERR);
                     }
@@ -146,15 +146,15 @@ public class PhotoDisplayer : MonoBehaviour {
                 if (hasChangedTexture) {
                     UnityEngine.GameObject.DestroyImmediate (renderer.material.mainTexture);
                 }
-                renderer.material.mainTexture = tmpimage;
+                renderer.material.mainTexture = texture;
                 hasChangedTexture = true;
 
                 if (mode == StereoMode.PANORAMA_2D) {
                     
                 } else if (isFitImage) {
-                    fitImage (tmpimage);
+                    fitImage (texture);
                 } else {
-                    setUVMesh (tmpimage);
+                    setUVMesh (texture);
                 }
                 if (onImageLoadFinish != null) {
                     onImageLoadFinish (this.gameObject, IMAGE_DATA_FETCH_SUCC);
@@ -196,8 +196,7 @@ public class PhotoDisplayer : MonoBehaviour {
             }
             BoxLog.debug (" renderResourceImage " + renderer.material.mainTexture);
             {
-                Texture2D tmpimage = Resources.Load (path) as Texture2D;
-                renderer.material.mainTexture = tmpimage;
+                renderer.material.mainTexture = Resources.Load (path) as Texture2D;
             }
         }
     }
@@ -404,28 +403,28 @@ public class PhotoDisplayer : MonoBehaviour {
                         }
                         return;
                     }
-                    Texture2D tmpimage = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
+                    Texture2D texture = new Texture2D (imageInfo.imageWidth, imageInfo.imageHeight, TextureFormat.RGBA32, false);
                     if (Application.platform == RuntimePlatform.Android) {
-                        tmpimage.LoadRawTextureData(imageInfo.imageData);
-                        tmpimage.Apply();
+                        texture.LoadRawTextureData(imageInfo.imageData);
+                        texture.Apply();
 
                     } else {
-                        tmpimage.LoadImage (imageInfo.imageData);
+                        texture.LoadImage (imageInfo.imageData);
                     }
 
                     if (renderer == null) {
                         renderer = this.GetComponent<Renderer> ();
                     }
                     if (isFitImage) {
-                        fitImage (tmpimage);
+                        fitImage (texture);
                     } else {
-                        setUVMesh (tmpimage);
+                        setUVMesh (texture);
                     }
 
                     if (hasChangedTexture) {
                         UnityEngine.GameObject.DestroyImmediate (renderer.material.mainTexture);
                     }
-                    renderer.material.mainTexture = tmpimage;
+                    renderer.material.mainTexture = texture;
                     hasChangedTexture = true;
                     if (call != null) {
                         call (this.gameObject, IMAGE_DATA_FETCH_SUCC);
