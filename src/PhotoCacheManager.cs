@@ -15,10 +15,10 @@ public class PhotoCacheManager : MonoBehaviour
         public int index;
         public Texture2D texture;
 
-        public PhotoCacheModle(int id, Texture2D t)
+        public PhotoCacheModle(int index, Texture2D texture)
         {
-            index = id;
-            texture = t;
+            this.index = index;
+            this.texture = texture;
         }
     }
 
@@ -233,7 +233,7 @@ public class PhotoCacheManager : MonoBehaviour
         bool preFlags = false;
         for (i = 0; i < mCacheList.Count; i++)
         {
-            int tmpIndex = mCacheList[i].index;
+            int cachedIndex = mCacheList[i].index;
             int nextId = cIndex + 1;
             if (nextId >= mListMax)
             {
@@ -245,12 +245,12 @@ public class PhotoCacheManager : MonoBehaviour
                 preId = mListMax - 1;
             }
 
-            if (tmpIndex == nextId)
+            if (cachedIndex == nextId)
             {
                 nextFlags = true;
                 break;
             }
-            else if (tmpIndex == preId)
+            else if (cachedIndex == preId)
             {
                 preFlags = true;
                 break;
@@ -276,8 +276,8 @@ public class PhotoCacheManager : MonoBehaviour
 
         for (i = 0; i < mCacheList.Count; i++)
         {
-            int tmpIndex = mCacheList[i].index;
-            if (tmpIndex == targetId)
+            int cachedIndex = mCacheList[i].index;
+            if (cachedIndex == targetId)
             {
                 returnIndex = i;
                 break;
@@ -319,8 +319,7 @@ public class PhotoCacheManager : MonoBehaviour
 
         foreach (PhotoCacheModle pm in mCacheList)
         {
-            Texture2D t = pm.texture;
-            DestroyImmediate(t);
+            DestroyImmediate(pm.texture);
         }
         mCacheList.Clear();
         mCacheListKey.Clear();
