@@ -358,7 +358,7 @@ public class GalleryImageScanner : FocusGroup
         PhotoCacheManager.getInstance().setTexture(photoInfo.filepath, delegate(string url, int result, Texture2D texture, bool isFromCache)
         {
             BoxLog.debug("mode:" + mode + " PhotoCacheManager setTexture url:" + url + " result:" + result + " current path:" + photoInfo.filepath);
-            if (photoInfo.filepath == url && result == 0)
+            if (photoInfo.filepath == url && result == PhotoCacheManager.IMAGE_DATA_FETCH_SUCC)
             {
                 StartCoroutine(setImageTexture(mode, texture, isFromCache));
             }
@@ -520,11 +520,11 @@ public class GalleryImageScanner : FocusGroup
     {
         operation.setSettingUI(false);
         imageView.changeLRMode(mode);
-        PhotoInfoObject apk = mPhotoList[msCurPageIndex];
-        apk.adjustMode = mode;
-        apk.lastModify = (long)1;
+        PhotoInfoObject photoInfo = mPhotoList[msCurPageIndex];
+        photoInfo.adjustMode = mode;
+        photoInfo.lastModify = 1;
 
-        NativeInterfaceHelper.getInstance().updateLocalPhoto(apk);
+        NativeInterfaceHelper.getInstance().updateLocalPhoto(photoInfo);
     }
 
     /// <summary>
@@ -538,7 +538,7 @@ public class GalleryImageScanner : FocusGroup
         }
         PhotoInfoObject photoInfo = mPhotoList[msCurPageIndex];
         int mode = photoInfo.mode;
-        if (photoInfo.lastModify > (long)0)
+        if (photoInfo.lastModify > 0)
         {
             mode = photoInfo.adjustMode;
         }
