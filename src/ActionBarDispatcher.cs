@@ -25,14 +25,11 @@ public class ActionBarDispatcher : MonoBehaviour
     public void OnKeyEnter(Image whitchOne)
     {
         GazeInputModule.setGazeActionBar(true);
-        Vector3 v3 = whitchOne.gameObject.transform.localPosition;
     }
 
     public void OnKeyExit(Image whitchOne)
     {
         GazeInputModule.setGazeActionBar(false);
-
-        Vector3 v3 = whitchOne.gameObject.transform.localPosition;
     }
 
     public void OnKeyClick(Image whitchOne)

@@ -363,7 +363,6 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
         imageHalo.SetActive(true);
         MoveImageHolo();
         gazeItem.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        Transform trans=gazeItem.transform;
         bool isChangeCol=!hasSearchTab||!(mTopFocusIndex == 0);
         if (isChangeCol)
         {

@@ -303,7 +303,6 @@ public class Gallery : MonoBehaviour
         for (int i = 0; i < mChildList.Count; i++)
         {
             Transform tempTransform = mChildList[i].transform;
-            int count = Mathf.Min(PageChildCount, mBaseAdapter.getCount());
             int realIndex = (currPage - 1) * PageChildCount + i;
             mBaseAdapter.fillData(tempTransform, realIndex, i == currentFocusGameObjectIndex);
         }

@@ -361,7 +361,7 @@ public class HomeCtrl : FocusGroup {
 		Debug.Log ("...OnBackPress  homeCtrl  activeSelf="+gameObject.activeSelf);
 		if(firstQuitClickTime ==0 && gameObject.activeSelf){
 			string txt = LanguageTool.Instance.GetValue("home_quit_vr");
-			GameObject tip = Toast.showToast(txt,2);
+			Toast.showToast(txt,2);
 			firstQuitClickTime = Time.time;
 			Invoke("cancelTimer",2);
 		}else if(Time.time - firstQuitClickTime < waitTime){

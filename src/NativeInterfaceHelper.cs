@@ -343,7 +343,7 @@ public class NativeInterfaceHelper
 
     public void onUnityHomeSceneResume(bool isResume) {
         if (Application.platform == RuntimePlatform.Android) {
-            int ret = mMainInterfaceObject.Call<int>("onUnityHomeSceneResume" ,isResume );
+            mMainInterfaceObject.Call<int>("onUnityHomeSceneResume" ,isResume );
         }
     }
 

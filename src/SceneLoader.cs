@@ -167,7 +167,6 @@ public class SceneLoader : MonoBehaviour
 			AddScene (pictureScene);
 		} else if (item.GetType () == typeof(VrsAppListInfo)) {//下载列表
 			GameObject mDetailPage = Instantiate (Resources.Load ("Prefab/DownloadingScene")) as GameObject;
-			AppDownloadingListManager mDownloadScene = mDetailPage.GetComponent<AppDownloadingListManager> ();
 
 			AddScene (mDetailPage);
 		}

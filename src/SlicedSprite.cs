@@ -66,12 +66,9 @@ public class SlicedSprite : MonoBehaviour {
 		Vector3[] newVertices = new Vector3[vet_count];
 		Vector2[] newUV = new Vector2[vet_count];
 		int[] newTriangles = new int[tric_count];
-		Vector4[] tan = new Vector4[vet_count];
-		Vector4 tangent = new Vector4 (1f, 0f, 0f, -1f);
 		float x = sprite.rect.xMax;
 		float y = sprite.rect.yMax;
 
-		float x_scale =  1.2f;
 		float border_left_vetX = sprite.border.x / x - 0.5f;
 		float border_right_vetX = (x - sprite.border.z) / x - 0.5f;
 		float border_ba_vetY = sprite.border.y / y - 0.5f;
