@@ -184,8 +184,7 @@ public class Androidispacher : MonoBehaviour {
 	// 登陆状态
 	public int getLoginState() {
 		if (isAndroid) {
-			int state = activity.Call<int> ("onUnityGetLoginState");
-			return state;
+			return activity.Call<int> ("onUnityGetLoginState");
 		} else if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor){
 			return editorLoginState;
 		}
@@ -196,8 +195,7 @@ public class Androidispacher : MonoBehaviour {
 	public MemberInfo getUserInfo () {
 		string info = isAndroid ? activity.Call<string>("onUnityGetMemberInfo") : null;
 		if (info != null) {
-			MemberInfo vinfo = (MemberInfo) JsonConvert.DeserializeObject(info,typeof(MemberInfo));
-			return vinfo;
+			return (MemberInfo) JsonConvert.DeserializeObject(info,typeof(MemberInfo));
 		}
 		return null;
 	}

@@ -167,9 +167,7 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
             {
                  mNextFocusDown = mBaseContentController;
             }
-            GameObject ret= base.FindFocus(direction, out mNextFocusGroup);
-
-            return ret;
+            return base.FindFocus(direction, out mNextFocusGroup);
         }
     }
     public override void OnFocusChange(bool hasFocus, GameObject focusItem)

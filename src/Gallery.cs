@@ -187,8 +187,7 @@ public class Gallery : MonoBehaviour
 
     public int getGazeItemIndex(GameObject gazeItem)
     {
-        int itemIndex = mChildList.IndexOf(gazeItem);
-        return itemIndex;
+        return mChildList.IndexOf(gazeItem);
     }
 
 

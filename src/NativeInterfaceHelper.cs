@@ -44,8 +44,7 @@ public class NativeInterfaceHelper
         if (Application.platform == RuntimePlatform.Android)
         {
             string mAppInfoObjectJson = JsonMapper.ToJson(mAppInfoObject);
-            int ret = mDownloadInterfaceObject.Call<int>("createAppTask", mAppInfoObjectJson);
-            return ret;
+            return mDownloadInterfaceObject.Call<int>("createAppTask", mAppInfoObjectJson);
         }
         return 0;
     }
@@ -330,8 +329,7 @@ public class NativeInterfaceHelper
 
     public bool isFastInstallOpen() {
         if (Application.platform == RuntimePlatform.Android) {
-            bool ret = mMainInterfaceObject.Call<bool>("onUnityReqFastInstallState");
-            return ret;
+            return mMainInterfaceObject.Call<bool>("onUnityReqFastInstallState");
         }
         return false;
     }

@@ -22,7 +22,6 @@ public class UIColor
 	/// </summary>
 	public static Color GernalColor(float r,float g,float b,float a =1)
 	{
-		Color newColor = new Color ((r/255), (g/255), (b/255), a);
-		return newColor;
+		return new Color ((r/255), (g/255), (b/255), a);
 	}
 }

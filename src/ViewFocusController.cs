@@ -58,8 +58,7 @@ public class ViewFocusController
 			{
 				return null;
 			}	
-			ViewFocus vf = focusViewStack[focusViewStack.Count - 1]; 
-			return vf;
+			return focusViewStack[focusViewStack.Count - 1];
 		}
 	} 
 
