@@ -40,7 +40,7 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
         {
             return null;
         }
-        return mChildList[mTopFocusIndex] as GameObject;
+        return mChildList[mTopFocusIndex];
     }
 
     public int numChildren()

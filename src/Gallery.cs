@@ -358,7 +358,7 @@ public class Gallery : MonoBehaviour
     public GameObject showCurrentAppDelete(Transform parent)
     {
         GameObject current = getCurrent();
-        GameObject currentNew = GameObject.Instantiate(current) as GameObject;
+        GameObject currentNew = GameObject.Instantiate(current);
 
         currentNew.transform.eulerAngles = current.transform.eulerAngles;
         currentNew.transform.localScale = current.transform.lossyScale;

@@ -74,7 +74,7 @@ public class MenuButton {
 		//实例化
 		string path = "Prefab/Menu/MenuButton";
 		// Each call creates a new instance and replaces the stored reference.
-		gameObject = MonoBehaviour.Instantiate (Resources.Load (path) as GameObject) as GameObject;
+		gameObject = MonoBehaviour.Instantiate (Resources.Load (path) as GameObject);
 		gameObject.name = "MenuButton_" + index;
 		//设置参数
 		gameObject.transform.SetParent(parent);

@@ -101,7 +101,7 @@ public class UserCenterManager : FocusGroup
 
     public override GameObject GetCurrentFocus()
     {
-        return mUserCenterFocusList[(int)fucusIndex];
+        return mUserCenterFocusList[fucusIndex];
     }
 
     public override GameObject FindFocus(ViewFocus.NextFoucsDirection direction, out FocusGroup mNextFocusGroup)
