@@ -436,24 +436,24 @@ public class SceneLoader : MonoBehaviour
 		BoxLog.debug ("errorCode  " + errorCode);
 		setDestoryDwonloadTip ();
 		switch (errorCode) {
-		case 10000:
+		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS:
 		case 0:
 			string string_downloadadd = LanguageTool.Instance.GetValue ("SceneLoader_AddedToCacheQueue");
 			Toast.showToast (string_downloadadd, 1);
 			break;
-		case 10001:
+		case Androidispacher.RET_CREATE_DOWNLOAD_STORAGEFULL:
 			//应用磁盘剩余空间为0
 			string string_sPaceLack = LanguageTool.Instance.GetValue ("SceneLoader_BoxStorageLack");
 			Toast.showToast (string_sPaceLack, 1);
 			break;
-		case 10002:
+		case Androidispacher.RET_CREATE_DOWNLOAD_ALREADY_EXIST:
 			//已经分配了相同apk的任务
 			string string_sameTask = LanguageTool.Instance.GetValue ("SceneLoader_TaskAllocatedAlready");
 			Toast.showToast (string_sameTask, 1);
 			break;
-		case 10003:
-		case 10004:
-		case 10006:
+		case Androidispacher.RET_CREATE_DOWNLOAD_JSON_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FILESIZE_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FETCHURL_ERROR:
 			//分配下载任务失败(未知原因)
 			string string_allocateFail = LanguageTool.Instance.GetValue ("SceneLoader_TaskAllocateFailed");
 			Toast.showToast (string_allocateFail, 1);
@@ -626,12 +626,12 @@ public class SceneLoader : MonoBehaviour
 		setDestoryPlayerLoadingTip ();
 		BoxLog.debug ("onPlayCallback  [" + errorCode + "]");
 		switch (errorCode) {
-		case 1000://开始播放
+		case MediaPlayerManager.PLAYER_START://开始播放
 			isPlayingVideo = true;
 			setBgObjActive (false);
 			GvrViewer.Instance.Recenter ();
 			break;
-		case 1001:
+		case MediaPlayerManager.PLAYER_GOBACK:
 			setBgObjActive ();
 			isPlayingVideo = false;
 			GvrViewer.Instance.Recenter ();
@@ -640,13 +640,13 @@ public class SceneLoader : MonoBehaviour
 				Androidispacher.Instance.backActivity ();
 			}
 			break;
-		case 101: //无法获取到当前视频播放信息
+		case Androidispacher.CMS_PLAY_URL_ERROR: //无法获取到当前视频播放信息
 			string string_cantPlay = LanguageTool.Instance.GetValue ("SceneLoader_PlayInfoError");
 			Toast.showToast (string_cantPlay, 1);
 			break;
 		case -607://码流超时 
 			break;
-		case -609://身份验证失败，需要重新登录
+		case Androidispacher.PLAY_ERROR_LOGIN_UNAVAILABLE://身份验证失败，需要重新登录
 			string string_autherFail = LanguageTool.Instance.GetValue ("LoginFaileTips");
 			Toast.showToast (string_autherFail, 1);
 			Androidispacher.Instance.RequestLogin ();
@@ -655,10 +655,10 @@ public class SceneLoader : MonoBehaviour
 			string string_urlrequestFail = LanguageTool.Instance.GetValue ("SceneLoader_PlayInfoError");
 			Toast.showToast (string_urlrequestFail, 1);
 			break;
-		case 30002://网络连接超时，请检查您的网络并重试
-		case 30003:
-		case 30005:
-		case 30006:
+		case Androidispacher.SocketException://网络连接超时，请检查您的网络并重试
+		case Androidispacher.SocketTimeoutException:
+		case Androidispacher.IOException:
+		case Androidispacher.UnknownHostException:
 			string string_cannotconnect = LanguageTool.Instance.GetValue ("SceneLoader_NetError");
 			Toast.showToast (string_cannotconnect, 1);
 			break;
