@@ -32,9 +32,9 @@ public abstract class BaseAdapter {
     /// <summary>
     /// 长度为一个汉字占两个长度  
     /// </summary>
-    public static string getStr2(string s, int l, string endStr)
+    public static string ellipsize(string text, int maxLength, string endStr)
     {
-        string str = s.Substring(0, s.Length < (l + 1) ?s.Length : (l + 1));
+        string str = text.Substring(0, text.Length < (maxLength + 1) ?text.Length : (maxLength + 1));
         byte[] bytes = System.Text.Encoding.ASCII.GetBytes(str);
         string resultstr = string.Empty;
         int charLength = 0;
@@ -48,16 +48,16 @@ public abstract class BaseAdapter {
             {
                 charLength += 1;
             }
-            if (charLength <= l - endStr.Length)
+            if (charLength <= maxLength - endStr.Length)
             {
                 resultstr = resultstr + str.Substring(i, 1);
             }
-            else if (charLength > l)
+            else if (charLength > maxLength)
             {
                 break;
             }
         }
-        if (charLength <= l)
+        if (charLength <= maxLength)
         {
             resultstr = str;
             endStr = string.Empty;

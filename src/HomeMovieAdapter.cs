@@ -122,7 +122,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
                 MovieInfo item = (MovieInfo)o;
                 convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(item.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
                 string name = item.getTitle();
-                name = getStr2(name, 16, "...");
+                name = ellipsize(name, 16, "...");
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = name;
             }
             else if (o.GetType() == typeof(PictureInfo))
@@ -138,7 +138,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
 
                 string name = video.vName;
                 name = System.Text.RegularExpressions.Regex.Replace(name, @"(\.mp4|\.mkv|\.mov|\.avi|\.3gp|\.mpg|\.rmvb|\.flv|\.wmv|\.dts|\.m4v|\.rmf|\.ts)$", string.Empty);
-                name = getStr2(name, 16, "...");
+                name = ellipsize(name, 16, "...");
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = name;
                 BoxLog.debug("VideoInfoObject position =" + position + ",vName=" + video.vName + ",vType=" + video.vType + ",albumId=" + video.albumnId + ",path="
                     + video.videoPath + ",postUrl=" + video.postUrl);

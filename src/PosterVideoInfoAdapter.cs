@@ -48,7 +48,7 @@ public class PosterVideoInfoAdapter : BaseAdapter
             {
                 strTitle = info.getTitle();
                 strImageUrl = TDImageWrap.getVideoPoster(info, DEFINE_WIDTH, DEFINE_HEIGHT);
-                strTitle = getStr2(strTitle, 16, "...");
+                strTitle = ellipsize(strTitle, 16, "...");
             }
 
             convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(strImageUrl, OnLoadFinished);

@@ -1,6 +1,6 @@
 /*
  * Feeds a Gallery with CMS video items. Each row gets a poster from TDImageWrap and a title
- * shortened by getStr2 with a limit of 16. When a poster finishes loading, its item flips back
+ * shortened by ellipsize with a limit of 16. When a poster finishes loading, its item flips back
  * from a half turn, staggered against other flips still running. Selection changes tint the poster
  * and fade the halos over 0.6 s, keyed to whether the parent group has focus, and negative or
  * too-large positions wrap onto the list.
@@ -85,7 +85,7 @@ public class VideoInfoAdapter : BaseAdapter
             {
                 foucsUrl = TDImageWrap.getVideoPoster(cmsItem, DEFINE_WIDTH, DEFINE_HEIGHT);
                 strData_title = info.getTitle();
-                strData_title = BaseAdapter.getStr2(strData_title, 16, "...");
+                strData_title = BaseAdapter.ellipsize(strData_title, 16, "...");
             }
             convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(foucsUrl, OnLoadFinished);
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = strData_title;

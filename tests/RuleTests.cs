@@ -95,14 +95,14 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void GetStr2CountsChineseCharactersTwiceAndCutsWithTheEnding()
+    public void EllipsizeCountsChineseCharactersTwiceAndCutsWithTheEnding()
     {
-        Assert.Equal("abc", BaseAdapter.getStr2("abc", 8, "..."));
-        Assert.Equal("abcdefgh", BaseAdapter.getStr2("abcdefgh", 8, "..."));
-        Assert.Equal("abcde...", BaseAdapter.getStr2("abcdefghij", 8, "..."));
-        Assert.Equal("一二三四", BaseAdapter.getStr2("一二三四", 8, "..."));
-        Assert.Equal("一二...", BaseAdapter.getStr2("一二三四五六", 8, "..."));
-        Assert.Equal("a一b...", BaseAdapter.getStr2("a一b二c三", 8, "..."));
+        Assert.Equal("abc", BaseAdapter.ellipsize("abc", 8, "..."));
+        Assert.Equal("abcdefgh", BaseAdapter.ellipsize("abcdefgh", 8, "..."));
+        Assert.Equal("abcde...", BaseAdapter.ellipsize("abcdefghij", 8, "..."));
+        Assert.Equal("一二三四", BaseAdapter.ellipsize("一二三四", 8, "..."));
+        Assert.Equal("一二...", BaseAdapter.ellipsize("一二三四五六", 8, "..."));
+        Assert.Equal("a一b...", BaseAdapter.ellipsize("a一b二c三", 8, "..."));
     }
 
     // ---- galleries (jobs 24, 29) ----
