@@ -18,9 +18,9 @@ public class AlphaFade : MonoBehaviour
 	
 	private FadeState _fadeState = FadeState.None;
 	private float _counter;
-	private float _fadeInDuration = 0.06f;
+	private float _fadeInStep = 0.06f;
 	private float _delay = 12f;
-	private float _fadeOutDuration = 0.05f;
+	private float _fadeOutStep = 0.05f;
 	private float MAX_ALPHA = 1;
 	
 	private Color _originalColor;
@@ -31,11 +31,11 @@ public class AlphaFade : MonoBehaviour
 		MAX_ALPHA = alpha;
 	}
 
-	public void setFadeArgs(float fadeInDuration, float delay, float fadeOutDuration)
+	public void setFadeArgs(float fadeInStep, float delay, float fadeOutStep)
 	{
-		_fadeInDuration = fadeInDuration;
+		_fadeInStep = fadeInStep;
 		_delay = delay;
-		_fadeOutDuration = fadeOutDuration;
+		_fadeOutStep = fadeOutStep;
 	}
 
 	public void setFadeState(FadeState state)
@@ -71,9 +71,9 @@ public class AlphaFade : MonoBehaviour
 		{
 			if (_material.color.a < MAX_ALPHA)
 			{
-				// _counter grows by _fadeInDuration each frame. With 0.06 and a max of 1 it takes
+				// _counter grows by _fadeInStep each frame. With 0.06 and a max of 1 it takes
 				// about 17 frames, and a step of at least MAX_ALPHA jumps there in one frame.
-				_counter = _fadeInDuration >= MAX_ALPHA ? MAX_ALPHA : _counter + _fadeInDuration;
+				_counter = _fadeInStep >= MAX_ALPHA ? MAX_ALPHA : _counter + _fadeInStep;
 				_material.color = new Color(_originalColor.r, _originalColor.g, _originalColor.b, _counter);
 			}
 			else
@@ -103,7 +103,7 @@ public class AlphaFade : MonoBehaviour
 			if (_material.color.a > 0f)
 			{
 				// With a step of 0.05 from alpha 1, fade-out takes 20 frames.
-				_counter -= _fadeOutDuration;
+				_counter -= _fadeOutStep;
 				_material.color = new Color(_originalColor.r, _originalColor.g, _originalColor.b, _counter);
 			}
 			
