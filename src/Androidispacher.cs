@@ -395,8 +395,8 @@ public class Androidispacher : MonoBehaviour {
 			string beanKey = infos[0];
 			int type = int.Parse(infos[1]);
 			for ( int i=0;i<mDownloadFinishedListeners.Count;i++) {
-				OnDownloadFinished _st = mDownloadFinishedListeners[i];
-				_st(beanKey,type);
+				OnDownloadFinished listener = mDownloadFinishedListeners[i];
+				listener(beanKey,type);
 			}
 		} catch(Exception e) {
 			BoxLog.debugException (e);
@@ -433,9 +433,9 @@ public class Androidispacher : MonoBehaviour {
 	public void notifyLocalVideoChange( string changeReason) {
 		BoxLog.debug ("notifyLocalVideoChange typeMsg = "+changeReason);
 		for (int i = 0; i < localVideoChangeListeners.Count; i++) {
-			OnLocalVideoChange _st = localVideoChangeListeners [i];
-			if(_st!= null)
-				_st ();
+			OnLocalVideoChange listener = localVideoChangeListeners [i];
+			if(listener!= null)
+				listener ();
 		}
 		try{
 			int lChangeReason = int.Parse (changeReason);

@@ -18,8 +18,8 @@ public class EmptyTips : MonoBehaviour {
 		obj.transform.localScale = new Vector3(ratio,ratio,ratio);
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localRotation = Quaternion.identity;
-		GameObject temp = obj.transform.FindChild("GameObject").gameObject;
-		temp.GetComponent<TextMesh>().text = tips;
+		GameObject textObj = obj.transform.FindChild("GameObject").gameObject;
+		textObj.GetComponent<TextMesh>().text = tips;
         
 		return obj;
 	}

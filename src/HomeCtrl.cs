@@ -142,10 +142,10 @@ public class HomeCtrl : FocusGroup {
             AnimateRight();
             toRightIndex();
         }
-        string animTriggerName = isLeft ? "AnimateLeft" : "AnimateRight";
+        string animMethodName = isLeft ? "AnimateLeft" : "AnimateRight";
         float yTo = isLeft ? -15 : 15;
 
-        Invoke(animTriggerName, DELAY_TIME);
+        Invoke(animMethodName, DELAY_TIME);
         Invoke("UnlockKey", DELAY_TIME + 0.2f);
         RotateObj.transform.DORotate(RotateObj.transform.localRotation.eulerAngles + new Vector3(0, yTo, 0), ROTATE_TIME);
 

@@ -84,13 +84,13 @@ public class LanguageTool
         if (data.Contains("lan") && data.Contains("row"))
         {
             JsonData jd = JsonMapper.ToObject(data);
-            JsonData jhh = jd["row"];
+            JsonData rows = jd["row"];
 
-            for (int i = 0; i < jhh.Count; i++)
+            for (int i = 0; i < rows.Count; i++)
             {
-                string idStr = jhh[i]["id"].ToString();
+                string idStr = rows[i]["id"].ToString();
 
-                string valueStr = jhh[i]["value"].ToString();
+                string valueStr = rows[i]["value"].ToString();
                 languageTable.Add(idStr, valueStr);
             }
         }

@@ -170,13 +170,13 @@ public class MenuManager : FocusGroup
                 {
                     // Clears the mark on the old choice before marking the new one. Both items
                     // must be MenuSelectButton, or the cast throws.
-                    MenuSelectButton menuSelectButton = (MenuSelectButton)menuButtonList[currentSelectedIndex];
-                    menuSelectButton.onSelectedChanged(false);
+                    MenuSelectButton previousButton = (MenuSelectButton)menuButtonList[currentSelectedIndex];
+                    previousButton.onSelectedChanged(false);
 
                     currentSelectedIndex = mCurPosition;
 
-                    MenuSelectButton menuSelectButton2 = (MenuSelectButton)menuButtonList[mCurPosition];
-                    menuSelectButton2.onSelectedChanged(true);
+                    MenuSelectButton selectedButton = (MenuSelectButton)menuButtonList[mCurPosition];
+                    selectedButton.onSelectedChanged(true);
                 }
                 //不管点的是同一个button 还是不同的button,都调用回调函数
                 menuButtonList[mCurPosition].OnButtonClick();

@@ -40,8 +40,8 @@ public class TextMeshScroll : MonoBehaviour
         // current 4 shows "EFGHAB".
         if (current + length > text.Length)
         {
-            string temp = text + text;
-            showText = temp.Substring(current, length);
+            string doubledText = text + text;
+            showText = doubledText.Substring(current, length);
         }
         else
         {

@@ -16,11 +16,11 @@ public class UnityTimer : MonoBehaviour
     /// </summary>
     public static GameObject CreateTimer(OnTimerCallback callback, int timespace)
     {
-        GameObject o = new GameObject();
-        o.AddComponent<UnityTimer>();
-        setOnTimerCallback(o, callback);
-        setTimespane(o, timespace);
-        return o;
+        GameObject timerObject = new GameObject();
+        timerObject.AddComponent<UnityTimer>();
+        setOnTimerCallback(timerObject, callback);
+        setTimespane(timerObject, timespace);
+        return timerObject;
     }
 
     public static void setTimespane(GameObject gameObject, int timespane)
