@@ -100,16 +100,16 @@ public class SceneLoader : MonoBehaviour
 					mPictureCategoryListMgr.setShowData (dataObject, firsttilte, secondtitle);
 					AddScene (pictureScene);
 				} else {
-					GameObject pictureScene;
+					GameObject classifyScene;
 					if (LanguageTool.Instance.GetValue ("VideoContentManager_Movie").Equals (firsttilte)) {
-						pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyPosterListScene")) as GameObject;
+						classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyPosterListScene")) as GameObject;
 					} else {
-						pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
+						classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
 					}
-					ClassifyListManager mClassifyListMgr = pictureScene.GetComponent<ClassifyListManager> ();
+					ClassifyListManager mClassifyListMgr = classifyScene.GetComponent<ClassifyListManager> ();
 					object dataObject = info.links [0].link;
 					mClassifyListMgr.setShowData (ClassifyListManager.ShowType.TypeHotWord, dataObject, firsttilte, secondtitle, info.getTitle ());
-					AddScene (pictureScene);
+					AddScene (classifyScene);
 				}
 			} else if (context.type.value == CmsJsonCreationConverter.TYPE_ALBUM) {
 				MovieInfo info = context.content as MovieInfo;
@@ -120,10 +120,10 @@ public class SceneLoader : MonoBehaviour
 				FocusManager.Singleton.LoadScene (mVideoDetail, null);
 			} else if (context.type.value == CmsJsonCreationConverter.TYPE_APP || context.type.value == CmsJsonCreationConverter.TYPE_GAME) {
 				BoxApkInfo mItemInfo = (BoxApkInfo)context.content;
-				GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-				AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-				mAppListMgr.setAppInfo (mItemInfo, mItemInfo.appId);
-				AddScene (mAppList);
+				GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+				AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+				mAppDetailMgr.setAppInfo (mItemInfo, mItemInfo.appId);
+				AddScene (mAppDetail);
 			}
 		} else if (item.GetType () == typeof(MovieInfo)) {//视频电影/点播
 			MovieInfo info = item as MovieInfo;
@@ -148,23 +148,23 @@ public class SceneLoader : MonoBehaviour
 			}
 		} else if (item.GetType () == typeof(BoxApkInfo)) {//从选集库跳转
 			BoxApkInfo info = item as BoxApkInfo;
-			GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-			AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-			mAppListMgr.setAppInfo (info, info.appId);
-			AddScene (mAppList);
+			GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+			AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+			mAppDetailMgr.setAppInfo (info, info.appId);
+			AddScene (mAppDetail);
 		} else if (item.GetType () == typeof(VrsAppUpdateInfo)) {//来自更新
 			VrsAppUpdateInfo info = item as VrsAppUpdateInfo;
-			GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-			AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-			mAppListMgr.setAppInfo (null, info.appId);
-			AddScene (mAppList);
+			GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+			AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+			mAppDetailMgr.setAppInfo (null, info.appId);
+			AddScene (mAppDetail);
 		} else if (item.GetType () == typeof(CmsModuleInfoItem)) {//聚合栏目
-			GameObject pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
-			ClassifyListManager mClassifyListMgr = pictureScene.GetComponent<ClassifyListManager> ();
+			GameObject classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
+			ClassifyListManager mClassifyListMgr = classifyScene.GetComponent<ClassifyListManager> ();
 			List<CmsContextItem> dataObject = (item as CmsModuleInfoItem).contents;
 			BoxLog.debug ("CmsModuleInfoItem  " + (item as CmsModuleInfoItem).type);
 			mClassifyListMgr.setShowData (ClassifyListManager.ShowType.TypeComponent, dataObject, firsttilte, secondtitle, "");
-			AddScene (pictureScene);
+			AddScene (classifyScene);
 		} else if (item.GetType () == typeof(VrsAppListInfo)) {//下载列表
 			GameObject mDetailPage = Instantiate (Resources.Load ("Prefab/DownloadingScene")) as GameObject;
 
@@ -189,7 +189,7 @@ public class SceneLoader : MonoBehaviour
 	public PanoramicSphere loadPanoramicSphere (bool isCallFromAndroid = false)
 	{
 		GameObject playerObj = Instantiate (Resources.Load ("Prefab/Panoramic_equi_sphere")) as GameObject;
-		PanoramicSphere video = playerObj.GetComponent<PanoramicSphere> ();
+		PanoramicSphere sphere = playerObj.GetComponent<PanoramicSphere> ();
 
 		FocusManager.Singleton.LoadScene (
 			playerObj, delegate(GameObject oldScene) {
@@ -203,7 +203,7 @@ public class SceneLoader : MonoBehaviour
 			}
 		);
 
-		return video;
+		return sphere;
 	}
 
 	public void loadVideoDownloadList ()
@@ -215,14 +215,14 @@ public class SceneLoader : MonoBehaviour
 	public GalleryImageScanner loadGalleryDetail ()
 	{
 		GameObject galleryObj = (GameObject)Instantiate (Resources.Load ("Prefab/Gallery/GalleryDetail_Scene"));
-		GalleryImageScanner video = galleryObj.GetComponent<GalleryImageScanner> ();
+		GalleryImageScanner scanner = galleryObj.GetComponent<GalleryImageScanner> ();
 		FocusManager.Singleton.LoadScene (
 			galleryObj, delegate(GameObject oldScene) {
 				oldScene.SetActive (false);
 				setBgObjActive (false);
 			}
 		);
-		return video;
+		return scanner;
 	}
 
 	public void setBgObjActive (bool flag = true)
