@@ -40,26 +40,20 @@ public class UserCenterManager : FocusGroup
 
     }
 
-    public static DateTime ConvertIntDateTime(double d)
+    public static DateTime ConvertIntDateTime(double milliseconds)
     {
-
-        DateTime time = DateTime.MinValue;
 
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
-        time = startTime.AddSeconds(d / 1000);
-
-        return time;
+        return startTime.AddSeconds(milliseconds / 1000);
 
     }
 
     //获取当前时间戳
     public long GetUnixTimestamp()
     {
-        long retval = 0;
         var st = new DateTime(1970, 1, 1);
-        retval = (DateTime.UtcNow.Ticks - st.Ticks) / 10;
-        return retval;
+        return (DateTime.UtcNow.Ticks - st.Ticks) / 10;
     }
 
 
