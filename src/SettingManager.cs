@@ -94,7 +94,7 @@ public class SettingManager : FocusGroup {
     public override void OnFocusChange(bool hasFocus,GameObject focusItem)
     {
         // Fades the item's ImageHolo highlight to full or zero alpha over 0.2 seconds.
-        ShortcutExtensions46.DOFade(focusItem.transform.FindChild("ImageHolo").GetComponent<Image>(), hasFocus ? 1 : 0, 0.2f);
+        focusItem.transform.FindChild("ImageHolo").GetComponent<Image>().DOFade(hasFocus ? 1 : 0, 0.2f);
     }
 
     public override GameObject FindFocus(ViewFocus.NextFoucsDirection direction, out FocusGroup mNextFocusGroup)
