@@ -184,8 +184,7 @@ public class Androidispacher : MonoBehaviour {
 	// 登陆状态
 	public int getLoginState() {
 		if (isAndroid) {
-			int state = activity.Call<int> ("onUnityGetLoginState");
-			return state;
+			return activity.Call<int> ("onUnityGetLoginState");
 		} else if(Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor){
 			return editorLoginState;
 		}
@@ -196,8 +195,7 @@ public class Androidispacher : MonoBehaviour {
 	public MemberInfo getUserInfo () {
 		string info = isAndroid ? activity.Call<string>("onUnityGetMemberInfo") : null;
 		if (info != null) {
-			MemberInfo vinfo = (MemberInfo) JsonConvert.DeserializeObject(info,typeof(MemberInfo));
-			return vinfo;
+			return (MemberInfo) JsonConvert.DeserializeObject(info,typeof(MemberInfo));
 		}
 		return null;
 	}
@@ -397,8 +395,8 @@ public class Androidispacher : MonoBehaviour {
 			string beanKey = infos[0];
 			int type = int.Parse(infos[1]);
 			for ( int i=0;i<mDownloadFinishedListeners.Count;i++) {
-				OnDownloadFinished _st = mDownloadFinishedListeners[i];
-				_st(beanKey,type);
+				OnDownloadFinished listener = mDownloadFinishedListeners[i];
+				listener(beanKey,type);
 			}
 		} catch(Exception e) {
 			BoxLog.debugException (e);
@@ -435,9 +433,9 @@ public class Androidispacher : MonoBehaviour {
 	public void notifyLocalVideoChange( string changeReason) {
 		BoxLog.debug ("notifyLocalVideoChange typeMsg = "+changeReason);
 		for (int i = 0; i < localVideoChangeListeners.Count; i++) {
-			OnLocalVideoChange _st = localVideoChangeListeners [i];
-			if(_st!= null)
-				_st ();
+			OnLocalVideoChange listener = localVideoChangeListeners [i];
+			if(listener!= null)
+				listener ();
 		}
 		try{
 			int lChangeReason = int.Parse (changeReason);

@@ -40,7 +40,7 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
         {
             return null;
         }
-        return mChildList[mTopFocusIndex] as GameObject;
+        return mChildList[mTopFocusIndex];
     }
 
     public int numChildren()
@@ -167,9 +167,7 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
             {
                  mNextFocusDown = mBaseContentController;
             }
-            GameObject ret= base.FindFocus(direction, out mNextFocusGroup);
-
-            return ret;
+            return base.FindFocus(direction, out mNextFocusGroup);
         }
     }
     public override void OnFocusChange(bool hasFocus, GameObject focusItem)
@@ -363,7 +361,6 @@ public class BasePageController<T>:FocusGroup where T:BaseContentController
         imageHalo.SetActive(true);
         MoveImageHolo();
         gazeItem.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
-        Transform trans=gazeItem.transform;
         bool isChangeCol=!hasSearchTab||!(mTopFocusIndex == 0);
         if (isChangeCol)
         {

@@ -187,8 +187,7 @@ public class Gallery : MonoBehaviour
 
     public int getGazeItemIndex(GameObject gazeItem)
     {
-        int itemIndex = mChildList.IndexOf(gazeItem);
-        return itemIndex;
+        return mChildList.IndexOf(gazeItem);
     }
 
 
@@ -303,7 +302,6 @@ public class Gallery : MonoBehaviour
         for (int i = 0; i < mChildList.Count; i++)
         {
             Transform tempTransform = mChildList[i].transform;
-            int count = Mathf.Min(PageChildCount, mBaseAdapter.getCount());
             int realIndex = (currPage - 1) * PageChildCount + i;
             mBaseAdapter.fillData(tempTransform, realIndex, i == currentFocusGameObjectIndex);
         }
@@ -360,7 +358,7 @@ public class Gallery : MonoBehaviour
     public GameObject showCurrentAppDelete(Transform parent)
     {
         GameObject current = getCurrent();
-        GameObject currentNew = GameObject.Instantiate(current) as GameObject;
+        GameObject currentNew = GameObject.Instantiate(current);
 
         currentNew.transform.eulerAngles = current.transform.eulerAngles;
         currentNew.transform.localScale = current.transform.lossyScale;

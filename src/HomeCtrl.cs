@@ -142,10 +142,10 @@ public class HomeCtrl : FocusGroup {
             AnimateRight();
             toRightIndex();
         }
-        string animTriggerName = isLeft ? "AnimateLeft" : "AnimateRight";
+        string animMethodName = isLeft ? "AnimateLeft" : "AnimateRight";
         float yTo = isLeft ? -15 : 15;
 
-        Invoke(animTriggerName, DELAY_TIME);
+        Invoke(animMethodName, DELAY_TIME);
         Invoke("UnlockKey", DELAY_TIME + 0.2f);
         RotateObj.transform.DORotate(RotateObj.transform.localRotation.eulerAngles + new Vector3(0, yTo, 0), ROTATE_TIME);
 
@@ -361,7 +361,7 @@ public class HomeCtrl : FocusGroup {
 		Debug.Log ("...OnBackPress  homeCtrl  activeSelf="+gameObject.activeSelf);
 		if(firstQuitClickTime ==0 && gameObject.activeSelf){
 			string txt = LanguageTool.Instance.GetValue("home_quit_vr");
-			GameObject tip = Toast.showToast(txt,2);
+			Toast.showToast(txt,2);
 			firstQuitClickTime = Time.time;
 			Invoke("cancelTimer",2);
 		}else if(Time.time - firstQuitClickTime < waitTime){

@@ -100,16 +100,16 @@ public class SceneLoader : MonoBehaviour
 					mPictureCategoryListMgr.setShowData (dataObject, firsttilte, secondtitle);
 					AddScene (pictureScene);
 				} else {
-					GameObject pictureScene;
+					GameObject classifyScene;
 					if (LanguageTool.Instance.GetValue ("VideoContentManager_Movie").Equals (firsttilte)) {
-						pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyPosterListScene")) as GameObject;
+						classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyPosterListScene")) as GameObject;
 					} else {
-						pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
+						classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
 					}
-					ClassifyListManager mClassifyListMgr = pictureScene.GetComponent<ClassifyListManager> ();
+					ClassifyListManager mClassifyListMgr = classifyScene.GetComponent<ClassifyListManager> ();
 					object dataObject = info.links [0].link;
 					mClassifyListMgr.setShowData (ClassifyListManager.ShowType.TypeHotWord, dataObject, firsttilte, secondtitle, info.getTitle ());
-					AddScene (pictureScene);
+					AddScene (classifyScene);
 				}
 			} else if (context.type.value == CmsJsonCreationConverter.TYPE_ALBUM) {
 				MovieInfo info = context.content as MovieInfo;
@@ -120,10 +120,10 @@ public class SceneLoader : MonoBehaviour
 				FocusManager.Singleton.LoadScene (mVideoDetail, null);
 			} else if (context.type.value == CmsJsonCreationConverter.TYPE_APP || context.type.value == CmsJsonCreationConverter.TYPE_GAME) {
 				BoxApkInfo mItemInfo = (BoxApkInfo)context.content;
-				GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-				AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-				mAppListMgr.setAppInfo (mItemInfo, mItemInfo.appId);
-				AddScene (mAppList);
+				GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+				AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+				mAppDetailMgr.setAppInfo (mItemInfo, mItemInfo.appId);
+				AddScene (mAppDetail);
 			}
 		} else if (item.GetType () == typeof(MovieInfo)) {//视频电影/点播
 			MovieInfo info = item as MovieInfo;
@@ -148,26 +148,25 @@ public class SceneLoader : MonoBehaviour
 			}
 		} else if (item.GetType () == typeof(BoxApkInfo)) {//从选集库跳转
 			BoxApkInfo info = item as BoxApkInfo;
-			GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-			AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-			mAppListMgr.setAppInfo (info, info.appId);
-			AddScene (mAppList);
+			GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+			AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+			mAppDetailMgr.setAppInfo (info, info.appId);
+			AddScene (mAppDetail);
 		} else if (item.GetType () == typeof(VrsAppUpdateInfo)) {//来自更新
 			VrsAppUpdateInfo info = item as VrsAppUpdateInfo;
-			GameObject mAppList = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
-			AppDetailManager mAppListMgr = mAppList.GetComponent<AppDetailManager> ();
-			mAppListMgr.setAppInfo (null, info.appId);
-			AddScene (mAppList);
+			GameObject mAppDetail = Instantiate (Resources.Load ("Prefab/StoreDetailPage")) as GameObject;
+			AppDetailManager mAppDetailMgr = mAppDetail.GetComponent<AppDetailManager> ();
+			mAppDetailMgr.setAppInfo (null, info.appId);
+			AddScene (mAppDetail);
 		} else if (item.GetType () == typeof(CmsModuleInfoItem)) {//聚合栏目
-			GameObject pictureScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
-			ClassifyListManager mClassifyListMgr = pictureScene.GetComponent<ClassifyListManager> ();
+			GameObject classifyScene = Instantiate (Resources.Load ("Prefab/ClassifyListScene")) as GameObject;
+			ClassifyListManager mClassifyListMgr = classifyScene.GetComponent<ClassifyListManager> ();
 			List<CmsContextItem> dataObject = (item as CmsModuleInfoItem).contents;
 			BoxLog.debug ("CmsModuleInfoItem  " + (item as CmsModuleInfoItem).type);
 			mClassifyListMgr.setShowData (ClassifyListManager.ShowType.TypeComponent, dataObject, firsttilte, secondtitle, "");
-			AddScene (pictureScene);
+			AddScene (classifyScene);
 		} else if (item.GetType () == typeof(VrsAppListInfo)) {//下载列表
 			GameObject mDetailPage = Instantiate (Resources.Load ("Prefab/DownloadingScene")) as GameObject;
-			AppDownloadingListManager mDownloadScene = mDetailPage.GetComponent<AppDownloadingListManager> ();
 
 			AddScene (mDetailPage);
 		}
@@ -190,7 +189,7 @@ public class SceneLoader : MonoBehaviour
 	public PanoramicSphere loadPanoramicSphere (bool isCallFromAndroid = false)
 	{
 		GameObject playerObj = Instantiate (Resources.Load ("Prefab/Panoramic_equi_sphere")) as GameObject;
-		PanoramicSphere video = playerObj.GetComponent<PanoramicSphere> ();
+		PanoramicSphere sphere = playerObj.GetComponent<PanoramicSphere> ();
 
 		FocusManager.Singleton.LoadScene (
 			playerObj, delegate(GameObject oldScene) {
@@ -204,7 +203,7 @@ public class SceneLoader : MonoBehaviour
 			}
 		);
 
-		return video;
+		return sphere;
 	}
 
 	public void loadVideoDownloadList ()
@@ -216,14 +215,14 @@ public class SceneLoader : MonoBehaviour
 	public GalleryImageScanner loadGalleryDetail ()
 	{
 		GameObject galleryObj = (GameObject)Instantiate (Resources.Load ("Prefab/Gallery/GalleryDetail_Scene"));
-		GalleryImageScanner video = galleryObj.GetComponent<GalleryImageScanner> ();
+		GalleryImageScanner scanner = galleryObj.GetComponent<GalleryImageScanner> ();
 		FocusManager.Singleton.LoadScene (
 			galleryObj, delegate(GameObject oldScene) {
 				oldScene.SetActive (false);
 				setBgObjActive (false);
 			}
 		);
-		return video;
+		return scanner;
 	}
 
 	public void setBgObjActive (bool flag = true)
@@ -437,24 +436,24 @@ public class SceneLoader : MonoBehaviour
 		BoxLog.debug ("errorCode  " + errorCode);
 		setDestoryDwonloadTip ();
 		switch (errorCode) {
-		case 10000:
+		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS:
 		case 0:
 			string string_downloadadd = LanguageTool.Instance.GetValue ("SceneLoader_AddedToCacheQueue");
 			Toast.showToast (string_downloadadd, 1);
 			break;
-		case 10001:
+		case Androidispacher.RET_CREATE_DOWNLOAD_STORAGEFULL:
 			//应用磁盘剩余空间为0
 			string string_sPaceLack = LanguageTool.Instance.GetValue ("SceneLoader_BoxStorageLack");
 			Toast.showToast (string_sPaceLack, 1);
 			break;
-		case 10002:
+		case Androidispacher.RET_CREATE_DOWNLOAD_ALREADY_EXIST:
 			//已经分配了相同apk的任务
 			string string_sameTask = LanguageTool.Instance.GetValue ("SceneLoader_TaskAllocatedAlready");
 			Toast.showToast (string_sameTask, 1);
 			break;
-		case 10003:
-		case 10004:
-		case 10006:
+		case Androidispacher.RET_CREATE_DOWNLOAD_JSON_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FILESIZE_ERROR:
+		case Androidispacher.RET_CREATE_DOWNLOAD_FETCHURL_ERROR:
 			//分配下载任务失败(未知原因)
 			string string_allocateFail = LanguageTool.Instance.GetValue ("SceneLoader_TaskAllocateFailed");
 			Toast.showToast (string_allocateFail, 1);
@@ -627,12 +626,12 @@ public class SceneLoader : MonoBehaviour
 		setDestoryPlayerLoadingTip ();
 		BoxLog.debug ("onPlayCallback  [" + errorCode + "]");
 		switch (errorCode) {
-		case 1000://开始播放
+		case MediaPlayerManager.PLAYER_START://开始播放
 			isPlayingVideo = true;
 			setBgObjActive (false);
 			GvrViewer.Instance.Recenter ();
 			break;
-		case 1001:
+		case MediaPlayerManager.PLAYER_GOBACK:
 			setBgObjActive ();
 			isPlayingVideo = false;
 			GvrViewer.Instance.Recenter ();
@@ -641,13 +640,13 @@ public class SceneLoader : MonoBehaviour
 				Androidispacher.Instance.backActivity ();
 			}
 			break;
-		case 101: //无法获取到当前视频播放信息
+		case Androidispacher.CMS_PLAY_URL_ERROR: //无法获取到当前视频播放信息
 			string string_cantPlay = LanguageTool.Instance.GetValue ("SceneLoader_PlayInfoError");
 			Toast.showToast (string_cantPlay, 1);
 			break;
 		case -607://码流超时 
 			break;
-		case -609://身份验证失败，需要重新登录
+		case Androidispacher.PLAY_ERROR_LOGIN_UNAVAILABLE://身份验证失败，需要重新登录
 			string string_autherFail = LanguageTool.Instance.GetValue ("LoginFaileTips");
 			Toast.showToast (string_autherFail, 1);
 			Androidispacher.Instance.RequestLogin ();
@@ -656,10 +655,10 @@ public class SceneLoader : MonoBehaviour
 			string string_urlrequestFail = LanguageTool.Instance.GetValue ("SceneLoader_PlayInfoError");
 			Toast.showToast (string_urlrequestFail, 1);
 			break;
-		case 30002://网络连接超时，请检查您的网络并重试
-		case 30003:
-		case 30005:
-		case 30006:
+		case Androidispacher.SocketException://网络连接超时，请检查您的网络并重试
+		case Androidispacher.SocketTimeoutException:
+		case Androidispacher.IOException:
+		case Androidispacher.UnknownHostException:
 			string string_cannotconnect = LanguageTool.Instance.GetValue ("SceneLoader_NetError");
 			Toast.showToast (string_cannotconnect, 1);
 			break;
