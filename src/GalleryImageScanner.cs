@@ -347,12 +347,12 @@ public class GalleryImageScanner : FocusGroup
         Material picMat = imageView.gameObject.GetComponent<Renderer>().sharedMaterial;
         if (!animateFirstTime)
         {
-            picMat.color = picMat.color = new Color(1, 1, 1, 0);
+            picMat.color = new Color(1, 1, 1, 0);
             StartCoroutine(animateBg());
         }
         else
         {
-            picMat.color = picMat.color = new Color(1, 1, 1, 1);
+            picMat.color = new Color(1, 1, 1, 1);
         }
 
         PhotoCacheManager.getInstance().setTexture(photoInfo.filepath, delegate(string url, int result, Texture2D texture, bool isFromCache)
@@ -528,7 +528,7 @@ public class GalleryImageScanner : FocusGroup
     }
 
     /// <summary>
-    /// Loads the M d mode change menu.
+    /// Loads the 3D mode change menu.
     /// </summary>
     private void load3DModeChangeMenu()
     {

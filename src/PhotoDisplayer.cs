@@ -337,7 +337,6 @@ public class PhotoDisplayer : MonoBehaviour {
         if (mUrl != url || (mUrl == url && this.mode != mode)) {
             cancelTask ();
             mUrl = url;
-            mUrl = url;
             this.mode = mode;
 
             BoxLog.debug ("set LocalImage url" + url);
