@@ -437,7 +437,7 @@ public class SceneLoader : MonoBehaviour
 		setDestoryDwonloadTip ();
 		switch (errorCode) {
 		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS:
-		case 0:
+		case Androidispacher.RET_CREATE_DOWNLOAD_SUCCESS_1:
 			string string_downloadadd = LanguageTool.Instance.GetValue ("SceneLoader_AddedToCacheQueue");
 			Toast.showToast (string_downloadadd, 1);
 			break;
