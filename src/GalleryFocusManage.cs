@@ -25,7 +25,7 @@ public class GalleryFocusManage : BasePageController<GalleryContentManage>
 
     protected override void searchStart()
     {
-        SceneLoader.Instance.startSearchView(2);//1===Video,2===Gallery,3===Music
+        SceneLoader.Instance.startSearchView(SearchContentManager.SEARCH_TYPE_GALLERY);
     }
 
     public override void OnFocusMenuClick(GameObject focusItem)

@@ -22,7 +22,7 @@ public class PanoramicFocusManager : BasePageController<PanoramicContentManager>
 
     protected override void searchStart()
     {
-        SceneLoader.Instance.startSearchView(3);
+        SceneLoader.Instance.startSearchView(SearchContentManager.SEARCH_TYPE_PANORAMIC);
     }
 
 }

@@ -29,6 +29,6 @@ public class StoreFocusManager : BasePageController<StoreContentManager> {
     }
 
     protected override void searchStart() {
-        SceneLoader.Instance.startSearchView(1);
+        SceneLoader.Instance.startSearchView(SearchContentManager.SEARCH_TYPE_APP);
     }
 }
