@@ -30,7 +30,7 @@ public class VideoDownloadListAdapter : BaseAdapter
     private static int DEFINE_WIDTH = 600;
     private static int DEFINE_HEIGHT = 400;
 
-    //2.1 make sure getTypeView's param dataPosition name is good
+    // make sure getTypeView's param dataPosition name is good
     public override Object getTypeView(int position)
     {
         // The same prefab is returned for every position, and Resources.Load runs on each request
@@ -44,7 +44,7 @@ public class VideoDownloadListAdapter : BaseAdapter
         BoxLog.debug("fillData=" + position + ",isCurrent=" + isCurrent);
         if (getCount() > 0)
         {
-            //2.2 just call getItemData
+            // just call getItemData
             object data = getItemData(position);
 
             VideoDownloadInfo downlaodData = (VideoDownloadInfo)data;
@@ -83,12 +83,12 @@ public class VideoDownloadListAdapter : BaseAdapter
             }
         }
     }
-    //2.3 Make sure getCount return how many item this adapter has
+    // Make sure getCount return how many item this adapter has
     public override int getCount()
     {
         return mContextItemList.Count;
     }
-    //2.4 Make sure getItemData handler the exception that input related item
+    // Make sure getItemData handler the exception that input related item
     public override object getItemData(int position)
     {
         // An empty list yields null instead of throwing. Negative positions are raised by whole
@@ -103,7 +103,7 @@ public class VideoDownloadListAdapter : BaseAdapter
         return mContextItemList[position % getCount()];
     }
 
-    //2.5 recycle item
+    // recycle item
     public override void removeAt(int position)
     {
         // Uses the same wrapping as getItemData, so removeAt(-1) on a 4-item list removes the last
@@ -116,7 +116,7 @@ public class VideoDownloadListAdapter : BaseAdapter
         }
         mContextItemList.RemoveAt(position % getCount());
     }
-    //2.6 change view when focus changed or window focus changed.
+    // change view when focus changed or window focus changed.
     public override void onSelectIndexChange(GameObject mCurrentItem, bool hasSelect, bool hasParentFocus)
     {
         if (getCount() == 0 || mCurrentItem == null)
@@ -174,7 +174,7 @@ public class VideoDownloadListAdapter : BaseAdapter
     }
 
 
-    //2.7 the method que can help item play animation between two pages (detail and poster).
+    // the method que can help item play animation between two pages (detail and poster).
     public override void setAsDetailPoster(GameObject mCurrentItem, bool isToDetail)
     {
         // Going to the detail page fades the title and title halo out; returning fades them back
@@ -182,7 +182,7 @@ public class VideoDownloadListAdapter : BaseAdapter
         mCurrentItem.transform.FindChild("Title").GetComponent<MeshRenderer>().material.DOFade(isToDetail ? 0 : 1, .6f);
         mCurrentItem.transform.FindChild("titleHalo").GetComponent<MeshRenderer>().material.DOFade(isToDetail ? 0 : 1, .6f);
     }
-    //2.8 get the Current item's Texture;
+    // get the Current item's Texture;
     public override Texture getCurrentTexture(GameObject mCurrentItem)
     {
         var mFrame = mCurrentItem.transform.FindChild("Quad");

@@ -107,7 +107,7 @@ public class VideoDownloadListManager : FocusGroup
     }
     
     /// <summary>
-    /// 2.0 下载视频的焦点处理
+    /// 下载视频的焦点处理
     /// direction是该列表的左右控制
     /// No.1:同级
     /// No.2:父子
@@ -140,7 +140,7 @@ public class VideoDownloadListManager : FocusGroup
         return base.FindFocus(direction, out mNextFocusGroup);
     }
     /// <summary>
-    /// 3.#! 当前对象的获得和失去焦点处理
+    /// 当前对象的获得和失去焦点处理
     /// </summary>
     /// <param name="hasFocus"></param>
     /// <param name="focusItem"></param>
@@ -148,7 +148,7 @@ public class VideoDownloadListManager : FocusGroup
     {
     }
     /// <summary>
-    /// 4.1. 处理用户点击后的行为
+    /// 处理用户点击后的行为
     /// </summary>
     /// <param name="focusItem"></param>
     public override void OnFocusItemClick(GameObject focusItem)
@@ -215,7 +215,7 @@ public class VideoDownloadListManager : FocusGroup
         }
     }
     /// <summary>
-    /// 5.@ 返回当前对象
+    /// 返回当前对象
     /// </summary>
     /// <returns></returns>
     public override GameObject GetCurrentFocus()
@@ -223,7 +223,7 @@ public class VideoDownloadListManager : FocusGroup
         return mContentCoverFlow.getCurrent();
     }
     /// <summary>
-    /// 6.* 处理菜单键
+    /// 处理菜单键
     /// </summary>
     /// <param name="focusItem"></param>
     public override void OnFocusMenuClick(GameObject focusItem)
@@ -233,7 +233,7 @@ public class VideoDownloadListManager : FocusGroup
         SceneLoader.Instance.LoadMenu(menus, true);
     }
     /// <summary>
-    /// 7.# 处理菜单键后的回调,删除
+    /// 处理菜单键后的回调,删除
     /// </summary>
     /// <param name="sender"></param>
     void onMenuDeleteClick(GameObject sender)
@@ -284,7 +284,7 @@ public class VideoDownloadListManager : FocusGroup
     }
 
     /// <summary>
-    /// 9.1 处理当前焦点。，对于该类的处理完全等同于Item的处理
+    /// 处理当前焦点。，对于该类的处理完全等同于Item的处理
     /// </summary>
     /// <param name="gazeItem"></param>
     public override void OnGazeItemClick(GameObject gazeItem)
