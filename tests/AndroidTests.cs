@@ -9,7 +9,7 @@ using Download.Data;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 and 5: Unity -> Java calls and the download monitor, on the Android side stand-in and in the editor.
+// Unity -> Java calls and the download monitor, on the Android side stand-in and in the editor.
 public class AndroidTests : SceneTest
 {
     List<APKDownloadInfo> apps;

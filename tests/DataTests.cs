@@ -11,7 +11,7 @@ using DataSource.HttpCache;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6 to 15, the request cancel path of 17, and 18: DataSourceProxy's requests against the CMS stand-in,
+// DataSourceProxy's requests against the CMS stand-in,
 // answered on the main thread by ExecutionManager, on the box (Android mode).
 public class DataTests : SceneTest
 {

@@ -6,7 +6,7 @@ using Executors;
 using UnityEngine;
 using Xunit;
 
-// Job 17: ExecutionManager on its MultiThreadExecutor, results handed back on the main thread.
+// ExecutionManager on its MultiThreadExecutor, results handed back on the main thread.
 public class ExecutionTests : SceneTest
 {
     readonly ExecutionManager manager;

@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 16: images downloaded with the disk cache or read from a file, shown by ImageView and RawImageView,
+// Images downloaded with the disk cache or read from a file, shown by ImageView and RawImageView,
 // and PhotoCacheManager's prefetch (in the editor: the box decodes images in a native library).
 public class ImageTests : SceneTest
 {

@@ -20,11 +20,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11: the rules inside the screens (jobs 23-34) that need no prefab.
+// The rules inside the screens that need no prefab.
 public class RuleTests : SceneTest
 {
 
-    // ---- adapters (jobs 24, 26, 28, 29, 31) ----
+    // ---- adapters ----
 
     static void LookUpWraps<T>(Func<List<T>, BaseAdapter> make, bool emptyGivesNull = true) where T : class, new()
     {
@@ -105,7 +105,7 @@ public class RuleTests : SceneTest
         Assert.Equal("a一b...", BaseAdapter.ellipsize("a一b二c三", 8, "..."));
     }
 
-    // ---- galleries (jobs 24, 29) ----
+    // ---- galleries ----
 
     class Pages : BaseAdapter
     {
@@ -150,7 +150,7 @@ public class RuleTests : SceneTest
         Assert.True(GameObject.Find("PagingText") == null);
     }
 
-    // ---- video detail (job 25) ----
+    // ---- video detail ----
 
     [Fact]
     public void ScoreDefaultsTo65AndShowsOneDecimal()
@@ -218,7 +218,7 @@ public class RuleTests : SceneTest
         Assert.Equal(CmsProductPriceInfo.TAIWAN_CURRENCYID, all.getDefaultRealPriceInfo().currencyId);
     }
 
-    // ---- player (job 30) ----
+    // ---- player ----
 
     [Theory]
     [InlineData("{'rtn':0,'module':'GSLB','data':[]}", false, false, false)]
@@ -320,7 +320,7 @@ public class RuleTests : SceneTest
         Assert.Equal(0, records[0].compareTo(records[1]));
     }
 
-    // ---- store (job 28) ----
+    // ---- store ----
 
     [Fact]
     public void AppDetailKeepsItsDownloadWhenAnotherAppInstalls()
@@ -335,7 +335,7 @@ public class RuleTests : SceneTest
         Assert.Same(finished, download.GetValue(detail));
     }
 
-    // ---- gallery (job 29) ----
+    // ---- gallery ----
 
     static T Part<T>(Transform parent, string name) where T : Component
     {
@@ -424,7 +424,7 @@ public class RuleTests : SceneTest
         Assert.Equal(PhotoDisplayer.IMAGE_DATA_FETCH_EMPTY, result);
     }
 
-    // ---- downloads (jobs 28, 29, 31) ----
+    // ---- downloads ----
 
     [Fact]
     public void DownloadUserDataFromTheJavaSideDecodesAndEncodesBackPerType()
@@ -454,7 +454,7 @@ public class RuleTests : SceneTest
         Assert.Equal((0, "com.example.archery"), (noKey.mAppkey, noKey.pkgName));
     }
 
-    // ---- fades, paging label and status bar (jobs 29, 34) ----
+    // ---- fades, paging label and status bar ----
 
     [Fact]
     public void AlphaFadeFallsStepByStepAfterFadeInOrWhenSetToFadeOut()

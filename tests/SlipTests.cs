@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the mended slips that a test reaches without a prefab (GAPS.md F.3 and F.4).
+// A HuaShu 960P link counted and dispatched as 720P; a photo fetched again after the cache was cleared.
 public class SlipTests : SceneTest
 {
 

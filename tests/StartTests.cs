@@ -8,7 +8,7 @@ using Download.Data;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2, 3, 19, 20, 21: the first scene as host/ builds it, Java -> Unity messages, languages, keys, feedback.
+// The first scene as host/ builds it, Java -> Unity messages, languages, keys, feedback.
 public class StartTests : SceneTest
 {
 
