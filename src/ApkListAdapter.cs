@@ -76,11 +76,11 @@ public class ApkListAdapter<T> : BaseAdapter {
                 if (cmsItem.type.value == CmsJsonCreationConverter.TYPE_GAME || cmsItem.type.value == CmsJsonCreationConverter.TYPE_APP)
                 {
                     imageUrl = TDImageWrap.getSteroAppIcon("" + mContent.getId());
-                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getSteroAppIcon("" + mContent.getId()), 0, false, null);
+                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getSteroAppIcon("" + mContent.getId()), StereoMode.SDS3D_ORDER_LEFT_RIGHT, false, null);
                 }
                 else
                 {
-                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(cmsItem, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(cmsItem, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
                 }
             }
 	    else if (item.GetType() == typeof(BoxApkInfo))
@@ -89,14 +89,14 @@ public class ApkListAdapter<T> : BaseAdapter {
 		    title = mContent.title;
 		    imageUrl = TDImageWrap.getSteroAppIcon(mContent.appId);
 		    BoxLog.debug("AppName=" + mContent.title + ",poster=" + imageUrl);
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(imageUrl, 0, false, null);
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(imageUrl, StereoMode.SDS3D_ORDER_LEFT_RIGHT, false, null);
 	    }
             else if (item.GetType() == typeof(VrsAppUpdateInfo))
             {
                 VrsAppUpdateInfo mContent = (VrsAppUpdateInfo)item;
 
                 imageUrl = TDImageWrap.getSteroAppIcon(mContent.appId);
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(imageUrl, 0, false, null);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(imageUrl, StereoMode.SDS3D_ORDER_LEFT_RIGHT, false, null);
 
                 title = mContent.title;
             }

@@ -92,7 +92,7 @@ public class AppDetailManager : FocusGroup
 		appDetailMsg.text = appDetailMsgInfo;
 
 		mStoreDetailScrollview.SetUrlList(mBoxApkItemInfo.id);
-		AppIcon.GetComponent<ImageView>().setDisplay(TDImageWrap.getAppIcon(mBoxApkItemInfo.appId,100,100),16,true,null);
+		AppIcon.GetComponent<ImageView>().setDisplay(TDImageWrap.getAppIcon(mBoxApkItemInfo.appId,100,100),StereoMode.SDS2D,true,null);
 
 		installState = DELocalManager.getInstance ().checkAppState (mBoxApkItemInfo, ref mDownloadInfo);
 		SetDownloadState ();

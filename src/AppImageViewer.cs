@@ -54,7 +54,7 @@ public class AppImageViewer : MonoBehaviour
         if (index >= 0 && index < msPageNum)
         {
             var view = one.GetComponentInChildren<ImageView>();
-            view.setDisplay(imageUrlList[index], 16, false, null);
+            view.setDisplay(imageUrlList[index], StereoMode.SDS2D, false, null);
         }
         return one;
     }
@@ -71,7 +71,7 @@ public class AppImageViewer : MonoBehaviour
             go.transform.FindChild("AppGalleryItem").localScale = new Vector3(width / 2f, height / 2f, 1f);
             go.transform.localEulerAngles = new Vector3(0, 72 * i, 0);
             var view = go.GetComponentInChildren<ImageView>();
-            view.setDisplay(imageUrlList[i], 16, false, null);
+            view.setDisplay(imageUrlList[i], StereoMode.SDS2D, false, null);
         }
     }
 

@@ -35,7 +35,7 @@ public class DownloadingAdapter : BaseAdapter
         if (getCount() > 0)
         {
             APKDownloadInfo info = (APKDownloadInfo)getItemData(position);
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getSteroAppIcon(info.mAppId),0, false,null);
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getSteroAppIcon(info.mAppId),StereoMode.SDS3D_ORDER_LEFT_RIGHT, false,null);
             string title = getViewingTitle(info);
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = title;
 

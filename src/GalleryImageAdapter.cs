@@ -47,7 +47,7 @@ public class GalleryImageAdapter:BaseAdapter{
             
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = showTitle;
             convertTransform.FindChild("Title").GetComponent<TextMesh>().color = Color.clear;
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(baseBoxContent.poster,0,true,null);
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(baseBoxContent.poster,StereoMode.SDS3D_ORDER_LEFT_RIGHT,true,null);
         }
         convertTransform.FindChild("Title").GetComponent<TextMesh>().color = UIColor.Blue_2;
         convertTransform.FindChild("Quad").GetComponent<MeshRenderer>().material.DOColor(Color.white,0);

@@ -104,7 +104,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
                 CmsContextItem item = (CmsContextItem)o;
                 IResourceInfo info = item.content;
                 string title = info.getTitle();
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(item, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(item, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = title;
             }
             else if (o.GetType() == typeof(CmsModuleInfoItem))
@@ -112,7 +112,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
                 CmsModuleInfoItem cmsModuleInfoItem = (CmsModuleInfoItem)o;
                 if (cmsModuleInfoItem.contents != null && cmsModuleInfoItem.contents.Count > 0 && cmsModuleInfoItem.contents[0] != null)
                 {
-                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(cmsModuleInfoItem.contents[0], DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoPoster(cmsModuleInfoItem.contents[0], DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
 
                 }
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = cmsModuleInfoItem.title;
@@ -120,7 +120,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
             else if (o.GetType() == typeof(MovieInfo))
             {
                 MovieInfo item = (MovieInfo)o;
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(item.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(item.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
                 string name = item.getTitle();
                 name = ellipsize(name, 16, "...");
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = name;
@@ -128,7 +128,7 @@ public class HomeMovieAdapter<T> : BaseAdapter
             else if (o.GetType() == typeof(PictureInfo))
             {
                 PictureInfo item = (PictureInfo)o;
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.image, 16, true, null);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.image, StereoMode.SDS2D, true, null);
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = item.title;
             }
             else if (o.GetType() == typeof(VideoInfoObject))
@@ -148,28 +148,28 @@ public class HomeMovieAdapter<T> : BaseAdapter
                     BoxLog.debug("local islocal = " + islocal + " type: " + video.vType + " name:" + video.vName + "  albumnId:" + video.albumnId + " poster:" + video.postUrl);
                     if (!islocal)
                     {
-                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + video.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + video.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
                     }
                     else
                     {
-                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplayLocal(video.postUrl, 16);
+                        convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplayLocal(video.postUrl, StereoMode.SDS2D);
                     }
                 }
             }
             else if (o.GetType() == typeof(global::Download.Data.GalleryDownloadInfo))
             {
                 global::Download.Data.GalleryDownloadInfo item = (global::Download.Data.GalleryDownloadInfo)o;
-                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.poster, 16, true, null);
+                convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.poster, StereoMode.SDS2D, true, null);
                 convertTransform.FindChild("Title").GetComponent<TextMesh>().text = item.mTitle;
             }
             else if (o.GetType() == typeof(PhotoInfoObject)) {
                 PhotoInfoObject item = (PhotoInfoObject)o;
                 if (item.comeFrom == 2)
                 {
-                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.poster, 16, true, null);
+                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(item.poster, StereoMode.SDS2D, true, null);
                 }
                 else if (item.comeFrom == 1) {
-                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplayLocal(item.poster, 16);
+                    convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplayLocal(item.poster, StereoMode.SDS2D);
                 }
                 convertTransform.FindChild("titleHalo").gameObject.SetActive(false);
             }

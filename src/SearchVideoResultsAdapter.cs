@@ -44,7 +44,7 @@ public class SearchVideoResultsAdapter : BaseAdapter
         {
             MovieInfo movieInfo = (MovieInfo)getItemData(position);
 
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), 16);
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(movieInfo.getId() + string.Empty, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D);
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = movieInfo.getTitle();
             convertTransform.FindChild("Title").GetComponent<TextMesh>().text = movieInfo.getTitle().Length <= 9 ? movieInfo.getTitle() : movieInfo.getTitle().Substring(0, 9) + "...";
         }

@@ -184,7 +184,7 @@ public class VideoDetailsManager : FocusGroup {
 
                     if (isNeedPoster)
                     {
-                        posterQuard.GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoDetailPoster(movieDetailInfo, DEFINE_WIDTH, DEFINE_HEIGHT), 16, true, null);
+                        posterQuard.GetComponent<ImageView>().setDisplay(TDImageWrap.getVideoDetailPoster(movieDetailInfo, DEFINE_WIDTH, DEFINE_HEIGHT), StereoMode.SDS2D, true, null);
                 }
                     playButtonObj.SetActive(true);
                     downloadBtnObj.SetActive(movieDetailInfo.downloadable);

@@ -51,7 +51,7 @@ public class VideoDownloadListAdapter : BaseAdapter
 
             // The poster is requested by the album id converted to a string, at DEFINE_WIDTH by
             // DEFINE_HEIGHT.
-            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + downlaodData.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT),16, true);
+            convertTransform.FindChild("Quad").GetComponent<ImageView>().setDisplay(TDImageWrap.getShortVideoPoster(string.Empty + downlaodData.albumnId, DEFINE_WIDTH, DEFINE_HEIGHT),StereoMode.SDS2D, true);
             //標題處理
             string mTextmeshText = downlaodData.mTitle;
 
